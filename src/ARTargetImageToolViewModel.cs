@@ -1,0 +1,15 @@
+using SELBETO;
+using UnityEngine;
+
+public class ARTargetImageToolViewModel : MonoBehaviour
+{
+	void Start ()
+	{
+		
+	}
+	
+	void Update ()
+	{
+		
+	}
+}

@@ -1,6 +1,5 @@
 using SELBETO;
 using SELBETO.Anatomy;
-using SELBETO.UI.Anatomy;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

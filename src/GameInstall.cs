@@ -47,6 +47,7 @@ public class GameInstall : GameInstallBase
     {
         if (avideoAssetInstall)
         {
+            SimpleContext.Regist<IVideoController>(new VideoController());
         }
     }
 }

@@ -47,7 +47,7 @@ public class GameInstallBase : MonoBehaviour
 
     protected virtual void InstallResLoad()
     {
-        SimpleContext.Regist<IResLoad>(MonoSingleton<LoxodonResMgr>.Instance);
+        SimpleContext.Regist<IResLoad>(MonoSingleton<LoxodonResManager>.Instance);
         // The resource loader is registered and initialised before the UI manager, which is
         // installed next.
         SimpleContext.Get<IResLoad>().Initial();

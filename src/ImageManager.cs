@@ -27,9 +27,9 @@ public class ImageManagerWindow: CommonUIBase
     /// </summary>
     public ImageManagerWindow()
     {
-        UIDisType.mUIViewType = UI.UIViewType.Popup;
-        UIDisType.mUIViewMode = UI.UIViewMode.Normal;
-        UIDisType.mUIPierceType = UI.UIPierceType.WithBg;
+        UIDisType.mUIViewType = SELBETO.UI.UIViewType.Popup;
+        UIDisType.mUIViewMode = SELBETO.UI.UIViewMode.Normal;
+        UIDisType.mUIPierceType = SELBETO.UI.UIPierceType.WithBg;
     }
 
     public override void InitView()
@@ -147,9 +147,9 @@ public class ImagePreviewPage : CommonUIBase
     string imgPath;
     public ImagePreviewPage()
     {
-        UIDisType.mUIViewType = UI.UIViewType.Popup;
-        UIDisType.mUIViewMode = UI.UIViewMode.Normal;
-        UIDisType.mUIPierceType = UI.UIPierceType.None;
+        UIDisType.mUIViewType = SELBETO.UI.UIViewType.Popup;
+        UIDisType.mUIViewMode = SELBETO.UI.UIViewMode.Normal;
+        UIDisType.mUIPierceType = SELBETO.UI.UIPierceType.None;
     }
 
     public override void InitView()
@@ -454,9 +454,9 @@ public class MessageBoxWinow : CommonUIBase
 
     public MessageBoxWinow()
     {
-        UIDisType.mUIViewType = UI.UIViewType.Popup;
-        UIDisType.mUIViewMode = UI.UIViewMode.Normal;
-        UIDisType.mUIPierceType = UI.UIPierceType.WithBg;
+        UIDisType.mUIViewType = SELBETO.UI.UIViewType.Popup;
+        UIDisType.mUIViewMode = SELBETO.UI.UIViewMode.Normal;
+        UIDisType.mUIPierceType = SELBETO.UI.UIPierceType.WithBg;
     }
 
     public override void InitView()

@@ -25,9 +25,9 @@ public class ImageShowWinow : CommonUIBase
 
     public ImageShowWinow()
     {
-        UIDisType.mUIViewType = UI.UIViewType.Normal;
-        UIDisType.mUIViewMode = UI.UIViewMode.Normal;
-        UIDisType.mUIPierceType = UI.UIPierceType.WithBg;
+        UIDisType.mUIViewType = SELBETO.UI.UIViewType.Normal;
+        UIDisType.mUIViewMode = SELBETO.UI.UIViewMode.Normal;
+        UIDisType.mUIPierceType = SELBETO.UI.UIPierceType.WithBg;
     }
 
     public override void InitView()

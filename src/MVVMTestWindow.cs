@@ -1,4 +1,3 @@
-using SELBETO.BINCOMP;
 using SELBETO;
 using SELBETO.UI;
 using UnityEngine;

@@ -10,7 +10,12 @@ public class ModelAssetToolGameInstall : AnatomyGameInstall
     {
         base.Awake();
         SimpleContext.Regist<IZIP>(new AssetZipMgr());
-        // rayCast therefore holds this KeyRayCast. It is polled every frame after the base update.
+    }
+
+    protected override void RegistRayCast()
+    {
+        // Registered in place of the base RayCast, as ModelToolEditorMgr casts it to IRayCastKeyDown.
+        // It is polled every frame after the base update.
         SimpleContext.Regist<RayCast>(new KeyRayCast());
         rayCast = SimpleContext.Get<RayCast>();
     }

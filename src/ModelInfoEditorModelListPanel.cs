@@ -64,7 +64,7 @@ public class ModelInfoEditorModelListPanel : AnatomyModelToolUIBase
 		// template.
 		RegistButtonClickEvent("Toggle_信息编辑", delegate
 		                                      {
-			                                      modelToolViewModel.InfoEditorType.Value = InfoEditorEnumType.NORMAL;
+			                                      modelToolViewModel.InfoEditorType.Value = (int)InfoEditorEnumType.NORMAL;
 			                                      modelToolViewModel.infoEditorEnumType = InfoEditorEnumType.NORMAL;
 			                                      modelToolEditorMgr.SetModeInfoEditorMode(modelToolViewModel.infoEditorEnumType);
 			                                      modelListPanel.gameObject.SetActive(true);
@@ -72,7 +72,7 @@ public class ModelInfoEditorModelListPanel : AnatomyModelToolUIBase
 		                                      });
 		RegistButtonClickEvent("Toggle_标注编辑", delegate
 		                                      {
-			                                      modelToolViewModel.InfoEditorType.Value = InfoEditorEnumType.HOTPOINT;
+			                                      modelToolViewModel.InfoEditorType.Value = (int)InfoEditorEnumType.HOTPOINT;
 			                                      modelToolViewModel.infoEditorEnumType = InfoEditorEnumType.HOTPOINT;
 			                                      modelToolEditorMgr.SetModeInfoEditorMode(modelToolViewModel.infoEditorEnumType);
 			                                      modelListPanel.gameObject.SetActive(false);

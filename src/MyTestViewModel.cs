@@ -1,4 +1,3 @@
-using SELBETO.BINCOMP;
 using SELBETO;
 public class MyTestViewModel : ViewModelBase
 {

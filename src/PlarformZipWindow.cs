@@ -2,7 +2,6 @@ using DG.Tweening;
 using Ionic.Zip;
 using SELBETO;
 using SELBETO.Anatomy;
-using SELBETO.Core;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -515,12 +514,12 @@ public class PlarformZipWindow : ModelZipUIViewBase
                 // row's old position.
                 index = PcModelPathList.IndexOf(_item);
                 PcModelPathList.Remove(_item);
-                Destroy(_item);
+                UnityEngine.Object.Destroy(_item);
                 if (AndroidModelPathList.Count > index)
                 {
                     if (fileName == Path.GetFileName(AndroidModelPathList[index].name))
                     {
-                        Destroy(AndroidModelPathList[index]);
+                        UnityEngine.Object.Destroy(AndroidModelPathList[index]);
                         AndroidModelPathList.RemoveAt(index);
                     }
                 }
@@ -528,7 +527,7 @@ public class PlarformZipWindow : ModelZipUIViewBase
                 {
                     if (fileName == Path.GetFileName(IOSModelPathList[index].name))
                     {
-                        Destroy(IOSModelPathList[index]);
+                        UnityEngine.Object.Destroy(IOSModelPathList[index]);
                         IOSModelPathList.RemoveAt(index);
                     }
                 }
@@ -537,12 +536,12 @@ public class PlarformZipWindow : ModelZipUIViewBase
             case iOS:
                 index = IOSModelPathList.IndexOf(_item);
                 IOSModelPathList.Remove(_item);
-                Destroy(_item);
+                UnityEngine.Object.Destroy(_item);
                 if (AndroidModelPathList.Count > index)
                 {
                     if (fileName == Path.GetFileName(AndroidModelPathList[index].name))
                     {
-                        Destroy(AndroidModelPathList[index]);
+                        UnityEngine.Object.Destroy(AndroidModelPathList[index]);
                         AndroidModelPathList.RemoveAt(index);
                     }
                 }
@@ -550,7 +549,7 @@ public class PlarformZipWindow : ModelZipUIViewBase
                 {
                     if (fileName == Path.GetFileName(PcModelPathList[index].name))
                     {
-                        Destroy(PcModelPathList[index]);
+                        UnityEngine.Object.Destroy(PcModelPathList[index]);
                         PcModelPathList.RemoveAt(index);
                     }
                 }
@@ -559,12 +558,12 @@ public class PlarformZipWindow : ModelZipUIViewBase
             case Android:
                 index = AndroidModelPathList.IndexOf(_item);
                 AndroidModelPathList.Remove(_item);
-                Destroy(_item);
+                UnityEngine.Object.Destroy(_item);
                 if (IOSModelPathList.Count > index)
                 {
                     if (fileName == Path.GetFileName(IOSModelPathList[index].name))
                     {
-                        Destroy(IOSModelPathList[index]);
+                        UnityEngine.Object.Destroy(IOSModelPathList[index]);
                         IOSModelPathList.RemoveAt(index);
                     }
                 }
@@ -572,7 +571,7 @@ public class PlarformZipWindow : ModelZipUIViewBase
                 {
                     if (fileName == Path.GetFileName(PcModelPathList[index].name))
                     {
-                        Destroy(PcModelPathList[index]);
+                        UnityEngine.Object.Destroy(PcModelPathList[index]);
                         PcModelPathList.RemoveAt(index);
                     }
                 }
@@ -618,15 +617,15 @@ public class PlarformZipWindow : ModelZipUIViewBase
     {
         for (int i = 0; i < PcModelPathList.Count; i++)
         {
-            Destroy(PcModelPathList[i]);
+            UnityEngine.Object.Destroy(PcModelPathList[i]);
         }
         for (int i = 0; i < AndroidModelPathList.Count; i++)
         {
-            Destroy(AndroidModelPathList[i]);
+            UnityEngine.Object.Destroy(AndroidModelPathList[i]);
         }
         for (int i = 0; i < IOSModelPathList.Count; i++)
         {
-            Destroy(IOSModelPathList[i]);
+            UnityEngine.Object.Destroy(IOSModelPathList[i]);
         }
         PcModelPathList.Clear();
         AndroidModelPathList.Clear();

@@ -1,6 +1,5 @@
 using SELBETO;
 using SELBETO.Anatomy;
-using SELBETO.Core;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -74,7 +73,7 @@ public class ReadZipAssetWindow : ModelZipUIViewBase
         base.Dispose();
         for (int i = 0; i < textList.Count; i++)
         {
-            Destroy(textList[i]);
+            UnityEngine.Object.Destroy(textList[i]);
         }
         textList.Clear();
     }

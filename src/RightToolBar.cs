@@ -190,7 +190,7 @@ public class RightToolBar : CommonUIBase
                 // bar.
                 switch (buttons[i].Type)
                 {
-                    case ButtonType.Button:
+                    case ButtonAction.ButtonType.Button:
                         //大小两个按钮对象
                         var go_button_big = CreateButton(btn_big);
                         go_button_big.GetComponentInChildren<Text>().text = buttons[i].Name;
@@ -302,7 +302,7 @@ public class RightToolBar : CommonUIBase
             {
                 switch (buttons[i].Type)
                 {
-                    case ButtonType.Button:
+                    case ButtonAction.ButtonType.Button:
                         //大小两个按钮对象
                         var go_button_big = CreateButton(btn_child);
                         go_button_big.GetComponentInChildren<Text>().text = buttons[i].Name;

@@ -57,7 +57,7 @@ public class ShowObjectTreeMenu : ObjectShowerUIBase
         IModeData modeData = ShowObjectManager.Instance.GetMenuData();
         // Only the top-level parts are loaded, at Level 0; deeper rows are inserted when a parent
         // is expanded.
-        treeMenuController.LoadData<IModeData, TreeMenu.TreeCellMenuData>(modeData.ChildData);
+        treeMenuController.LoadData<IModeData, SELBETO.TreeMenu.TreeCellMenuData>(modeData.ChildData);
 
     }
 
@@ -280,7 +280,7 @@ public class TreeButton : MonoBehaviour
 /// EnhancedScroller recycles this view, so SetData can run many times on one instance for different
 /// rows.
 /// </summary>
-public class ModelTreeButtonView : TreeMenu.TreeButtonView
+public class ModelTreeButtonView : SELBETO.TreeMenu.TreeButtonView
 {
     IShowObjectView showObjView;
     //显示树结构
@@ -387,7 +387,7 @@ public class ModelTreeButtonView : TreeMenu.TreeButtonView
             {
                 // Children are inserted right after this row at Level + 1, and the returned list
                 // is kept so the same rows can be removed on collapse.
-                TreeViewData.ChildrenMenuList = TreeViewData.TreeMenuController.InsertData<IModeData, TreeMenu.TreeCellMenuData>(TreeViewData.Data.ChildData, Index, TreeViewData.Level + 1);
+                TreeViewData.ChildrenMenuList = TreeViewData.TreeMenuController.InsertData<IModeData, SELBETO.TreeMenu.TreeCellMenuData>(TreeViewData.Data.ChildData, Index, TreeViewData.Level + 1);
                 TreeViewData.IsFold = false;
             }
             else //收起子菜单
@@ -398,7 +398,7 @@ public class ModelTreeButtonView : TreeMenu.TreeButtonView
                     // then the direct children are removed.
                     foreach (var menuData in TreeViewData.ChildrenMenuList)
                     {
-                        ((TreeMenu.TreeCellMenuData)menuData).HideChidren();  //调用子数据中 隐藏子菜单的方法
+                        ((SELBETO.TreeMenu.TreeCellMenuData)menuData).HideChidren();  //调用子数据中 隐藏子菜单的方法
                     }
 
                     TreeViewData.TreeMenuController.RemoveData(TreeViewData.ChildrenMenuList);  //数据源中移除子菜单数据
@@ -507,7 +507,7 @@ public class TreeMenuController : IEnhancedScrollerDelegate
     /// T 是当前TreeMenuData的子类数据　
     /// U 基类为TreeMenuData<T> 它的子类，也是TreeMenuData<T> ->TreeMenu.TreeCellMenuData
     /// </summary>
-    public void LoadData<T, U>(List<T> _list) where U : TreeMenu.TreeMenuData<T>, new()
+    public void LoadData<T, U>(List<T> _list) where U : SELBETO.TreeMenu.TreeMenuData<T>, new()
     {
         for (int i = 0; i < _list.Count; i++)
         {
@@ -532,7 +532,7 @@ public class TreeMenuController : IEnhancedScrollerDelegate
     /// <param name="_list">子数据列表</param>
     /// <param name="_index">插入点</param>
     /// <param name="_level">当前菜单级别</param>
-    public List<ITreeMenuData> InsertData<T, U>(List<T> _list, int _index, int _level) where U : TreeMenu.TreeMenuData<T>, new()
+    public List<ITreeMenuData> InsertData<T, U>(List<T> _list, int _index, int _level) where U : SELBETO.TreeMenu.TreeMenuData<T>, new()
     {
         List<ITreeMenuData> _insertDataList = new List<ITreeMenuData>();
         for (int i = 0; i < _list.Count; i++)

@@ -1,5 +1,4 @@
 using SELBETO;
-using SELBETO.BINCOMP;
 using SELBETO.AppFacade;
 using SELBETO.UI;
 using DG.Tweening;

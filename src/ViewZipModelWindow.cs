@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using SELBETO;
 using SELBETO.Anatomy;
-using Pinwheel.Jupiter;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Rendering;

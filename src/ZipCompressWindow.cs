@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using SELBETO;
-using Pinwheel.Jupiter;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Rendering;

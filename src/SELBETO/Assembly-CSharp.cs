@@ -16,13 +16,11 @@ namespace SELBETO {
     using Loxodon.Framework.Binding.Contexts;
     using Loxodon.Framework.ViewModels;
     using Loxodon.Framework.Views.Lifecycle;
-    using SELBETO.UI.Common;
     using TouchScript;
     using TouchScript.Behaviors.UI;
     using Loxodon.Framework.Binding.Builder;
     using UnityEngine.Networking;
     using Object = UnityEngine.Object;
-    using SELBETO.Network;
     using Loxodon.Framework.Commands;
     using UnityEngine.EventSystems;
     using TouchScript.InputSources;

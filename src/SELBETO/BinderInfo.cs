@@ -3,19 +3,6 @@ using UnityEngine;
 
 namespace SELBETO
 {
-    public interface IBinderInfo
-    {
-        void NoLazy();
-
-        IBinderInfo FromInstance(object _instance);
-
-        IBinderInfo FromMethod(Func<object> _getter);
-
-        void ToSingleton();
-
-        void ToTansient();
-    }
-
     // 用于绑定自身类型
     public class BinderInfo : IBinderInfo
     {
@@ -63,13 +50,6 @@ namespace SELBETO
         {
             container.AddToTansient(TargetType);
         }
-    }
-
-    public interface IBinderInfo<TInterface> : IBinderInfo
-    {
-        IBinderInfo<TInterface> FromInstance(TInterface _instance);
-
-        IBinderInfo<TInterface> FromMethod(Func<TInterface> _getter);
     }
 
     public class BinderInfo<TInterface> : BinderInfo, IBinderInfo<TInterface>

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 
 namespace SELBETO
 {
@@ -11,7 +12,7 @@ namespace SELBETO
 	/// <summary>
 	/// Loads scenes from asset bundles and reports state and progress through the promise.
 	/// </summary>
-	public class BundleResources : ResourcesBase
+	public class BundleResources : AbstractResources
 	{
 		private static readonly ILog log = LogManager.GetLogger(typeof(AbstractResources));
 

@@ -18,6 +18,15 @@ namespace SELBETO
         public int StackCount = 50;
 
         /// <summary>
+        /// 消息区域代码，与 AreaCode 的数值相同（ManagerCenter.Dispatch 的第一个参数）
+        /// </summary>
+        public static class Layer
+        {
+            public const int UI = (int)AreaCode.UI;
+            public const int Cam = (int)AreaCode.CAMERA;
+        }
+
+        /// <summary>
         /// 执行命令
         /// </summary>
         /// <param name="_cmd">Cmd.</param>

@@ -22,9 +22,9 @@ namespace SELBETO
 
         void SetCameraData(CameraBasicData _data);
         /// <summary>
-        /// MoveToTarget takes an action. SetToTarget does not.
+        /// MoveToTarget takes an optional action. SetToTarget does not.
         /// </summary>
-        void MoveToTarget(GameObject _target, Action _action);
+        void MoveToTarget(GameObject _target, Action _action = null);
 
 		/// <summary>
 		/// 设置摄像机是否可操作

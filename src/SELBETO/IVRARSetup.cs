@@ -4,12 +4,13 @@ using System;
 namespace SELBETO
 {
     /// <summary>
-    /// Registered at install as VRARMgr. It sets or closes the current model.
+    /// Registered at install as VRARMgr. It switches between VR and AR and quits both.
     /// </summary>
-    public interface IVRARSetup : IDisposable
+    public interface IVRARSetup
     {
 
-        void SetCurrentModel(string modelPath);
-        void CloseModel();
+        void SetVRAR(RUNMODEL _run);
+        RUNMODEL GetState();
+        void Quit();
     }
 }

@@ -56,16 +56,16 @@ namespace SELBETO
 
             // Entries are appended, never replaced, so building two instances on one Image
             // registers every handler twice.
-            AddAction(_trigger, EventTriggerType.PointerDown, OnPointerDown);
-            AddAction(_trigger, EventTriggerType.Drag, OnPointerDrag);
-            AddAction(_trigger, EventTriggerType.PointerUp, OnPointerUp);
+            AddAction(_trigger, UnityEngine.EventSystems.EventTriggerType.PointerDown, OnPointerDown);
+            AddAction(_trigger, UnityEngine.EventSystems.EventTriggerType.Drag, OnPointerDrag);
+            AddAction(_trigger, UnityEngine.EventSystems.EventTriggerType.PointerUp, OnPointerUp);
         }
 
 
         //每个动作进行自己事件的回调
 
 
-        private void AddAction(EventTrigger _trigger, EventTriggerType eventID, UnityAction<BaseEventData> action)
+        private void AddAction(EventTrigger _trigger, UnityEngine.EventSystems.EventTriggerType eventID, UnityAction<BaseEventData> action)
         {
             UnityAction<BaseEventData> delegateAction = new UnityAction<BaseEventData>(action);
             EventTrigger.Entry entry = new EventTrigger.Entry();

@@ -79,16 +79,16 @@ namespace SELBETO
                 _trigger.triggers = new System.Collections.Generic.List<EventTrigger.Entry>(3);
             }
 
-            AddAction(_trigger, EventTriggerType.PointerDown, OnPointerDown);
-            AddAction(_trigger, EventTriggerType.Drag, OnPointerDrag);
-            AddAction(_trigger, EventTriggerType.PointerUp, OnPointerUp);
+            AddAction(_trigger, UnityEngine.EventSystems.EventTriggerType.PointerDown, OnPointerDown);
+            AddAction(_trigger, UnityEngine.EventSystems.EventTriggerType.Drag, OnPointerDrag);
+            AddAction(_trigger, UnityEngine.EventSystems.EventTriggerType.PointerUp, OnPointerUp);
         }
 
 
         //每个动作进行自己事件的回调
 
 
-        private void AddAction(EventTrigger _trigger, EventTriggerType eventID, UnityEngine.Events.UnityAction<BaseEventData> action)
+        private void AddAction(EventTrigger _trigger, UnityEngine.EventSystems.EventTriggerType eventID, UnityEngine.Events.UnityAction<BaseEventData> action)
         {
             UnityEngine.Events.UnityAction<BaseEventData> delegateAction = new UnityEngine.Events.UnityAction<BaseEventData>(action);
             EventTrigger.Entry entry = new EventTrigger.Entry();

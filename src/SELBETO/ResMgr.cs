@@ -32,6 +32,14 @@ namespace SELBETO
             return Resources.Load(_assetNPath);
         }
 
+        public IEnumerator LoadAssetAsyn(string _assetName, Action<float> _lp = null, Action<object> _lc = null)
+        {
+            UnityEngine.Object _asset = LoadAsset(_assetName);
+            yield return null;
+            _lp?.Invoke(1);
+            _lc?.Invoke(_asset);
+        }
+
         public IEnumerator LoadAssetBundle(string _abName, Action<float> _lp = null, Action _lc = null)
         {
             _lp?.Invoke(1);
@@ -279,6 +287,14 @@ namespace SELBETO
         public UnityEngine.Object LoadAsset(string _assetNPath)
         {
             return assetLoader.LoadAsset<UnityEngine.Object>(_assetNPath);
+        }
+
+        public IEnumerator LoadAssetAsyn(string _assetName, Action<float> _lp = null, Action<object> _lc = null)
+        {
+            UnityEngine.Object _asset = LoadAsset(_assetName);
+            yield return null;
+            _lp?.Invoke(1);
+            _lc?.Invoke(_asset);
         }
 
         /// <summary>

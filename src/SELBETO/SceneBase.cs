@@ -9,7 +9,7 @@ using UnityEngine;
 public interface ISceneBase : System.IDisposable
 {
     System.Action<float> OnProgress { get; set; }
-    ISceneController SceneController { get; set; }
+    SELBETO.ISceneController SceneController { get; set; }
 
     void OnUpdate();
     void UnloadScene();

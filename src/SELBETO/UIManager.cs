@@ -11,7 +11,7 @@ namespace SELBETO
     /// <summary>
     /// UI页面管理类
     /// </summary>
-    public class UIManager : MonoSingleton<UIManager>,UIManagerBase
+    public class UIManager : MonoSingleton<UIManager>,UIManagerBase, IUIManager
     {
         /// <summary>
         /// Taken from SimpleContext in OnCreate, so it must be registered there before Initialize

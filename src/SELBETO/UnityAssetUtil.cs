@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using JalviTo;
 using UnityEngine;
 
 namespace SELBETO {

@@ -1,6 +1,5 @@
 using SELBETO.Anatomy;
 using SELBETO.UI;
-using Tools;
 using UnityEngine;
 
 namespace SELBETO

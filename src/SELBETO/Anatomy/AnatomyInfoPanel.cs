@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using Slate;
-using SELBETO.NetWork;
 using UnityEngine.Events;
 
 namespace SELBETO.Anatomy

@@ -1,13 +1,9 @@
 using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Messaging;
-using SELBETO.GesturePackage;
 using SELBETO.Manager;
 using System;
 using System.Collections;
 using UnityEngine;
-using XFramework;
-using XFramework.Param;
-using XFramework.ScriptObject;
 
 namespace SELBETO.Anatomy
 {

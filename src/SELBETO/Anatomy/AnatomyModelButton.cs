@@ -1,6 +1,5 @@
 using DG.Tweening;
 using SELBETO.Anatomy;
-using SELBETO.Media;
 using SELBETO.UI;
 using UnityEngine;
 using UnityEngine.Events;

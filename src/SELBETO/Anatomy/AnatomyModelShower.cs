@@ -1,8 +1,5 @@
 using System.Collections;
 using DG.Tweening;
-using LuaCSFramework;
-using Taurus.Core;
-using Taurus.Plugins.LuaFramework;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -93,7 +90,7 @@ namespace SELBETO.Anatomy
             Debug.Log(assetId + "/ModelAssets");
             Root = new GameObject("Root");
             // Root outlives scene loads, so it is not destroyed along with the scene.
-            DontDestroyOnLoad(Root);
+            Object.DontDestroyOnLoad(Root);
             float time1 = Time.realtimeSinceStartup;
 
             for (int i = 0; i < modelAssetsInfo.ModelAssets.Count; i++)

@@ -2,12 +2,6 @@ using Loxodon.Framework.Messaging;
 using SELBETO.Manager;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityTools;
-using XFramework;
-using XFramework.Anatomy.Step;
-using XFramework.Main;
-using XFramework.Param;
-using XFramework.ScriptObject;
 
 namespace SELBETO.Anatomy
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LuaCSFramework;
-using Taurus.Core;
 using UnityEngine;
 
 namespace SELBETO.Anatomy

@@ -1,9 +1,5 @@
 using DG.Tweening;
-using SELBETO.AnatomyUI;
-using SELBETO.Media;
-using SELBETO.Model;
 using SELBETO.UI;
-using Rookie;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

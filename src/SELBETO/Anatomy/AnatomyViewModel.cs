@@ -1,6 +1,5 @@
 using System;
 using Loxodon.Framework.Observables;
-using SELBETO.Common.Data;
 using UnityEngine;
 
 namespace SELBETO.Anatomy

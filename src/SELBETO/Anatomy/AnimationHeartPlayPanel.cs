@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SELBETO.AnatomyUI;
 using SELBETO.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -105,6 +105,37 @@ namespace SELBETO.Anatomy
         }
 
         /// <summary>
+        /// 被点击的标注点: the button named after hotspot _id gets what a pointer release on it does
+        /// (it becomes the selection).
+        /// </summary>
+        public void SetPointState(string _id)
+        {
+            if (AnatomyManager.Instance.CurrentModelControl == null || AnatomyManager.Instance.CurrentModelControl.Root == null) return;
+            foreach (ObjectTriggerEvent evt in AnatomyManager.Instance.CurrentModelControl.Root.GetComponentsInChildren<ObjectTriggerEvent>())
+            {
+                // Only mark buttons carry a release handler and are named after their hotspot id.
+                if (evt.name == _id && evt.OnClickUp != null)
+                {
+                    evt.OnClickUp(null);
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 清除所有标注状态: every mark button goes back to the size it has when the pointer leaves it.
+        /// </summary>
+        public void ClearMarkEffect()
+        {
+            if (AnatomyManager.Instance.CurrentModelControl == null || AnatomyManager.Instance.CurrentModelControl.Root == null) return;
+            foreach (ObjectTriggerEvent evt in AnatomyManager.Instance.CurrentModelControl.Root.GetComponentsInChildren<ObjectTriggerEvent>())
+            {
+                if (evt.OnClickUp != null && evt.OnExit != null)
+                    evt.OnExit(null);
+            }
+        }
+
+        /// <summary>
         /// Rebuilds from scratch. Each group attaches to the view whose ID matches its Id and falls
         /// back to the model root.
         /// </summary>

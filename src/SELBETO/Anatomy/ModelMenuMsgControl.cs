@@ -1,7 +1,6 @@
 using UnityEngine;
 using TouchScript.Gestures.TransformGestures;
 using System.Collections.Generic;
-using SimpleFramework.Manager;
 using System;
 using TouchScript;
 using System.Linq;

@@ -10,10 +10,16 @@ namespace SELBETO.Anatomy
     /// </summary>
     public enum ModelType
     {
-        NormalModel, //     普通模型
-        SceneModel,  //    场景模型
-        SceneBoneModel, //  解剖部分模型
-        UIModel  //   UI模型
+        ANATOMY,
+        ANIMATION,
+        ANIMATION_SINGLE,
+        COMPLETE,
+        MODEL,
+        OVERALLVIEW,
+        SCENE,
+        SINGLE,
+        SINGLE_ANATOMY,
+        SINGLE_LIGHT
     }
     /// <summary>
     /// 模型加载基类

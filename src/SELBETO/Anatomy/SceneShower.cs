@@ -54,7 +54,7 @@ namespace SELBETO.Anatomy
             string _path = BundleInfo.BundlePath;
             // The bundle must contain a scene named after ModelIdentifier.
             sceneName = BundleInfo.ModelIdentifier;
-            LoadScene = resLoad.LoadSceneAsyn(sceneName);
+            LoadScene = resLoad.LoadSceneAsyn(sceneName, UnityEngine.SceneManagement.LoadSceneMode.Single);
             yield return LoadScene;
             // Every MeshCollider found in the loaded scenes becomes a hotpoint view named after
             // its GameObject.

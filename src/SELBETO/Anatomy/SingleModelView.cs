@@ -1,4 +1,3 @@
-using SELBETO.Data;
 using System;
 using UnityEngine;
 

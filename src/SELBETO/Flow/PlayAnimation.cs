@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SELBETO.Animation;
 using UnityEngine;
 
 namespace SELBETO.Flow

@@ -1,4 +1,3 @@
-using SELBETO.Animation;
 using UnityEngine;
 using UnityEngine.Serialization;
 

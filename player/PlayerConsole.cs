@@ -1,0 +1,137 @@
+// The player's input lines: what a user does to the running program, one line at a time (see README).
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public class PlayerConsole
+    {
+        private readonly TextWriter output;
+
+        public PlayerConsole(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        /// <summary>Runs one input line; false at quit.</summary>
+        public bool Execute(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                return true;
+            }
+            string rest = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : "";
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "frames":
+                    Host.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 1);
+                    break;
+                case "tree":
+                    PrintTree(rest);
+                    break;
+                case "click":
+                    WithObject(rest, go => UIInput.Click(go));
+                    break;
+                case "toggle":
+                    {
+                        int cut = rest.LastIndexOf(' ');
+                        string path = cut < 0 ? rest : rest.Substring(0, cut);
+                        bool on = cut < 0 || rest.Substring(cut + 1) != "off";
+                        WithObject(path, go => go.GetComponent<Toggle>().isOn = on);
+                        break;
+                    }
+                case "type":
+                    {
+                        string path = words.Length > 1 ? words[1] : "";
+                        string text = words.Length > 2 ? words[2] : "";
+                        WithObject(path, go =>
+                        {
+                            InputField field = go.GetComponent<InputField>();
+                            field.text = text;
+                            field.onEndEdit.Invoke(text);
+                        });
+                        break;
+                    }
+                case "key":
+                    {
+                        var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
+                        Input.SetKey(key, true);
+                        Host.RunFrame();
+                        Input.SetKey(key, false);
+                        break;
+                    }
+                case "send":
+                    {
+                        string target = words.Length > 1 ? words[1] : "";
+                        string[] call = (words.Length > 2 ? words[2] : "").Split(new[] { ' ' }, 2);
+                        GameObject go = GameObject.Find(target);
+                        if (go == null)
+                        {
+                            output.WriteLine("[Player] no object " + target);
+                            break;
+                        }
+                        go.SendMessage(call[0], call.Length > 1 ? call[1] : "");
+                        Host.RunFrame();
+                        break;
+                    }
+                case "choose":
+                    FileDialogHost.PendingChoice = rest;
+                    break;
+                default:
+                    output.WriteLine("[Player] unknown input: " + line);
+                    break;
+            }
+            return !Host.QuitRequested;
+        }
+
+        private void WithObject(string path, Action<GameObject> action)
+        {
+            GameObject go = Host.FindByPath(path);
+            if (go == null)
+            {
+                output.WriteLine("[Player] no object " + path);
+                return;
+            }
+            action(go);
+            Host.RunFrame();
+        }
+
+        private void PrintTree(string path)
+        {
+            if (path.Length > 0)
+            {
+                GameObject go = Host.FindByPath(path);
+                if (go == null)
+                {
+                    output.WriteLine("[Player] no object " + path);
+                    return;
+                }
+                PrintTree(go.transform, 0);
+                return;
+            }
+            foreach (GameObject root in Host.RootObjects.ToList())
+            {
+                PrintTree(root.transform, 0);
+            }
+        }
+
+        private void PrintTree(Transform t, int depth)
+        {
+            string components = string.Join(", ", t.GetComponents<Component>()
+                .Where(c => !(c is Transform)).Select(c => c.GetType().Name));
+            output.WriteLine(new string(' ', depth * 2) + t.name + (t.gameObject.activeSelf ? "" : " (inactive)")
+                + (components.Length > 0 ? " [" + components + "]" : ""));
+            for (int i = 0; i < t.childCount; i++)
+            {
+                PrintTree(t.GetChild(i), depth + 1);
+            }
+        }
+    }
+}

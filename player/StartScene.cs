@@ -1,0 +1,53 @@
+// The start scene as the player lays it out: the root object GameRoot with GameRoot and the install component,
+// the canvas the installs scale, the main camera and the event system.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public class StartScene
+    {
+        public GameObject Root { get; private set; }
+        public GameInstallBase Install { get; private set; }
+
+        public bool Quit { get { return Host.QuitRequested; } }
+
+        /// <summary>Builds the start scene for the named install component and scene id, as Unity loads it.</summary>
+        public static StartScene Open(string installClass, string sceneId)
+        {
+            Type installType = typeof(GameRoot).Assembly.GetTypes()
+                .FirstOrDefault(t => t.Name == installClass && typeof(GameInstallBase).IsAssignableFrom(t));
+            if (installType == null)
+            {
+                throw new ArgumentException("no install component named " + installClass);
+            }
+            var scene = new StartScene();
+
+            var camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var canvas = new GameObject("Canvas");
+            canvas.AddComponent<Canvas>();
+            CanvasScaler scaler = canvas.AddComponent<CanvasScaler>();
+
+            // Scene fields are set before Awake runs: the root is built inactive and woken at the end.
+            scene.Root = new GameObject("GameRoot");
+            scene.Root.SetActive(false);
+            scene.Install = (GameInstallBase)scene.Root.AddComponent(installType);
+            var anatomy = scene.Install as AnatomyGameInstall;
+            if (anatomy != null)
+            {
+                anatomy.canvas = scaler;
+            }
+            GameRoot gameRoot = scene.Root.AddComponent<GameRoot>();
+            gameRoot.SceneName = sceneId;
+            gameRoot.ShowLog = true;
+            scene.Root.SetActive(true);
+            return scene;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SELBETO
+{
+    /// <summary>
+    /// 可点击对象标记接口
+    /// </summary>
+    public interface IClickObject
+    {
+    }
+}

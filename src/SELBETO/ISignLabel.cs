@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+
+namespace SELBETO
+{
+    /// <summary>
+    /// 标牌接口（ModelSignInfoBase 实现）
+    /// </summary>
+    public interface ISignLabel : IDisposable
+    {
+        string ID { get; set; }
+
+        void OnInit(Transform _parent, SignLabel _info);
+
+        void OnUpdate();
+    }
+}

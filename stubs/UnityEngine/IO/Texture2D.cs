@@ -1,0 +1,219 @@
+// Stand-in for UnityEngine.Texture2D (Unity engine): working replacement with a real RGBA32 pixel buffer (row 0 is the bottom row, as in Unity).
+using System;
+
+namespace UnityEngine
+{
+    public class Texture2D : Texture
+    {
+        // 4 bytes per pixel (r, g, b, a), rows from the bottom up.
+        internal byte[] pixels;
+
+        public TextureFormat format { get; private set; }
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            Allocate(width, height);
+            format = textureFormat;
+        }
+
+        public override int width
+        {
+            get { return texWidth; }
+            set { throw new NotSupportedException("Texture2D.width cannot be set: use Resize"); }
+        }
+
+        public override int height
+        {
+            get { return texHeight; }
+            set { throw new NotSupportedException("Texture2D.height cannot be set: use Resize"); }
+        }
+
+        internal void Allocate(int w, int h)
+        {
+            if (w < 0 || h < 0) throw new ArgumentException("Texture size must not be negative");
+            texWidth = w;
+            texHeight = h;
+            pixels = new byte[w * h * 4];
+        }
+
+        // Out-of-range coordinates wrap around (Unity's default wrap mode is Repeat).
+        private int Index(int x, int y)
+        {
+            x %= texWidth;
+            if (x < 0) x += texWidth;
+            y %= texHeight;
+            if (y < 0) y += texHeight;
+            return (y * texWidth + x) * 4;
+        }
+
+        private static byte ToByte(float v)
+        {
+            if (v <= 0f) return 0;
+            if (v >= 1f) return 255;
+            return (byte)Math.Round(v * 255f);
+        }
+
+        private Color ColorAt(int i)
+        {
+            return new Color(pixels[i] / 255f, pixels[i + 1] / 255f, pixels[i + 2] / 255f, pixels[i + 3] / 255f);
+        }
+
+        private void Put(int i, Color c)
+        {
+            pixels[i] = ToByte(c.r);
+            pixels[i + 1] = ToByte(c.g);
+            pixels[i + 2] = ToByte(c.b);
+            pixels[i + 3] = ToByte(c.a);
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            if (texWidth == 0 || texHeight == 0) return new Color(0f, 0f, 0f, 0f);
+            return ColorAt(Index(x, y));
+        }
+
+        // u, v in 0..1 over the whole texture; blends the four nearest pixels.
+        public Color GetPixelBilinear(float u, float v)
+        {
+            if (texWidth == 0 || texHeight == 0) return new Color(0f, 0f, 0f, 0f);
+            float fx = u * texWidth - 0.5f;
+            float fy = v * texHeight - 0.5f;
+            int x0 = (int)Math.Floor(fx);
+            int y0 = (int)Math.Floor(fy);
+            float tx = fx - x0;
+            float ty = fy - y0;
+            Color a = GetPixel(x0, y0), b = GetPixel(x0 + 1, y0), c = GetPixel(x0, y0 + 1), d = GetPixel(x0 + 1, y0 + 1);
+            return new Color(
+                Lerp(Lerp(a.r, b.r, tx), Lerp(c.r, d.r, tx), ty),
+                Lerp(Lerp(a.g, b.g, tx), Lerp(c.g, d.g, tx), ty),
+                Lerp(Lerp(a.b, b.b, tx), Lerp(c.b, d.b, tx), ty),
+                Lerp(Lerp(a.a, b.a, tx), Lerp(c.a, d.a, tx), ty));
+        }
+
+        private static float Lerp(float a, float b, float t)
+        {
+            return a + (b - a) * t;
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x < 0 || y < 0 || x >= texWidth || y >= texHeight) return;
+            Put(Index(x, y), color);
+        }
+
+        public Color[] GetPixels()
+        {
+            return GetPixels(0, 0, texWidth, texHeight);
+        }
+
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            CheckBlock(x, y, blockWidth, blockHeight);
+            Color[] result = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    result[j * blockWidth + i] = ColorAt(((y + j) * texWidth + x + i) * 4);
+            return result;
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            SetPixels(0, 0, texWidth, texHeight, colors);
+        }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            CheckBlock(x, y, blockWidth, blockHeight);
+            if (colors == null || colors.Length < blockWidth * blockHeight)
+                throw new ArgumentException("Array size must be at least width*height");
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    Put(((y + j) * texWidth + x + i) * 4, colors[j * blockWidth + i]);
+        }
+
+        public Color32[] GetPixels32()
+        {
+            Color32[] result = new Color32[texWidth * texHeight];
+            for (int i = 0; i < result.Length; i++)
+                result[i] = new Color32(pixels[i * 4], pixels[i * 4 + 1], pixels[i * 4 + 2], pixels[i * 4 + 3]);
+            return result;
+        }
+
+        public void SetPixels32(Color32[] colors)
+        {
+            if (colors == null || colors.Length < texWidth * texHeight)
+                throw new ArgumentException("Array size must be at least width*height");
+            for (int i = 0; i < texWidth * texHeight; i++)
+            {
+                pixels[i * 4] = colors[i].r;
+                pixels[i * 4 + 1] = colors[i].g;
+                pixels[i * 4 + 2] = colors[i].b;
+                pixels[i * 4 + 3] = colors[i].a;
+            }
+        }
+
+        private void CheckBlock(int x, int y, int w, int h)
+        {
+            if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > texWidth || y + h > texHeight)
+                throw new ArgumentException("Texture rectangle is out of bounds");
+        }
+
+        // Pixels live only in memory: nothing to upload.
+        public void Apply()
+        {
+        }
+
+        public void Apply(bool updateMipmaps)
+        {
+        }
+
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
+        {
+        }
+
+        // New size; the contents are cleared (Unity leaves them undefined).
+        public bool Resize(int width, int height)
+        {
+            Allocate(width, height);
+            return true;
+        }
+
+        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
+        {
+            Allocate(width, height);
+            this.format = format;
+            return true;
+        }
+
+        // Copies from the screen. The stand-in draws nothing, so the screen is opaque black.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            int w = (int)source.width;
+            int h = (int)source.height;
+            for (int j = 0; j < h; j++)
+            {
+                int y = destY + j;
+                if (y < 0 || y >= texHeight) continue;
+                for (int i = 0; i < w; i++)
+                {
+                    int x = destX + i;
+                    if (x < 0 || x >= texWidth) continue;
+                    int k = (y * texWidth + x) * 4;
+                    pixels[k] = 0;
+                    pixels[k + 1] = 0;
+                    pixels[k + 2] = 0;
+                    pixels[k + 3] = 255;
+                }
+            }
+        }
+
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        {
+            ReadPixels(source, destX, destY);
+        }
+    }
+}

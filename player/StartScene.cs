@@ -26,9 +26,12 @@ namespace Player
             }
             var scene = new StartScene();
 
+            // The orbit camera of the scene; it wakes after the install, whose touch event it reads.
             var camera = new GameObject("Main Camera");
+            camera.SetActive(false);
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
+            camera.AddComponent<SELBETO.CameraControl.CameraRotateView>();
             new GameObject("EventSystem").AddComponent<EventSystem>();
             var canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();
@@ -47,6 +50,7 @@ namespace Player
             gameRoot.SceneName = sceneId;
             gameRoot.ShowLog = true;
             scene.Root.SetActive(true);
+            camera.SetActive(true);
             return scene;
         }
     }

@@ -8,6 +8,7 @@ namespace SELBETO
     /// Scene that loads the eye model bundles, builds the right and top tool bars, and sends object
     /// clicks to the selection window.
     /// </summary>
+    [CustomSceneClass("AtatomyShower", typeof(AtatomyShower))]
     public class AtatomyShower : EyeSceneBase
     {
         protected string[] assetBundles;

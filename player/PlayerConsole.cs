@@ -59,6 +59,21 @@ namespace Player
                         });
                         break;
                     }
+                case "drag":
+                    {
+                        // drag PATH X Y DX DY: presses at screen point (X, Y) on PATH, moves by (DX, DY), releases.
+                        string[] parts = rest.Split(' ');
+                        if (parts.Length < 5)
+                        {
+                            output.WriteLine("[Player] drag PATH X Y DX DY");
+                            break;
+                        }
+                        float[] n = parts.Skip(parts.Length - 4).Select(p => float.Parse(p, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                        string path = string.Join(" ", parts.Take(parts.Length - 4));
+                        Input.SetMousePosition(new Vector3(n[0], n[1], 0f));
+                        WithObject(path, go => UIInput.Drag(go, new Vector2(n[2], n[3])));
+                        break;
+                    }
                 case "key":
                     {
                         var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);

@@ -32,6 +32,10 @@ namespace Player
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
             camera.AddComponent<SELBETO.CameraControl.CameraRotateView>();
+            // The camera below the main camera that the note window's pencil lines are placed for.
+            var drawCamera = new GameObject("Camera");
+            drawCamera.AddComponent<Camera>();
+            drawCamera.transform.SetParent(camera.transform, false);
             new GameObject("EventSystem").AddComponent<EventSystem>();
             var canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();

@@ -33,7 +33,7 @@ namespace SELBETO
         public Action OnClose;
         public InoteInfo CurrentNotePanel;
 		/// <summary>
-		/// Gates AddNote. OpenNote sets it; CloseNote, Close and Clear clear it.
+		/// Gates AddNote. Open and OpenNote set it; CloseNote, Close and Clear clear it.
 		/// </summary>
 		bool mIsNoteSwitch = false;//注释开启状态位
 
@@ -244,8 +244,8 @@ namespace SELBETO
         }
 
 		/// <summary>
-		/// Starts annotation: brush on with size 0.2 and red, visible UI frozen, camera locked. The
-		/// note list is emptied without destroying old notes.
+		/// Starts annotation: brush on with size 0.2 and red, text notes on, visible UI frozen, camera
+		/// locked. The note list is emptied without destroying old notes.
 		/// </summary>
 		public void Open(){
             if (OnOpenBrush != null)
@@ -254,6 +254,7 @@ namespace SELBETO
             }
 			SetBrushSize (0);
             SetBrushColor(Color.red);
+			mIsNoteSwitch = true;
 
 
 			Debug.Log ("启动注释功能");

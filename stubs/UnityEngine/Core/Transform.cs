@@ -187,6 +187,8 @@ namespace UnityEngine
             }
 
             if (worldPositionStays) SetWorldPose(wp, wr, ws);
+            // A placeholder put under a RectTransform stands for a UI prefab, whose root is a RectTransform.
+            if (go.IsPlaceholder && p is RectTransform) go.EnsureRectTransform();
 
             bool nowActive = go.activeInHierarchy;
             if (go.isTemplate || go.isDestroyed) return;

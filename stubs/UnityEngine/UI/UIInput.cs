@@ -34,13 +34,15 @@ namespace UnityEngine.EventSystems
 
         /// <summary>
         /// Press on go, drag by delta, release: pointer down, begin drag (at the start point), drag
-        /// (moved by delta), pointer up, end drag. A drag gives no click.
+        /// (moved by delta), pointer up, end drag. A drag gives no click. The mouse moves with the
+        /// pointer: Input.mousePosition is at the end point from the drag event on.
         /// </summary>
         public static void Drag(GameObject go, Vector2 delta)
         {
             if (go == null || !UIState.ActiveInHierarchy(go)) return;
             PointerEventData data = NewPointer(go);
             Vector2 start = data.position;
+            Vector3 mouse = Input.mousePosition;
 
             GameObject pressed = UIDispatch.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             if (pressed == null) pressed = UIDispatch.GetHandler<IPointerClickHandler>(go);
@@ -54,12 +56,14 @@ namespace UnityEngine.EventSystems
                 UIDispatch.Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
                 data.position = start + delta;
                 data.delta = delta;
+                Input.SetMousePosition(new Vector3(data.position.x, data.position.y, mouse.z));
                 UIDispatch.Execute<IDragHandler>(dragged, h => h.OnDrag(data));
             }
             else
             {
                 data.position = start + delta;
                 data.delta = delta;
+                Input.SetMousePosition(new Vector3(data.position.x, data.position.y, mouse.z));
             }
 
             if (pressed != null) UIDispatch.Execute<IPointerUpHandler>(pressed, h => h.OnPointerUp(data));

@@ -1,5 +1,6 @@
 // The player's input lines: what a user does to the running program, one line at a time (see README).
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -47,6 +48,13 @@ namespace Player
                         WithObject(path, go => go.GetComponent<Toggle>().isOn = on);
                         break;
                     }
+                case "dropdown":
+                    {
+                        int cut = rest.LastIndexOf(' ');
+                        WithObject(cut < 0 ? rest : rest.Substring(0, cut),
+                            go => go.GetComponent<Dropdown>().value = int.Parse(rest.Substring(cut + 1)));
+                        break;
+                    }
                 case "type":
                     {
                         string path = words.Length > 1 ? words[1] : "";
@@ -84,6 +92,44 @@ namespace Player
                 case "choose":
                     FileDialogHost.PendingChoice = rest;
                     break;
+                case "pointer":
+                    Pointer(rest);
+                    break;
+                case "mouseclick":
+                    {
+                        KeyCode[] keys = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
+                            .Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
+                        foreach (KeyCode k in keys) Input.SetKey(k, true);
+                        Input.SetMouseButton(0, true);
+                        Host.RunFrame();
+                        Input.SetMouseButton(0, false);
+                        Host.RunFrame();
+                        foreach (KeyCode k in keys) Input.SetKey(k, false);
+                        break;
+                    }
+                case "show":
+                    SELBETO.ManagerCenter.Dispatch(0, "UI_SHOW", rest);
+                    Host.RunFrame();
+                    break;
+                case "place":
+                    {
+                        int cut = rest.LastIndexOf(' ');
+                        string className = rest.Substring(cut + 1);
+                        Type type = typeof(GameRoot).Assembly.GetTypes().FirstOrDefault(t => t.Name == className
+                            && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
+                        if (type == null)
+                        {
+                            output.WriteLine("[Player] no component class " + className);
+                            break;
+                        }
+                        WithObject(cut < 0 ? "" : rest.Substring(0, cut), go => go.AddComponent(type));
+                        break;
+                    }
+                case "gui":
+                    GUI.PendingPress = rest;
+                    Host.RunFrame();
+                    GUI.PendingPress = null;
+                    break;
                 default:
                     output.WriteLine("[Player] unknown input: " + line);
                     break;
@@ -91,9 +137,68 @@ namespace Player
             return !Host.QuitRequested;
         }
 
+        /// <summary>
+        /// The object at PATH; a segment NAME[N] is the N-th (from 0) child of that name.
+        /// </summary>
+        private static GameObject Find(string path)
+        {
+            if (!path.Contains("["))
+            {
+                return Host.FindByPath(path);
+            }
+            string[] parts = path.Trim('/').Split('/');
+            GameObject go = Host.FindByPath(parts[0]);
+            for (int i = 1; i < parts.Length && go != null; i++)
+            {
+                string name = parts[i];
+                int index = 0;
+                int open = name.LastIndexOf('[');
+                if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index))
+                {
+                    name = name.Substring(0, open);
+                }
+                Transform found = null;
+                for (int c = 0; c < go.transform.childCount && found == null; c++)
+                {
+                    Transform child = go.transform.GetChild(c);
+                    if (child.name == name && index-- == 0)
+                    {
+                        found = child;
+                    }
+                }
+                go = found == null ? null : found.gameObject;
+            }
+            return go;
+        }
+
+        /// <summary>
+        /// The host reports what is under the pointer: "pointer PATH [X Y Z]" (the hit point, default
+        /// the object's position); "pointer" alone: nothing.
+        /// </summary>
+        private void Pointer(string rest)
+        {
+            string[] words = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                Physics.SetPointerHit(null, Vector3.zero, Vector3.zero);
+                return;
+            }
+            GameObject go = Find(words[0]);
+            Collider collider = go == null ? null : go.GetComponent<Collider>();
+            if (collider == null)
+            {
+                output.WriteLine("[Player] no collider at " + words[0]);
+                return;
+            }
+            Vector3 point = words.Length >= 4
+                ? new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture))
+                : go.transform.position;
+            Physics.SetPointerHit(collider, point, Vector3.up);
+        }
+
         private void WithObject(string path, Action<GameObject> action)
         {
-            GameObject go = Host.FindByPath(path);
+            GameObject go = Find(path);
             if (go == null)
             {
                 output.WriteLine("[Player] no object " + path);
@@ -107,7 +212,7 @@ namespace Player
         {
             if (path.Length > 0)
             {
-                GameObject go = Host.FindByPath(path);
+                GameObject go = Find(path);
                 if (go == null)
                 {
                     output.WriteLine("[Player] no object " + path);

@@ -107,7 +107,7 @@ namespace UnityEngine
             return null;
         }
 
-        // Placeholders add a missing stand-in component when code asks for it.
+        // Placeholders add a missing stand-in component when code asks for it (GetComponentsInChildren too: on the object itself).
         internal bool CanGrow(Type type)
         {
             return IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
@@ -190,6 +190,7 @@ namespace UnityEngine
             foreach (GameObject go in Walk(includeInactive))
                 foreach (Component c in go.components)
                     if (c is T found && !c.isDestroyed) result.Add(found);
+            if (result.Count == 0 && CanGrow(typeof(T)) && AddComponent(typeof(T)) is T grown) result.Add(grown);
             return result.ToArray();
         }
 

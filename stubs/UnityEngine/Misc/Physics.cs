@@ -1,20 +1,44 @@
-// Stand-in for UnityEngine.Physics (Unity engine): plain; there is no physics world, so no ray hits anything.
+// Stand-in for UnityEngine.Physics (Unity engine): plain; there is no physics world, so a ray hits only what the host reports under the pointer.
 namespace UnityEngine
 {
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
+        private static Collider pointerCollider;
+        private static Vector3 pointerPoint;
+        private static Vector3 pointerNormal;
+
+        /// <summary>
+        /// The host reports the collider under the pointer, with the point and normal of the hit (null: nothing).
+        /// Rays (Raycast with a Ray) hit it while its object is active; nothing else is ever hit.
+        /// </summary>
+        public static void SetPointerHit(Collider collider, Vector3 point, Vector3 normal)
+        {
+            pointerCollider = collider;
+            pointerPoint = point;
+            pointerNormal = normal;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            if (pointerCollider == null || !pointerCollider.gameObject.activeInHierarchy)
+            {
+                hitInfo = default(RaycastHit);
+                return false;
+            }
+            hitInfo = new RaycastHit(pointerCollider, pointerPoint, pointerNormal, Vector3.Distance(ray.origin, pointerPoint));
+            return true;
+        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
+            if (Raycast(ray, out hitInfo) && hitInfo.distance <= maxDistance) return true;
             hitInfo = default(RaycastHit);
             return false;
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = default(RaycastHit);
-            return false;
+            return Raycast(ray, out hitInfo, maxDistance);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)

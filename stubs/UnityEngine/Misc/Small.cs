@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Light, TextMesh, QualitySettings, GUI, GUILayout and GUILayoutOption (Unity engine): plain; values are kept, nothing is drawn.
+// Stand-in for UnityEngine.Light, TextMesh, QualitySettings, GUI, GUILayout and GUILayoutOption (Unity engine): plain; values are kept, nothing is drawn; a GUI button is pressed only when the host names it.
 namespace UnityEngine
 {
     public class Light : Behaviour { }
@@ -20,12 +20,20 @@ namespace UnityEngine
 
     public class GUILayoutOption { }
 
-    /// <summary>Immediate-mode GUI: nothing is drawn and no button is ever pressed.</summary>
+    /// <summary>Immediate-mode GUI: nothing is drawn; a button is pressed only when the host names its text.</summary>
     public static class GUI
     {
         public static Color color = Color.white;
 
-        public static bool Button(Rect position, string text) { return false; }
+        /// <summary>The text of the button the user presses in the next OnGUI (set by the host), or null.</summary>
+        public static string PendingPress { get; set; }
+
+        public static bool Button(Rect position, string text)
+        {
+            if (PendingPress == null || PendingPress != text) return false;
+            PendingPress = null;
+            return true;
+        }
         public static void Label(Rect position, string text) { }
     }
 

@@ -58,6 +58,15 @@ public class AskDeletWindow : ModelZipUIViewBase
 	}
 
 
+	/// <summary>
+	/// UI_SHOW hands the confirm action in as the show callback: it is kept for Button_ok, not run on show.
+	/// </summary>
+	public override void ShowView (System.Action _action = null)
+	{
+		base.ShowView (null);
+		ConfirmButtonAction = _action;
+	}
+
 	public override void Dispose ()
 	{
 		base.Dispose ();

@@ -94,7 +94,7 @@ public class ReadZipAssetWindow : ModelZipUIViewBase
                 isLoading = false;
                 MonoSingleton<UIManager>.Instance.HideUI("ReadZipAssetWindow");
             });
-            tempUnzipPath = null;
+            SimpleContext.Get<IZIP>().LoadZipTempPath = null;
         }
     }
 

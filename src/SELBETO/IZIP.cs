@@ -17,7 +17,7 @@ namespace SELBETO
 
         string GetCurZipFileName { get; }
 
-        string LoadZipTempPath { get; }
+        string LoadZipTempPath { get; set; }
 
         void Init();
 

@@ -26,12 +26,11 @@ namespace Player
             }
             var scene = new StartScene();
 
-            // The orbit camera of the scene; it wakes after the install, whose touch event it reads.
+            // The main camera of the scene is there when the install wakes (Camera.main finds it); its orbit
+            // view wakes after the install, whose touch event it reads.
             var camera = new GameObject("Main Camera");
-            camera.SetActive(false);
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
-            camera.AddComponent<SELBETO.CameraControl.CameraRotateView>();
             new GameObject("EventSystem").AddComponent<EventSystem>();
             var canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();
@@ -50,8 +49,44 @@ namespace Player
             gameRoot.SceneName = sceneId;
             gameRoot.ShowLog = true;
             scene.Root.SetActive(true);
-            camera.SetActive(true);
+            camera.AddComponent<SELBETO.CameraControl.CameraRotateView>();
+            if (sceneId == "ARConfigScene")
+            {
+                AddARTargetImageTool(canvas);
+            }
             return scene;
+        }
+
+        /// <summary>
+        /// The AR config scene also holds the target the model is fitted on (ARImageTarget, its image on a quad) and
+        /// the AR target image tool window (a placeholder for its art) whose sliders and buttons are wired to it.
+        /// </summary>
+        private static void AddARTargetImageTool(GameObject canvas)
+        {
+            var target = new GameObject("ARImageTarget");
+            var quad = new GameObject("Quad");
+            quad.transform.SetParent(target.transform, false);
+            var window = new GameObject("ARTargetImageToolWindow");
+            window.IsPlaceholder = true;
+            window.transform.SetParent(canvas.transform, false);
+            var tool = window.AddComponent<ARTargetImageToolWindow>();
+            tool.targetImageQuadMat = quad.AddComponent<MeshRenderer>();
+            Action<string, Action<Slider>> slider = (path, set) =>
+            {
+                Slider s = window.transform.Find("Panel_editor/" + path).GetComponent<Slider>();
+                s.onValueChanged.AddListener(v => set(s));
+            };
+            slider("Panel_scale/Slider_scale", tool.SetScale);
+            slider("Panel_postion/Slider_X", tool.SetPostionX);
+            slider("Panel_postion/Slider_Y", tool.SetPostionY);
+            slider("Panel_postion/Slider_Z", tool.SetPostionZ);
+            slider("Panel_rotation/Slider_X", tool.SetRotationX);
+            slider("Panel_rotation/Slider_Y", tool.SetRotationY);
+            slider("Panel_rotation/Slider_Z", tool.SetRotationZ);
+            window.transform.Find("Button_target").GetComponent<Button>().onClick.AddListener(() => tool.LoadTexture());
+            window.transform.Find("Button_load").GetComponent<Button>().onClick.AddListener(tool.LoadModle);
+            window.transform.Find("Button_auto").GetComponent<Button>().onClick.AddListener(tool.ButtonAuto);
+            window.transform.Find("Button_save").GetComponent<Button>().onClick.AddListener(tool.ButtonSave);
         }
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace SELBETO
 {
     /// <summary>
-    /// 图片跟踪器：保存已加载的识别图；宿主报告识别到某张图时调用其 OnFound
+    /// 图片跟踪器：保存已加载的识别图；宿主报告识别到某张图时调用其 OnFound，之后每帧以摄像头前的位姿（单位矩阵）调用其 OnTracking
     /// </summary>
     public class EasyImageTrackerBehaviour : MonoBehaviour
     {
@@ -22,6 +22,7 @@ namespace SELBETO
         /// </summary>
         private readonly List<EasyImageTargetController> targets = new List<EasyImageTargetController>();
         private bool tracking;
+        private EasyImageTargetController found;
 
         public CenterMode CenterTarget { private get; set; }
 
@@ -30,6 +31,14 @@ namespace SELBETO
         private void Start()
         {
             StartTracker();
+        }
+
+        private void Update()
+        {
+            if (tracking && found != null)
+            {
+                found.OnTracking(Matrix4x4.identity);
+            }
         }
 
         public void StartTracker()
@@ -97,6 +106,7 @@ namespace SELBETO
             {
                 if (_target != null && _target.TargetName == targetName)
                 {
+                    found = _target;
                     _target.OnFound();
                     return;
                 }

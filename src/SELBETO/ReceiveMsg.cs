@@ -126,9 +126,9 @@ namespace SELBETO
         /// 移动端 设置模型加载的缩放大小
         /// </summary>
         /// <param name="size"></param>
-        public void SetLoadSize(float size)
+        public void SetLoadSize(string size)
         {
-            initSize = size;
+            initSize = float.Parse(size);
         }
 
         public void ShowAR()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): working replacement; prefabs load as placeholders, data assets from the files in Application's Resources folder.
+// Stand-in for UnityEngine.Resources (Unity engine): working replacement; prefabs load as placeholders (a .prefab text file names the project components on them), data assets from the files in Application's Resources folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,15 +75,16 @@ namespace UnityEngine
             string name = AssetFactory.AssetName(path);
             Func<byte[]> read = null;
             if (file != null) read = () => File.ReadAllBytes(file);
-            return AssetFactory.Load(type, name, file == null ? null : Path.GetExtension(file), read, () => Template(path, name));
+            return AssetFactory.Load(type, name, file == null ? null : Path.GetExtension(file), read, () => Template(path, name, file));
         }
 
-        private static GameObject Template(string path, string name)
+        private static GameObject Template(string path, string name, string file)
         {
             string key = path.ToLowerInvariant();
             GameObject go;
             if (templates.TryGetValue(key, out go) && go != null) return go;
-            go = PlaceholderFactory.Create(name);
+            bool layout = file != null && string.Equals(Path.GetExtension(file), ".prefab", StringComparison.OrdinalIgnoreCase);
+            go = layout ? PlaceholderFactory.Create(name, File.ReadAllText(file)) : PlaceholderFactory.Create(name);
             templates[key] = go;
             return go;
         }

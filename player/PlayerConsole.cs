@@ -81,6 +81,42 @@ namespace Player
                         Host.RunFrame();
                         break;
                     }
+                case "show":
+                    {
+                        // As the program's callers show a window: its CustomUIClass name, with data when given.
+                        string name = words.Length > 1 ? words[1] : "";
+                        object message = words.Length > 2 ? new SELBETO.MessageData<object, object>(name, words[2]) : (object)name;
+                        try
+                        {
+                            SELBETO.ManagerCenter.Dispatch(0, "UI_SHOW", message);
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogError(e.ToString());
+                        }
+                        Host.RunFrame();
+                        break;
+                    }
+                case "place":
+                    {
+                        // Adds the project's component of that name to the object at PATH, or to a new object.
+                        Type type = typeof(GameRoot).Assembly.GetTypes().FirstOrDefault(
+                            t => t.Name == (words.Length > 1 ? words[1] : "") && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+                        if (type == null)
+                        {
+                            output.WriteLine("[Player] no component " + rest);
+                            break;
+                        }
+                        GameObject go = words.Length > 2 ? Host.FindByPath(words[2]) : new GameObject(type.Name);
+                        if (go == null)
+                        {
+                            output.WriteLine("[Player] no object " + words[2]);
+                            break;
+                        }
+                        go.AddComponent(type);
+                        Host.RunFrame();
+                        break;
+                    }
                 case "choose":
                     FileDialogHost.PendingChoice = rest;
                     break;

@@ -35,20 +35,30 @@ namespace UnityEngine
         }
 
         // "Root/Child/Grandchild": the first root with that name, inactive objects included; null if none.
+        // A name ending in [N] is the N-th object of that name among its siblings (from 1), e.g. "Button(Clone)[3]".
         public static GameObject FindByPath(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            string trimmed = path.Trim('/');
-            int slash = trimmed.IndexOf('/');
-            string rootName = slash < 0 ? trimmed : trimmed.Substring(0, slash);
-            foreach (GameObject root in roots)
+            IEnumerable<Transform> candidates = roots.FindAll(go => !go.isDestroyed).ConvertAll(go => go.transformRef);
+            Transform found = null;
+            foreach (string part in path.Trim('/').Split('/'))
             {
-                if (root.isDestroyed || root.name != rootName) continue;
-                if (slash < 0) return root;
-                Transform t = root.transformRef.FindPath(trimmed.Substring(slash + 1), false);
-                return t == null ? null : t.gameObjectRef;
+                string name = part;
+                int nth = 1;
+                int open = part.LastIndexOf('[');
+                if (part.EndsWith("]") && open > 0 && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out nth))
+                {
+                    name = part.Substring(0, open);
+                }
+                found = null;
+                foreach (Transform t in candidates)
+                {
+                    if (t.gameObjectRef.name == name && --nth == 0) { found = t; break; }
+                }
+                if (found == null) return null;
+                candidates = found.children;
             }
-            return null;
+            return found.gameObjectRef;
         }
 
         public static void RunFrames(int n)

@@ -203,8 +203,10 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
+        // Below a placeholder, a missing child is created (named Child0, Child1, ...).
         public Transform GetChild(int index)
         {
+            while (index >= children.Count && gameObjectRef.IsPlaceholder) GrowChild("Child" + children.Count);
             if (index < 0 || index >= children.Count) throw new IndexOutOfRangeException("Transform child out of bounds");
             return children[index];
         }

@@ -67,7 +67,19 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content { get; set; }
-        public Scrollbar verticalScrollbar { get; set; }
+        private Scrollbar m_VerticalScrollbar;
+
+        /// <summary>On a placeholder (an asset without its art) a child "Scrollbar Vertical" is made, as the prefab would have one.</summary>
+        public Scrollbar verticalScrollbar
+        {
+            get
+            {
+                if (m_VerticalScrollbar == null && gameObject.IsPlaceholder)
+                    m_VerticalScrollbar = transform.Find("Scrollbar Vertical").GetComponent<Scrollbar>();
+                return m_VerticalScrollbar;
+            }
+            set { m_VerticalScrollbar = value; }
+        }
         /// <summary>Scrolling speed; kept, the content does not move by itself.</summary>
         public Vector2 velocity { get; set; }
     }

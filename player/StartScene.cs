@@ -15,8 +15,9 @@ namespace Player
 
         public bool Quit { get { return Host.QuitRequested; } }
 
-        /// <summary>Builds the start scene for the named install component and scene id, as Unity loads it.</summary>
-        public static StartScene Open(string installClass, string sceneId)
+        /// <summary>Builds the start scene for the named install component and scene id, as Unity loads it;
+        /// "field=value" sets a scene field of the install component (as the scene file does).</summary>
+        public static StartScene Open(string installClass, string sceneId, params string[] installFields)
         {
             Type installType = typeof(GameRoot).Assembly.GetTypes()
                 .FirstOrDefault(t => t.Name == installClass && typeof(GameInstallBase).IsAssignableFrom(t));
@@ -41,6 +42,16 @@ namespace Player
             scene.Root = new GameObject("GameRoot");
             scene.Root.SetActive(false);
             scene.Install = (GameInstallBase)scene.Root.AddComponent(installType);
+            foreach (string field in installFields)
+            {
+                int eq = field.IndexOf('=');
+                System.Reflection.FieldInfo info = installType.GetField(field.Substring(0, Math.Max(eq, 0)));
+                if (info == null)
+                {
+                    throw new ArgumentException("no scene field " + field + " on " + installClass);
+                }
+                info.SetValue(scene.Install, Convert.ChangeType(field.Substring(eq + 1), info.FieldType));
+            }
             var anatomy = scene.Install as AnatomyGameInstall;
             if (anatomy != null)
             {

@@ -339,7 +339,7 @@ public class SelectedObjectWindow : ObjectShowerUIBase
         }
         else
         {
-            EnNameText.text = string.Empty;
+            EnNameText.text = enName;
         }
 
 

@@ -179,6 +179,9 @@ namespace UnityEngine
                 if (c is T found) return found;
             }
             if (CanGrow(typeof(T)) && AddComponent(typeof(T)) is T grown) return grown;
+            // A project view on a child of the prefab: a placeholder child named after its class carries it.
+            if (IsPlaceholder && typeof(MonoBehaviour).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract && !typeof(T).ContainsGenericParameters)
+                return (T)(object)transformRef.Find(typeof(T).Name).gameObjectRef.AddComponent(typeof(T));
             return default(T);
         }
 

@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using Loxodon.Framework.Localizations.Formats.Xml;
 
+[CustomUIClass("TestWorldUI", typeof(TestWorldUI))]
 public class TestWorldUI : VRUIAnimBaseView
 {
     public TestWorldUI() : base()

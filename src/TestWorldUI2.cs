@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using Loxodon.Framework.Localizations.Formats.Xml;
 
+[CustomUIClass("TestWorldUI2", typeof(TestWorldUI2))]
 public class TestWorldUI2 : VRUIAnimBaseView
 {
     public TestWorldUI2() : base()

@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using Loxodon.Framework.Localizations.Formats.Xml;
 
+[CustomUIClass("TestWorldUIBack", typeof(TestWorldUIBack))]
 public class TestWorldUIBack : VRUIAnimBaseView
 {
     public TestWorldUIBack() : base()

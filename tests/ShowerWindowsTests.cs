@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using EnhancedUI.EnhancedScroller;
+using SELBETO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class ShowerWindowsTests
+    {
+        private const string Bar = "UIManager/UICanvas(Clone)/FixedRoot/RightToolBar/Button_big(Clone)";
+        private const string Normal = "UIManager/UICanvas(Clone)/NormalRoot/";
+        private const string Popup = "UIManager/UICanvas(Clone)/PopupRoot/";
+        private const string Selected = Normal + "SelectedObjectWindow/";
+
+        private static PlayerSession Shower()
+        {
+            var session = new PlayerSession("GameInstall", "AtatomyShower", "avideoAssetInstall=true");
+            session.Input("frames 60");
+            return session;
+        }
+
+        private static IShowObjectView Part(string id)
+        {
+            return ShowObjectManager.Instance.GetObjectView(id);
+        }
+
+        [Fact]
+        public void ShowerLoadsTheEyeModelAndItsRightToolBarActs()
+        {
+            using (var session = Shower())
+            {
+                Assert.Contains("生成模型完毕", session.Log);
+                Assert.NotNull(Host.FindByPath("EyeModel/EyeBall_1/Cornea_2"));
+                session.Input("click " + Bar + "[5]");
+                Assert.True(ShowObjectManager.Instance.IsDisassemble);
+                session.Input("click " + Bar + "[6]", "click EyeModel/Lens_4");
+                Assert.False(Part("Lens").State);
+                session.Input("click " + Bar + "[3]");
+                Assert.True(Part("Lens").State);
+                session.Input("click " + Bar + "[7]", "frames 3");
+                Assert.NotNull(Host.FindByPath(Normal + "ImageShowWinow"));
+            }
+        }
+
+        [Fact]
+        public void LeftBarOpensTheObjectTreeWithTheTopParts()
+        {
+            using (var session = Shower())
+            {
+                session.Input("click " + Normal + "ModelLeftControlBar/Button_目录");
+                Assert.NotNull(Host.FindByPath(Normal + "ShowObjectTreeMenu/Content/ModelTreeButton(Clone)[2]"));
+                Assert.Null(Host.FindByPath(Normal + "ShowObjectTreeMenu/Content/ModelTreeButton(Clone)[3]"));
+            }
+        }
+
+        [Fact]
+        public void SelectedObjectWindowShowsThePartItsMediaAndSignLabel()
+        {
+            using (var session = Shower())
+            {
+                session.Input("click EyeModel/EyeBall_1/Cornea_2");
+                Assert.Equal("角膜", Host.FindByPath(Selected + "NameText").GetComponent<Text>().text);
+                Assert.Equal("Cornea", Host.FindByPath(Selected + "NameEnText").GetComponent<Text>().text);
+                session.Input("click " + Selected + "Button_语音", "click " + Selected + "Button_视频",
+                    "click " + Selected + "Button_图片", "click " + Selected + "Toggle_标注", "frames 2");
+                Assert.DoesNotContain("音频不存在", session.Log);
+                Assert.Contains("视频地址：StreamingAssets/EyeModel/Media/Cornea.mp4", session.Log);
+                Assert.NotNull(Host.FindByPath(Popup + "ImagePreviewPage"));
+                Assert.NotNull(Host.FindByPath("EyeModel/EyeBall_1/Cornea_2/SignLabel(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void SavedViewKeepsHiddenPartsAndComesBack()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "shower-views-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", folder);
+            try
+            {
+                using (var session = Shower())
+                {
+                    string views = Normal + "ModelViewWindow/";
+                    session.Input("click EyeModel/Lens_4", "click " + Selected + "Toggle_隐藏", "click " + Bar + "[10]",
+                        "click " + views + "Button_添加", "frames 2",
+                        "type " + Popup + "SaveImageWinow/InputField 无晶状体", "click " + Popup + "SaveImageWinow/Button-确定");
+                    string saved = File.ReadAllText(Path.Combine(folder, "ViewData", "EyeModel.json"));
+                    Assert.Contains("\"Name\":\"无晶状体\"", saved);
+                    Assert.Contains("\"HideObjects\":\"4\"", saved);
+                    session.Input("click " + Bar + "[1]");
+                    Assert.True(Part("Lens").State);
+                    session.Input("click " + views + "ThumbImagePanel(Clone)/Button_Preview");
+                    Assert.False(Part("Lens").State);
+                    Assert.True(Part("Cornea").State);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", null);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Theory]
+        [InlineData("show AboutUsWindow", "AboutUsWindow")]
+        [InlineData("show TopBar", "TopBar")]
+        [InlineData("show VideoPlayerWindow StreamingAssets/EyeModel/Media/Cornea.mp4", "VideoPlayerWindow")]
+        [InlineData("show ImagePreviewPage EyeModel/Media/Cornea.png", "ImagePreviewPage/ImagePreviewPanel")]
+        public void WindowsShowByTheirName(string line, string window)
+        {
+            using (var session = Shower())
+            {
+                session.Input(line);
+                GameObject shown = Host.FindByPath(Popup + window) ?? Host.FindByPath(Normal + window)
+                    ?? Host.FindByPath("UIManager/UICanvas(Clone)/FixedRoot/" + window);
+                Assert.True(shown != null && shown.activeInHierarchy, session.Log);
+                Assert.DoesNotContain("[Error]", session.Log);
+            }
+        }
+
+        [Fact]
+        public void ExamWindowJudgesTheChosenOptions()
+        {
+            using (var session = Shower())
+            {
+                var exam = new ExamQuestion();
+                exam.SetData("Exam/EyeExam.json");
+                SimpleContext.Regist(exam);
+                string window = Popup + "QuestonWinow/";
+                session.Input("show QuestonWinow", "toggle " + window + "Toggle(Clone)[1] on",
+                    "click " + window + "Button_确定", "click " + window + "Button_下一题", "click " + window + "Button_上一题");
+                Assert.Contains("答案选择错误！", session.Log);
+                Assert.True(exam.GetQuestionItem(0).IsFinish);
+                Assert.False(exam.GetQuestionItem(0).IsRight);
+                Assert.Equal(0, exam.Num);
+            }
+        }
+
+        [Theory]
+        [InlineData(new[] { 1, 3 }, true)]
+        [InlineData(new[] { 3, 1 }, true)]
+        [InlineData(new[] { 1 }, false)]
+        [InlineData(new[] { 1, 3, 4 }, false)]
+        [InlineData(new[] { 2, 4 }, false)]
+        public void JudgeIsRightOnlyForExactlyTheRightOptions(int[] chosen, bool right)
+        {
+            var item = new QuestionItem(new ExaminationInfo { RightOption = new List<int> { 1, 3 } });
+            foreach (int option in chosen)
+            {
+                item.AddOption(option);
+            }
+            item.Judge();
+            Assert.True(item.IsFinish);
+            Assert.Equal(right, item.IsRight);
+        }
+
+        [Fact]
+        public void TreeMenuExpandInsertsChildrenAfterTheRowAndCollapseRemovesThem()
+        {
+            using (new PlayerSession("GameInstall", "AtatomyShower"))
+            {
+                var scroller = new GameObject("Scroller").AddComponent<EnhancedScroller>();
+                var controller = new TreeMenuController();
+                controller.OnInit(new GameObject("Row").AddComponent<EnhancedScrollerCellView>(), scroller);
+                var eye = new TreeMenuDataBase("EyeBall", "眼球壁");
+                eye.ChildData = new List<IModeData> { new TreeMenuDataBase("Cornea", "角膜"), new TreeMenuDataBase("Sclera", "巩膜") };
+                var lens = new TreeMenuDataBase("Lens", "晶状体");
+                lens.ChildData = new List<IModeData>();
+                controller.LoadData<IModeData, SELBETO.TreeMenu.TreeCellMenuData>(new List<IModeData> { eye, lens });
+
+                var children = controller.InsertData<IModeData, SELBETO.TreeMenu.TreeCellMenuData>(eye.ChildData, 0, 1);
+                Assert.Equal(4, controller.GetNumberOfCells(scroller));
+                Assert.Equal(new[] { 1, 2 }, children.ConvertAll(c => c.Index));
+
+                controller.RemoveData(children);
+                Assert.Equal(2, controller.GetNumberOfCells(scroller));
+            }
+        }
+
+        [Theory]
+        [InlineData("place TreeMenuContoller", "2")]
+        [InlineData("place Test3DU", "TestWorldUI  ")]
+        public void ProjectTestComponentsRunWhenPlaced(string line, string logged)
+        {
+            using (var session = Shower())
+            {
+                session.Input(line, "key Alpha1", "frames 1");
+                Assert.Contains(logged + Environment.NewLine, session.Log);
+            }
+        }
+    }
+}

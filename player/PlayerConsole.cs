@@ -104,6 +104,42 @@ namespace Player
                         Host.RunFrame();
                         break;
                     }
+                case "show":
+                    {
+                        // As the program's callers show a window: its CustomUIClass name, with data when given.
+                        string name = words.Length > 1 ? words[1] : "";
+                        object message = words.Length > 2 ? new SELBETO.MessageData<object, object>(name, words[2]) : (object)name;
+                        try
+                        {
+                            SELBETO.ManagerCenter.Dispatch(0, "UI_SHOW", message);
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogError(e.ToString());
+                        }
+                        Host.RunFrame();
+                        break;
+                    }
+                case "place":
+                    {
+                        // Adds the project's component of that name to the object at PATH, or to a new object.
+                        Type type = typeof(GameRoot).Assembly.GetTypes().FirstOrDefault(
+                            t => t.Name == (words.Length > 1 ? words[1] : "") && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+                        if (type == null)
+                        {
+                            output.WriteLine("[Player] no component " + rest);
+                            break;
+                        }
+                        GameObject go = words.Length > 2 ? Host.FindByPath(words[2]) : new GameObject(type.Name);
+                        if (go == null)
+                        {
+                            output.WriteLine("[Player] no object " + words[2]);
+                            break;
+                        }
+                        go.AddComponent(type);
+                        Host.RunFrame();
+                        break;
+                    }
                 case "choose":
                     FileDialogHost.PendingChoice = rest;
                     break;
@@ -122,24 +158,6 @@ namespace Player
                         foreach (KeyCode k in keys) Input.SetKey(k, false);
                         break;
                     }
-                case "show":
-                    SELBETO.ManagerCenter.Dispatch(0, "UI_SHOW", rest);
-                    Host.RunFrame();
-                    break;
-                case "place":
-                    {
-                        int cut = rest.LastIndexOf(' ');
-                        string className = rest.Substring(cut + 1);
-                        Type type = typeof(GameRoot).Assembly.GetTypes().FirstOrDefault(t => t.Name == className
-                            && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
-                        if (type == null)
-                        {
-                            output.WriteLine("[Player] no component class " + className);
-                            break;
-                        }
-                        WithObject(cut < 0 ? "" : rest.Substring(0, cut), go => go.AddComponent(type));
-                        break;
-                    }
                 case "gui":
                     GUI.PendingPress = rest;
                     Host.RunFrame();
@@ -150,40 +168,6 @@ namespace Player
                     break;
             }
             return !Host.QuitRequested;
-        }
-
-        /// <summary>
-        /// The object at PATH; a segment NAME[N] is the N-th (from 0) child of that name.
-        /// </summary>
-        private static GameObject Find(string path)
-        {
-            if (!path.Contains("["))
-            {
-                return Host.FindByPath(path);
-            }
-            string[] parts = path.Trim('/').Split('/');
-            GameObject go = Host.FindByPath(parts[0]);
-            for (int i = 1; i < parts.Length && go != null; i++)
-            {
-                string name = parts[i];
-                int index = 0;
-                int open = name.LastIndexOf('[');
-                if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index))
-                {
-                    name = name.Substring(0, open);
-                }
-                Transform found = null;
-                for (int c = 0; c < go.transform.childCount && found == null; c++)
-                {
-                    Transform child = go.transform.GetChild(c);
-                    if (child.name == name && index-- == 0)
-                    {
-                        found = child;
-                    }
-                }
-                go = found == null ? null : found.gameObject;
-            }
-            return go;
         }
 
         /// <summary>
@@ -198,7 +182,7 @@ namespace Player
                 Physics.SetPointerHit(null, Vector3.zero, Vector3.zero);
                 return;
             }
-            GameObject go = Find(words[0]);
+            GameObject go = Host.FindByPath(words[0]);
             Collider collider = go == null ? null : go.GetComponent<Collider>();
             if (collider == null)
             {
@@ -213,7 +197,7 @@ namespace Player
 
         private void WithObject(string path, Action<GameObject> action)
         {
-            GameObject go = Find(path);
+            GameObject go = Host.FindByPath(path);
             if (go == null)
             {
                 output.WriteLine("[Player] no object " + path);
@@ -227,7 +211,7 @@ namespace Player
         {
             if (path.Length > 0)
             {
-                GameObject go = Find(path);
+                GameObject go = Host.FindByPath(path);
                 if (go == null)
                 {
                     output.WriteLine("[Player] no object " + path);

@@ -85,7 +85,7 @@ namespace Tests
         {
             using (var s = Loaded())
             {
-                s.Input("click " + Rows + "[0]", "click " + Normal + "ModelInfoEditorToolBar/Button_隐藏选择", "frames 10");
+                s.Input("click " + Rows + "[1]", "click " + Normal + "ModelInfoEditorToolBar/Button_隐藏选择", "frames 10");
                 Assert.Equal(Vector3.zero, Host.FindByPath("Root/Atrium(Clone)").transform.localScale);
                 s.Input("click " + Normal + "ModelInfoEditorToolBar/Button_后退", "frames 10");
                 Assert.Equal(Vector3.one, Host.FindByPath("Root/Atrium(Clone)").transform.localScale);
@@ -98,7 +98,7 @@ namespace Tests
             using (var s = Loaded())
             {
                 string editor = Popup + "ModelToolInfoEditorWindow/";
-                s.Input("click " + Rows + "[1]", "click " + Normal + "ModelInfoEditorModelInspector/Button_addResumInfo",
+                s.Input("click " + Rows + "[2]", "click " + Normal + "ModelInfoEditorModelInspector/Button_addResumInfo",
                     "click " + Normal + "ModelResumeInfoListPanel/Button_add",
                     "type " + editor + "InputField_nameCN 心室", "type " + editor + "InputField_nameEN Ventricle",
                     "click " + editor + "Button_confirm",
@@ -242,7 +242,7 @@ namespace Tests
             Directory.CreateDirectory(root + "/media");
             File.WriteAllBytes(root + "/media/a.mp3", new byte[] { 0x41, 0x42 });
             using (new PlayerSession("ModelAssetToolGameInstall", "ModelAssetToolScene")
-                .Input("frames 3", "place GameRoot ModelAssetEncry", "choose " + root + "/media/a.mp3", "gui 音频", "frames 10"))
+                .Input("frames 3", "place ModelAssetEncry GameRoot", "choose " + root + "/media/a.mp3", "gui 音频", "frames 10"))
             {
             }
             byte key = 0;

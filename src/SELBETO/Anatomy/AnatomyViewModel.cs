@@ -9,8 +9,8 @@ namespace SELBETO.Anatomy
     /// </summary>
     public class AnatomyViewModel : ViewModelBase
     {
-        public string RootPath = string.Empty;
-        public string AuthorID = string.Empty;
+        public string RootPath = PlayerPrefs.GetString("SELBETO.RootPath");
+        public string AuthorID = PlayerPrefs.GetString("SELBETO.AuthorID");
         public string ModelID = string.Empty;
 
         public Vector2 systemToolPos;

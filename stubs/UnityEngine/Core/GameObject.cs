@@ -190,6 +190,7 @@ namespace UnityEngine
             foreach (GameObject go in Walk(includeInactive))
                 foreach (Component c in go.components)
                     if (c is T found && !c.isDestroyed) result.Add(found);
+            if (result.Count == 0 && CanGrow(typeof(T)) && AddComponent(typeof(T)) is T grown) result.Add(grown);
             return result.ToArray();
         }
 

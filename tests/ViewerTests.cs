@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using SELBETO;
+using SELBETO.Anatomy;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The viewer jobs on the model package that ships in StreamingAssets/demo (author demo, model heart).
+    /// RootPath and AuthorID come from PlayerPrefs in a temporary persistent folder.
+    /// </summary>
+    public class ViewerTests : IDisposable
+    {
+        private const string List = "UIManager/UICanvas(Clone)/ModelListPanel(Clone)/Scroll View/Viewport/Content/Button_item(Clone)";
+        private readonly string prefs = Path.Combine(Path.GetTempPath(), "viewer-tests-" + Guid.NewGuid().ToString("N"));
+
+        public ViewerTests()
+        {
+            Directory.CreateDirectory(prefs);
+            File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"),
+                "{\"SELBETO.RootPath\": \"" + Application.streamingAssetsPath.Replace("\\", "/") + "/\", \"SELBETO.AuthorID\": \"demo\"}");
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", prefs);
+            ClearViewModels();
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", null);
+            ClearViewModels();
+            Directory.Delete(prefs, true);
+        }
+
+        private static void ClearViewModels()
+        {
+            AssetBundle.UnloadAllAssetBundles(true);
+            ((IDictionary)typeof(ViewModelBinder).GetField("dicViewModel", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
+
+        /// <summary>Opens the model list and clicks the heart button: AnatomyScene loads the package.</summary>
+        private static PlayerSession OpenHeart()
+        {
+            var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene");
+            session.Input("frames 30", "click " + List, "frames 60");
+            return session;
+        }
+
+        [Fact]
+        public void ModelListShowsOneButtonPerEntryAndOpensTheModel()
+        {
+            using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))
+            {
+                session.Input("frames 30");
+                GameObject button = Host.FindByPath(List);
+                Assert.Equal("Heart", button.GetComponentInChildren<UnityEngine.UI.Text>().text);
+                Assert.NotNull(button.transform.Find("icon").GetComponent<UnityEngine.UI.Image>().sprite);
+                session.Input("click " + List, "frames 60");
+                Assert.Contains("卸载场景：AnatomyExamineScene", session.Log);
+                Assert.False(Host.FindByPath("UIManager/UICanvas(Clone)/ModelListPanel(Clone)").activeSelf);
+            }
+        }
+
+        [Fact]
+        public void ViewerLoadsThePackageWithItsPartsAndTables()
+        {
+            using (var session = OpenHeart())
+            {
+                Assert.NotNull(Host.FindByPath("Root/Atrium(Clone)"));
+                Assert.NotNull(Host.FindByPath("Root/Ventricle(Clone)"));
+                ModelShowerBase shower = AnatomyManager.Instance.CurrentModelControl;
+                Assert.IsType<AnatomyModelShower>(shower);
+                Assert.Equal("R1", shower.ModelRealtaionInfoList.GetResumeID("Atrium(Clone)"));
+                Assert.Equal("Heart", ViewModelBinder.Get<AnatomyViewModel>().ModelInfo.Value.NameEN);
+                Assert.NotNull(Host.FindByPath("UIManager/UICanvas(Clone)/NormalRoot/AnatomyInfoPanel"));
+            }
+        }
+    }
+}

@@ -48,6 +48,64 @@ namespace Tests
             return session;
         }
 
+        private const string Info = "UIManager/UICanvas(Clone)/NormalRoot/AnatomyInfoPanel/";
+        private const string Buttons = "UIManager/UICanvas(Clone)/NormalRoot/AnatomyModelButton/";
+
+        private static GameObject Part(string name)
+        {
+            return Host.FindByPath("Root/" + name + "(Clone)");
+        }
+
+        /// <summary>A click on a part as the ray caster reports it.</summary>
+        private static void ClickPart(string name)
+        {
+            SimpleContext.Get<RayCast>().ClickEvent(name == null ? null : Part(name));
+        }
+
+        [Fact]
+        public void ClickSelectsOnePartAndTheInfoPanelShowsItsResume()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                AnatomyViewModel vm = ViewModelBinder.Get<AnatomyViewModel>();
+                Assert.Equal("Atrium", vm.ModelInfo.Value.NameEN);
+                Assert.Equal("The atrium receives blood.", vm.ModelInfo.Value.Resume);
+                Assert.Contains("Atrium", Host.FindByPath(Info + "NameCN").GetComponent<UnityEngine.UI.Text>().text);
+                ClickPart("Ventricle");
+                Assert.Single(vm.CurrentSelectedAnatomyModelViews.Value);
+                Assert.Equal("Ventricle(Clone)", vm.CurrentSelectedAnatomyModelViews.Value[0].ID);
+                Assert.True(((AnatomyModelView)vm.CurrentSelectedAnatomyModelViews.Value[0]).HightlightState);
+            }
+        }
+
+        [Fact]
+        public void MultiSelectToggleKeepsEarlierParts()
+        {
+            using (var session = OpenHeart())
+            {
+                session.Input("toggle " + Buttons + "Toggle_多选 on");
+                ClickPart("Atrium");
+                ClickPart("Ventricle");
+                Assert.Equal(2, ViewModelBinder.Get<AnatomyViewModel>().CurrentSelectedCount.Value);
+            }
+        }
+
+        [Fact]
+        public void HideSelectionThenUndoShowsThePartAgain()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_隐藏选择");
+                Assert.Equal(Vector3.zero, Part("Atrium").transform.localScale);
+                Assert.Equal(Vector3.one, Part("Ventricle").transform.localScale);
+                // The undo button shows only for the types that RightUIBtnActive enables; it calls this.
+                SimpleContext.Get<AnatomyUIController>().Undo();
+                Assert.Equal(Vector3.one, Part("Atrium").transform.localScale);
+            }
+        }
+
         [Fact]
         public void ModelListShowsOneButtonPerEntryAndOpensTheModel()
         {

@@ -107,6 +107,84 @@ namespace Tests
         }
 
         [Fact]
+        public void IsolateHidesEveryOtherPart()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_孤立选择");
+                Assert.Equal(Vector3.one, Part("Atrium").transform.localScale);
+                Assert.Equal(Vector3.zero, Part("Ventricle").transform.localScale);
+            }
+        }
+
+        [Fact]
+        public void TransparentSelectionAndOthersSwapInTheXrayMaterial()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_透明其他");
+                Assert.Same(AnatomyModelView.XrayMat, Part("Ventricle").GetComponent<Renderer>().sharedMaterial);
+                Assert.NotSame(AnatomyModelView.XrayMat, Part("Atrium").GetComponent<Renderer>().sharedMaterial);
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_透明选择");
+                Assert.Same(AnatomyModelView.XrayMat, Part("Atrium").GetComponent<Renderer>().sharedMaterial);
+            }
+        }
+
+        [Fact]
+        public void InvertSelectsTheOtherParts()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_反选其他");
+                AnatomyViewModel vm = ViewModelBinder.Get<AnatomyViewModel>();
+                Assert.Equal("Ventricle(Clone)", Assert.Single(vm.CurrentSelectedAnatomyModelViews.Value).ID);
+            }
+        }
+
+        [Fact]
+        public void ResetShowsEveryPartAndEmptiesTheUndoList()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_孤立选择");
+                session.Input("click " + Buttons + "Button_重置");
+                Assert.Equal(Vector3.one, Part("Ventricle").transform.localScale);
+                Assert.Equal(-1, ViewModelBinder.Get<AnatomyViewModel>().CmdStackCount.Value);
+            }
+        }
+
+        [Fact]
+        public void FocusMovesTheCameraPivotToTheSelectedPart()
+        {
+            using (var session = OpenHeart())
+            {
+                Part("Ventricle").transform.position = new Vector3(3, 0, 0);
+                ClickPart("Ventricle");
+                session.Input("click " + Buttons + "Button_居中", "frames 60");
+                Assert.Equal(3f, Camera.main.transform.parent.position.x, 2);
+            }
+        }
+
+        [Fact]
+        public void DragApartMovesAPartAndUndoPutsItBack()
+        {
+            using (var session = OpenHeart())
+            {
+                session.Input("toggle " + Buttons + "Toggle_拆解 on");
+                Vector3 start = Part("Atrium").transform.position;
+                UnityEngine.EventSystems.UIInput.Drag(Part("Atrium"), new Vector2(200, 0));
+                Assert.NotEqual(start, Part("Atrium").transform.position);
+                SimpleContext.Get<AnatomyUIController>().Undo();
+                Assert.Equal(start, Part("Atrium").transform.position);
+            }
+        }
+
+        [Fact]
         public void ModelListShowsOneButtonPerEntryAndOpensTheModel()
         {
             using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))

@@ -107,10 +107,12 @@ namespace UnityEngine
             return null;
         }
 
-        // Placeholders add a missing stand-in component when code asks for it.
+        // Placeholders add a missing stand-in component when code asks for it; never a Camera, which the code
+        // looks for to learn whether a prefab holds a viewpoint (a blank placeholder has none).
         internal bool CanGrow(Type type)
         {
             return IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
+                && !typeof(Camera).IsAssignableFrom(type)
                 && !type.ContainsGenericParameters && type.Assembly == typeof(GameObject).Assembly;
         }
 

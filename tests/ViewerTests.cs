@@ -185,6 +185,25 @@ namespace Tests
         }
 
         [Fact]
+        public void LinkOpensTheChildModelOnTopAndBackReturnsToTheParent()
+        {
+            using (var session = OpenHeart())
+            {
+                Transform links = Host.FindByPath(Info + "LinkList").transform;
+                Assert.Equal(2, links.childCount);
+                GameObject heartRoot = Part("Atrium").transform.parent.gameObject;
+                links.GetChild(1).GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+                session.Input("frames 30");
+                Assert.Equal(2, ViewModelBinder.Get<AnatomyViewModel>().ModelStackCount.Value);
+                Assert.Equal("Valves", AnatomyManager.Instance.CurrentModelControl.ModelInfomation.NameEN);
+                Assert.False(heartRoot.activeSelf);
+                session.Input("click " + Info + "Button_back", "frames 5");
+                Assert.True(heartRoot.activeSelf);
+                Assert.Equal("Heart", AnatomyManager.Instance.CurrentModelControl.ModelInfomation.NameEN);
+            }
+        }
+
+        [Fact]
         public void ModelListShowsOneButtonPerEntryAndOpensTheModel()
         {
             using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using SELBETO;
@@ -201,6 +202,113 @@ namespace Tests
                 Assert.True(heartRoot.activeSelf);
                 Assert.Equal("Heart", AnatomyManager.Instance.CurrentModelControl.ModelInfomation.NameEN);
             }
+        }
+
+        [Fact]
+        public void ExitLoadsTheCachedModelListAndReloadRunsTheSceneAgain()
+        {
+            using (var session = OpenHeart())
+            {
+                GameObject list = Host.FindByPath("UIManager/UICanvas(Clone)/ModelListPanel(Clone)");
+                session.Input("click " + Info + "Button_Exit", "frames 30");
+                Assert.True(list.activeSelf);
+                Assert.Null(Host.FindByPath("Root"));
+                int opened = session.Log.Split("打开场景：AnatomyExamineScene").Length;
+                ManagerCenter.Dispatch(AreaCode.SCENE, "SCENE_RELOAD", null);
+                session.Input("frames 30");
+                Assert.Equal(opened + 1, session.Log.Split("打开场景：AnatomyExamineScene").Length);
+                Assert.True(session.Log.LastIndexOf("卸载场景：AnatomyExamineScene") < session.Log.LastIndexOf("打开场景：AnatomyExamineScene"));
+                Assert.Same(list, Host.FindByPath("UIManager/UICanvas(Clone)/ModelListPanel(Clone)"));
+            }
+        }
+
+        [Theory]
+        [InlineData("ExamineLoginScene")]
+        [InlineData("OfflineLoginScene")]
+        public void AuthorLoginRefusesWithoutTheKey(string scene)
+        {
+            using (var session = new PlayerSession("AnatomyPCGameInstall", scene))
+            {
+                session.Input("frames 30", "type UIManager/UICanvas(Clone)/LoginPanel(Clone) demo",
+                    "click UIManager/UICanvas(Clone)/LoginPanel(Clone)", "frames 30");
+                Assert.Contains("ExamineLoginScene.Check", session.Log);
+                Assert.DoesNotContain("AnatomyExamineScene", session.Log);
+            }
+        }
+
+        [Fact]
+        public void VersionCheckRefusesWithoutTheVersionFile()
+        {
+            using (var session = new PlayerSession("AnatomyPCGameInstall", "CheckVisionScene"))
+            {
+                session.Input("frames 30");
+                Assert.Contains("版本文件不存在！", session.Log);
+                Assert.DoesNotContain("ExamineLoginScene", session.Log);
+            }
+        }
+
+        [Theory]
+        [InlineData("ANATOMY", typeof(AnatomyModelShower))]
+        [InlineData("SINGLE", typeof(SingleModelShower))]
+        [InlineData("SINGLE_ANATOMY", typeof(SingleModelAnatomyShower))]
+        [InlineData("OVERALLVIEW", typeof(ModelShowerBase))]
+        public void ConfigTypePicksTheShower(string type, Type shower)
+        {
+            string folder = Path.Combine(prefs, "heart" + type);
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "demo", "heart")))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            }
+            string config = Path.Combine(folder, "Config.dat");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("\"ANATOMY\"", "\"" + type + "\""));
+            using (var session = OpenHeart())
+            {
+                AnatomyManager.Instance.Load(folder.Replace("\\", "/"));
+                session.Input("frames 30");
+                Assert.Equal(shower, AnatomyManager.Instance.CurrentModelControl.GetType());
+                Assert.Equal(type, AnatomyManager.Instance.CurrentModelControl.modelType.ToString());
+            }
+        }
+
+        private class Step : IBaseCommand
+        {
+            private readonly List<string> log;
+            private readonly string name;
+            public Step(List<string> log, string name) { this.log = log; this.name = name; }
+            public void Excute() { log.Add("do " + name); }
+            public void Undo() { log.Add("undo " + name); }
+        }
+
+        [Fact]
+        public void UndoRunsNewestFirstAndKeepsTheLastFifty()
+        {
+            ViewModelBinder.Add<AnatomyViewModel>();
+            var commands = new AnatomyCommandMgr(50);
+            var log = new List<string>();
+            for (int i = 1; i <= 52; i++)
+            {
+                commands.Excute(new Step(log, i.ToString()));
+            }
+            Assert.Equal(50, ViewModelBinder.Get<AnatomyViewModel>().CmdStackCount.Value);
+            log.Clear();
+            for (int i = 0; i < 51; i++)
+            {
+                commands.Undo();
+            }
+            Assert.Equal("undo 52", log[0]);
+            Assert.Equal("undo 3", log[49]);
+            Assert.Equal(50, log.Count);
+        }
+
+        [Theory]
+        [InlineData("Atrium(Clone)", "R1")]
+        [InlineData("Valve(Clone)", null)]
+        public void RelationTableGivesTheResumeOfAPart(string part, string resume)
+        {
+            var table = JsonUtility.FromJson<ModelRealtaionInfoList>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "demo", "heart", "table_ModelRealtaionInfo.dat")));
+            table.Init();
+            Assert.Equal(resume, table.GetResumeID(part));
         }
 
         [Fact]

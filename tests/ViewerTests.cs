@@ -312,6 +312,51 @@ namespace Tests
         }
 
         [Fact]
+        public void SystemToolBarHidesTheUiAndShowsItAgain()
+        {
+            using (var session = OpenHeart())
+            {
+                const string hide = "toggle UIManager/UICanvas(Clone)/SystemToolBar(Clone)/Toggle_界面 ";
+                session.Input(hide + "on");
+                Assert.False(Host.FindByPath(Info.TrimEnd('/')).activeSelf);
+                session.Input(hide + "off");
+                Assert.True(Host.FindByPath(Info.TrimEnd('/')).activeSelf);
+            }
+        }
+
+        [Fact]
+        public void SettingsWindowSetsTheBackgroundColour()
+        {
+            using (var session = OpenHeart())
+            {
+                session.Input("click " + Info + "ToolPanel/Button_设置", "frames 5");
+                GameObject bg2 = Host.FindByPath("UIManager/UICanvas(Clone)/PopupRoot/SystemSetWindow/Toggle_Bg2");
+                bg2.GetComponent<UnityEngine.UI.Toggle>().targetGraphic.color = Color.red;
+                session.Input("toggle UIManager/UICanvas(Clone)/PopupRoot/SystemSetWindow/Toggle_Bg2 on");
+                Assert.Equal(Color.red, Camera.main.backgroundColor);
+            }
+        }
+
+        [Fact]
+        public void HelpWindowOpensTheHelpVideo()
+        {
+            UIGlobeVariable.HelpVideoPath = "help.mp4";
+            try
+            {
+                using (var session = OpenHeart())
+                {
+                    session.Input("click " + Info + "ToolPanel/Button_Help", "frames 5",
+                        "click UIManager/UICanvas(Clone)/PopupRoot/HelpWindow/Button_引导视频", "frames 5");
+                    Assert.NotNull(Host.FindByPath("UIManager/UICanvas(Clone)/PopupRoot/VideoPlayerWindow"));
+                }
+            }
+            finally
+            {
+                UIGlobeVariable.Clear();
+            }
+        }
+
+        [Fact]
         public void ModelListShowsOneButtonPerEntryAndOpensTheModel()
         {
             using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))

@@ -107,10 +107,12 @@ namespace UnityEngine
             return null;
         }
 
-        // Placeholders add a missing stand-in component when code asks for it (GetComponentsInChildren too: on the object itself).
+        // Placeholders add a missing stand-in component when code asks for it (GetComponentsInChildren too: on the
+        // object itself); never a Camera, which the code looks for to learn whether a prefab holds a viewpoint.
         internal bool CanGrow(Type type)
         {
             return IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
+                && !typeof(Camera).IsAssignableFrom(type)
                 && !type.ContainsGenericParameters && type.Assembly == typeof(GameObject).Assembly;
         }
 

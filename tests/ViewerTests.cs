@@ -1,0 +1,389 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using SELBETO;
+using SELBETO.Anatomy;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The viewer jobs on the model package that ships in StreamingAssets/demo (author demo, model heart).
+    /// RootPath and AuthorID come from PlayerPrefs in a temporary persistent folder.
+    /// </summary>
+    public class ViewerTests : IDisposable
+    {
+        private const string List = "UIManager/UICanvas(Clone)/ModelListPanel(Clone)/Scroll View/Viewport/Content/Button_item(Clone)";
+        private readonly string prefs = Path.Combine(Path.GetTempPath(), "viewer-tests-" + Guid.NewGuid().ToString("N"));
+
+        public ViewerTests()
+        {
+            Directory.CreateDirectory(prefs);
+            File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"),
+                "{\"SELBETO.RootPath\": \"" + Application.streamingAssetsPath.Replace("\\", "/") + "/\", \"SELBETO.AuthorID\": \"demo\"}");
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", prefs);
+            ClearViewModels();
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", null);
+            ClearViewModels();
+            Directory.Delete(prefs, true);
+        }
+
+        private static void ClearViewModels()
+        {
+            AssetBundle.UnloadAllAssetBundles(true);
+            ((IDictionary)typeof(ViewModelBinder).GetField("dicViewModel", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
+
+        /// <summary>Opens the model list and clicks the heart button: AnatomyScene loads the package.</summary>
+        private static PlayerSession OpenHeart()
+        {
+            var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene");
+            session.Input("frames 30", "click " + List, "frames 60");
+            return session;
+        }
+
+        private const string Info = "UIManager/UICanvas(Clone)/NormalRoot/AnatomyInfoPanel/";
+        private const string Buttons = "UIManager/UICanvas(Clone)/NormalRoot/AnatomyModelButton/";
+
+        private static GameObject Part(string name)
+        {
+            return Host.FindByPath("Root/" + name + "(Clone)");
+        }
+
+        /// <summary>A click on a part as the ray caster reports it.</summary>
+        private static void ClickPart(string name)
+        {
+            SimpleContext.Get<RayCast>().ClickEvent(name == null ? null : Part(name));
+        }
+
+        [Fact]
+        public void ClickSelectsOnePartAndTheInfoPanelShowsItsResume()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                AnatomyViewModel vm = ViewModelBinder.Get<AnatomyViewModel>();
+                Assert.Equal("Atrium", vm.ModelInfo.Value.NameEN);
+                Assert.Equal("The atrium receives blood.", vm.ModelInfo.Value.Resume);
+                Assert.Contains("Atrium", Host.FindByPath(Info + "NameCN").GetComponent<UnityEngine.UI.Text>().text);
+                ClickPart("Ventricle");
+                Assert.Single(vm.CurrentSelectedAnatomyModelViews.Value);
+                Assert.Equal("Ventricle(Clone)", vm.CurrentSelectedAnatomyModelViews.Value[0].ID);
+                Assert.True(((AnatomyModelView)vm.CurrentSelectedAnatomyModelViews.Value[0]).HightlightState);
+            }
+        }
+
+        [Fact]
+        public void MultiSelectToggleKeepsEarlierParts()
+        {
+            using (var session = OpenHeart())
+            {
+                session.Input("toggle " + Buttons + "Toggle_多选 on");
+                ClickPart("Atrium");
+                ClickPart("Ventricle");
+                Assert.Equal(2, ViewModelBinder.Get<AnatomyViewModel>().CurrentSelectedCount.Value);
+            }
+        }
+
+        [Fact]
+        public void HideSelectionThenUndoShowsThePartAgain()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_隐藏选择");
+                Assert.Equal(Vector3.zero, Part("Atrium").transform.localScale);
+                Assert.Equal(Vector3.one, Part("Ventricle").transform.localScale);
+                // The undo button shows only for the types that RightUIBtnActive enables; it calls this.
+                SimpleContext.Get<AnatomyUIController>().Undo();
+                Assert.Equal(Vector3.one, Part("Atrium").transform.localScale);
+            }
+        }
+
+        [Fact]
+        public void IsolateHidesEveryOtherPart()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_孤立选择");
+                Assert.Equal(Vector3.one, Part("Atrium").transform.localScale);
+                Assert.Equal(Vector3.zero, Part("Ventricle").transform.localScale);
+            }
+        }
+
+        [Fact]
+        public void TransparentSelectionAndOthersSwapInTheXrayMaterial()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_透明其他");
+                Assert.Same(AnatomyModelView.XrayMat, Part("Ventricle").GetComponent<Renderer>().sharedMaterial);
+                Assert.NotSame(AnatomyModelView.XrayMat, Part("Atrium").GetComponent<Renderer>().sharedMaterial);
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_透明选择");
+                Assert.Same(AnatomyModelView.XrayMat, Part("Atrium").GetComponent<Renderer>().sharedMaterial);
+            }
+        }
+
+        [Fact]
+        public void InvertSelectsTheOtherParts()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_反选其他");
+                AnatomyViewModel vm = ViewModelBinder.Get<AnatomyViewModel>();
+                Assert.Equal("Ventricle(Clone)", Assert.Single(vm.CurrentSelectedAnatomyModelViews.Value).ID);
+            }
+        }
+
+        [Fact]
+        public void ResetShowsEveryPartAndEmptiesTheUndoList()
+        {
+            using (var session = OpenHeart())
+            {
+                ClickPart("Atrium");
+                session.Input("click " + Info + "Button_孤立选择");
+                session.Input("click " + Buttons + "Button_重置");
+                Assert.Equal(Vector3.one, Part("Ventricle").transform.localScale);
+                Assert.Equal(-1, ViewModelBinder.Get<AnatomyViewModel>().CmdStackCount.Value);
+            }
+        }
+
+        [Fact]
+        public void FocusMovesTheCameraPivotToTheSelectedPart()
+        {
+            using (var session = OpenHeart())
+            {
+                Part("Ventricle").transform.position = new Vector3(3, 0, 0);
+                ClickPart("Ventricle");
+                session.Input("click " + Buttons + "Button_居中", "frames 60");
+                Assert.Equal(3f, Camera.main.transform.parent.position.x, 2);
+            }
+        }
+
+        [Fact]
+        public void DragApartMovesAPartAndUndoPutsItBack()
+        {
+            using (var session = OpenHeart())
+            {
+                session.Input("toggle " + Buttons + "Toggle_拆解 on");
+                Vector3 start = Part("Atrium").transform.position;
+                UnityEngine.EventSystems.UIInput.Drag(Part("Atrium"), new Vector2(200, 0));
+                Assert.NotEqual(start, Part("Atrium").transform.position);
+                SimpleContext.Get<AnatomyUIController>().Undo();
+                Assert.Equal(start, Part("Atrium").transform.position);
+            }
+        }
+
+        [Fact]
+        public void LinkOpensTheChildModelOnTopAndBackReturnsToTheParent()
+        {
+            using (var session = OpenHeart())
+            {
+                Transform links = Host.FindByPath(Info + "LinkList").transform;
+                Assert.Equal(2, links.childCount);
+                GameObject heartRoot = Part("Atrium").transform.parent.gameObject;
+                links.GetChild(1).GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+                session.Input("frames 30");
+                Assert.Equal(2, ViewModelBinder.Get<AnatomyViewModel>().ModelStackCount.Value);
+                Assert.Equal("Valves", AnatomyManager.Instance.CurrentModelControl.ModelInfomation.NameEN);
+                Assert.False(heartRoot.activeSelf);
+                session.Input("click " + Info + "Button_back", "frames 5");
+                Assert.True(heartRoot.activeSelf);
+                Assert.Equal("Heart", AnatomyManager.Instance.CurrentModelControl.ModelInfomation.NameEN);
+            }
+        }
+
+        [Fact]
+        public void ExitLoadsTheCachedModelListAndReloadRunsTheSceneAgain()
+        {
+            using (var session = OpenHeart())
+            {
+                GameObject list = Host.FindByPath("UIManager/UICanvas(Clone)/ModelListPanel(Clone)");
+                session.Input("click " + Info + "Button_Exit", "frames 30");
+                Assert.True(list.activeSelf);
+                Assert.Null(Host.FindByPath("Root"));
+                int opened = session.Log.Split("打开场景：AnatomyExamineScene").Length;
+                ManagerCenter.Dispatch(AreaCode.SCENE, "SCENE_RELOAD", null);
+                session.Input("frames 30");
+                Assert.Equal(opened + 1, session.Log.Split("打开场景：AnatomyExamineScene").Length);
+                Assert.True(session.Log.LastIndexOf("卸载场景：AnatomyExamineScene") < session.Log.LastIndexOf("打开场景：AnatomyExamineScene"));
+                Assert.Same(list, Host.FindByPath("UIManager/UICanvas(Clone)/ModelListPanel(Clone)"));
+            }
+        }
+
+        [Theory]
+        [InlineData("ExamineLoginScene")]
+        [InlineData("OfflineLoginScene")]
+        public void AuthorLoginRefusesWithoutTheKey(string scene)
+        {
+            using (var session = new PlayerSession("AnatomyPCGameInstall", scene))
+            {
+                session.Input("frames 30", "type UIManager/UICanvas(Clone)/LoginPanel(Clone) demo",
+                    "click UIManager/UICanvas(Clone)/LoginPanel(Clone)", "frames 30");
+                Assert.Contains("ExamineLoginScene.Check", session.Log);
+                Assert.DoesNotContain("AnatomyExamineScene", session.Log);
+            }
+        }
+
+        [Fact]
+        public void VersionCheckRefusesWithoutTheVersionFile()
+        {
+            using (var session = new PlayerSession("AnatomyPCGameInstall", "CheckVisionScene"))
+            {
+                session.Input("frames 30");
+                Assert.Contains("版本文件不存在！", session.Log);
+                Assert.DoesNotContain("ExamineLoginScene", session.Log);
+            }
+        }
+
+        [Theory]
+        [InlineData("ANATOMY", typeof(AnatomyModelShower))]
+        [InlineData("SINGLE", typeof(SingleModelShower))]
+        [InlineData("SINGLE_ANATOMY", typeof(SingleModelAnatomyShower))]
+        [InlineData("OVERALLVIEW", typeof(ModelShowerBase))]
+        public void ConfigTypePicksTheShower(string type, Type shower)
+        {
+            string folder = Path.Combine(prefs, "heart" + type);
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "demo", "heart")))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            }
+            string config = Path.Combine(folder, "Config.dat");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("\"ANATOMY\"", "\"" + type + "\""));
+            using (var session = OpenHeart())
+            {
+                AnatomyManager.Instance.Load(folder.Replace("\\", "/"));
+                session.Input("frames 30");
+                Assert.Equal(shower, AnatomyManager.Instance.CurrentModelControl.GetType());
+                Assert.Equal(type, AnatomyManager.Instance.CurrentModelControl.modelType.ToString());
+            }
+        }
+
+        private class Step : IBaseCommand
+        {
+            private readonly List<string> log;
+            private readonly string name;
+            public Step(List<string> log, string name) { this.log = log; this.name = name; }
+            public void Excute() { log.Add("do " + name); }
+            public void Undo() { log.Add("undo " + name); }
+        }
+
+        [Fact]
+        public void UndoRunsNewestFirstAndKeepsTheLastFifty()
+        {
+            ViewModelBinder.Add<AnatomyViewModel>();
+            var commands = new AnatomyCommandMgr(50);
+            var log = new List<string>();
+            for (int i = 1; i <= 52; i++)
+            {
+                commands.Excute(new Step(log, i.ToString()));
+            }
+            Assert.Equal(50, ViewModelBinder.Get<AnatomyViewModel>().CmdStackCount.Value);
+            log.Clear();
+            for (int i = 0; i < 51; i++)
+            {
+                commands.Undo();
+            }
+            Assert.Equal("undo 52", log[0]);
+            Assert.Equal("undo 3", log[49]);
+            Assert.Equal(50, log.Count);
+        }
+
+        [Theory]
+        [InlineData("Atrium(Clone)", "R1")]
+        [InlineData("Valve(Clone)", null)]
+        public void RelationTableGivesTheResumeOfAPart(string part, string resume)
+        {
+            var table = JsonUtility.FromJson<ModelRealtaionInfoList>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "demo", "heart", "table_ModelRealtaionInfo.dat")));
+            table.Init();
+            Assert.Equal(resume, table.GetResumeID(part));
+        }
+
+        [Fact]
+        public void SystemToolBarHidesTheUiAndShowsItAgain()
+        {
+            using (var session = OpenHeart())
+            {
+                const string hide = "toggle UIManager/UICanvas(Clone)/SystemToolBar(Clone)/Toggle_界面 ";
+                session.Input(hide + "on");
+                Assert.False(Host.FindByPath(Info.TrimEnd('/')).activeSelf);
+                session.Input(hide + "off");
+                Assert.True(Host.FindByPath(Info.TrimEnd('/')).activeSelf);
+            }
+        }
+
+        [Fact]
+        public void SettingsWindowSetsTheBackgroundColour()
+        {
+            using (var session = OpenHeart())
+            {
+                session.Input("click " + Info + "ToolPanel/Button_设置", "frames 5");
+                GameObject bg2 = Host.FindByPath("UIManager/UICanvas(Clone)/PopupRoot/SystemSetWindow/Toggle_Bg2");
+                bg2.GetComponent<UnityEngine.UI.Toggle>().targetGraphic.color = Color.red;
+                session.Input("toggle UIManager/UICanvas(Clone)/PopupRoot/SystemSetWindow/Toggle_Bg2 on");
+                Assert.Equal(Color.red, Camera.main.backgroundColor);
+            }
+        }
+
+        [Fact]
+        public void HelpWindowOpensTheHelpVideo()
+        {
+            UIGlobeVariable.HelpVideoPath = "help.mp4";
+            try
+            {
+                using (var session = OpenHeart())
+                {
+                    session.Input("click " + Info + "ToolPanel/Button_Help", "frames 5",
+                        "click UIManager/UICanvas(Clone)/PopupRoot/HelpWindow/Button_引导视频", "frames 5");
+                    Assert.NotNull(Host.FindByPath("UIManager/UICanvas(Clone)/PopupRoot/VideoPlayerWindow"));
+                }
+            }
+            finally
+            {
+                UIGlobeVariable.Clear();
+            }
+        }
+
+        [Fact]
+        public void ModelListShowsOneButtonPerEntryAndOpensTheModel()
+        {
+            using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))
+            {
+                session.Input("frames 30");
+                GameObject button = Host.FindByPath(List);
+                Assert.Equal("Heart", button.GetComponentInChildren<UnityEngine.UI.Text>().text);
+                Assert.NotNull(button.transform.Find("icon").GetComponent<UnityEngine.UI.Image>().sprite);
+                session.Input("click " + List, "frames 60");
+                Assert.Contains("卸载场景：AnatomyExamineScene", session.Log);
+                Assert.False(Host.FindByPath("UIManager/UICanvas(Clone)/ModelListPanel(Clone)").activeSelf);
+            }
+        }
+
+        [Fact]
+        public void ViewerLoadsThePackageWithItsPartsAndTables()
+        {
+            using (var session = OpenHeart())
+            {
+                Assert.NotNull(Host.FindByPath("Root/Atrium(Clone)"));
+                Assert.NotNull(Host.FindByPath("Root/Ventricle(Clone)"));
+                ModelShowerBase shower = AnatomyManager.Instance.CurrentModelControl;
+                Assert.IsType<AnatomyModelShower>(shower);
+                Assert.Equal("R1", shower.ModelRealtaionInfoList.GetResumeID("Atrium(Clone)"));
+                Assert.Equal("Heart", ViewModelBinder.Get<AnatomyViewModel>().ModelInfo.Value.NameEN);
+                Assert.NotNull(Host.FindByPath("UIManager/UICanvas(Clone)/NormalRoot/AnatomyInfoPanel"));
+            }
+        }
+    }
+}

@@ -299,6 +299,44 @@ namespace Tests
             Host.Reset();
         }
 
+        private static ShowObjectView Part(Transform model, string name)
+        {
+            var part = new GameObject(name);
+            part.transform.SetParent(model);
+            part.AddComponent<MeshRenderer>();
+            return part.AddComponent<ShowObjectView>();
+        }
+
+        [Fact]
+        public void ShowObjectManagerHideShowAndMoveUndoLastFirst()
+        {
+            using (PcScene())
+            {
+                Transform model = new GameObject("Model").transform;
+                ShowObjectView a = Part(model, "PartA");
+                ShowObjectView b = Part(model, "PartB");
+                Host.RunFrame();
+                ShowObjectManager manager = ShowObjectManager.Instance;
+
+                manager.HideObjects("PartA", "PartB");
+                manager.ShowObjects("PartB");
+                manager.MoveObject(a.transform, Vector3.zero, new Vector3(0, 2, 0));
+                Assert.False(a.State);
+                Assert.True(b.State);
+                Assert.False(a.GetComponent<MeshRenderer>().enabled);
+                Assert.Equal(new Vector3(0, 2, 0), a.transform.position);
+
+                manager.UndoCommand();
+                Assert.Equal(Vector3.zero, a.transform.position);
+                manager.UndoCommand();
+                Assert.False(b.State);
+                manager.UndoCommand();
+                Assert.True(a.State);
+                Assert.True(b.State);
+                Assert.True(a.GetComponent<MeshRenderer>().enabled);
+            }
+        }
+
         // ---------------------------------------------------------------- state machines
 
         public class Step : FSMStateBase

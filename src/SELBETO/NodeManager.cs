@@ -143,9 +143,9 @@ namespace SELBETO
         }
 
         /// <summary>
-        /// Builds a tree from the NodeInfoList resource named _id. Trees added this way go only
-        /// into dicNodeTree, not nodeTreeList, so StartRunNode never ticks them. An empty node list
-        /// throws at nodeList[0].
+        /// Builds a tree from the NodeInfoList resource named _id. Like the other overload, the
+        /// tree goes into dicNodeTree and nodeTreeList, so StartRunNode ticks it. An empty node
+        /// list throws at nodeList[0].
         /// </summary>
         public void AddNodeTree(string _id)
         {
@@ -169,6 +169,7 @@ namespace SELBETO
             // The first created node stands for the whole tree under this id.
             IBaseNode treeNode = nodeList[0];
             dicNodeTree.Add(_id, treeNode);
+            nodeTreeList.Add(treeNode);
         }
 
         public void AddNodeTree(string _id, IBaseNode _baseNode)

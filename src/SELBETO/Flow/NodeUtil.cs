@@ -39,8 +39,11 @@ namespace SELBETO.Flow
                     NodeInfo info = kvp.Value;
                     // NodeType must resolve through Type.GetType, which needs an
                     // assembly-qualified name unless the type is in the calling assembly or
-                    // mscorlib. Each node gets its own new GameObject named NodeName.
-                    IBaseNode node = (new GameObject(info.NodeName).AddComponent(Type.GetType(info.NodeType))) as IBaseNode;
+                    // mscorlib. Each node gets its own new GameObject named NodeName, kept
+                    // inactive until its fields are set, so Awake reads the stored values.
+                    GameObject nodeObject = new GameObject(info.NodeName);
+                    nodeObject.SetActive(false);
+                    IBaseNode node = nodeObject.AddComponent(Type.GetType(info.NodeType)) as IBaseNode;
                     MonoBaseNodes.Add(node);
                     List<NodeParameterInfo> att = kvp.Value.FieldList;
                     if (att.Count > 0)
@@ -141,6 +144,7 @@ namespace SELBETO.Flow
                         }
                     }
                     node.ID = info.ID;
+                    nodeObject.SetActive(true);
 
                     clonelist.Add(info.ID, node);
                 }

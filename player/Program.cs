@@ -1,6 +1,7 @@
 // The host's part of the player: opens the start scene the way Unity does and feeds it typed input.
 using System;
 using System.IO;
+using System.Linq;
 
 namespace Player
 {
@@ -10,13 +11,13 @@ namespace Player
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: dotnet run --project player -- <InstallClass> <SceneId>");
+                Console.Error.WriteLine("usage: dotnet run --project player -- <InstallClass> <SceneId> [field=value ...]");
                 return 2;
             }
             StartScene start;
             try
             {
-                start = StartScene.Open(args[0], args[1]);
+                start = StartScene.Open(args[0], args[1], args.Skip(2).ToArray());
             }
             catch (ArgumentException e)
             {

@@ -15,8 +15,9 @@ namespace Player
 
         public bool Quit { get { return Host.QuitRequested; } }
 
-        /// <summary>Builds the start scene for the named install component and scene id, as Unity loads it.</summary>
-        public static StartScene Open(string installClass, string sceneId)
+        /// <summary>Builds the start scene for the named install component and scene id, as Unity loads it.
+        /// Each field is "name=value": a scene field of the install component (e.g. audioAssetInstall=true).</summary>
+        public static StartScene Open(string installClass, string sceneId, params string[] fields)
         {
             Type installType = typeof(GameRoot).Assembly.GetTypes()
                 .FirstOrDefault(t => t.Name == installClass && typeof(GameInstallBase).IsAssignableFrom(t));
@@ -45,6 +46,16 @@ namespace Player
             if (anatomy != null)
             {
                 anatomy.canvas = scaler;
+            }
+            foreach (string field in fields)
+            {
+                string[] pair = field.Split(new[] { '=' }, 2);
+                System.Reflection.FieldInfo info = installType.GetField(pair[0]);
+                if (info == null || pair.Length < 2)
+                {
+                    throw new ArgumentException("no scene field " + field + " on " + installClass);
+                }
+                info.SetValue(scene.Install, Convert.ChangeType(pair[1], info.FieldType));
             }
             GameRoot gameRoot = scene.Root.AddComponent<GameRoot>();
             gameRoot.SceneName = sceneId;

@@ -15,12 +15,12 @@ namespace Tests
         private readonly TextWriter previous = Console.Out;
         private readonly PlayerConsole console;
 
-        public PlayerSession(string install, string scene)
+        public PlayerSession(string install, string scene, params string[] fields)
         {
             Host.Reset();
             SimpleContext.Clear();
             Console.SetOut(log);
-            StartScene.Open(install, scene);
+            StartScene.Open(install, scene, fields);
             console = new PlayerConsole(log);
         }
 

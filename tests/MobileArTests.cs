@@ -217,8 +217,7 @@ namespace Tests
             FileDialogHost.PendingChoice = null;
             SimpleContext.Clear();
             Host.Reset();
-            ((Dictionary<Type, IViewModel>)typeof(ViewModelBinder).GetField("dicViewModel", BindingFlags.NonPublic | BindingFlags.Static)
-                .GetValue(null)).Clear();
+            PlayerSession.StartFresh();
         }
     }
 }

@@ -26,9 +26,7 @@ namespace Tests
             pc = MakeModel(Path.Combine(root, "StandaloneWindows64", "heart"));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(root, "persistent"));
             Environment.SetEnvironmentVariable("UNITY_TEMP_CACHE", Path.Combine(root, "cache"));
-            // The view models outlive a session in ViewModelBinder's static table; each run starts without them.
-            ((System.Collections.IDictionary)typeof(ViewModelBinder).GetField("dicViewModel",
-                System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
+            PlayerSession.StartFresh();
             FileDialogHost.PendingChoice = null;
         }
 

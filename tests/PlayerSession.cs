@@ -1,6 +1,8 @@
 // Runs the player in-process the way a user does: opens the start scene, feeds input lines, keeps what was printed.
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using Player;
 using SELBETO;
 using UnityEngine;
@@ -17,8 +19,7 @@ namespace Tests
 
         public PlayerSession(string install, string scene, params string[] installFields)
         {
-            Host.Reset();
-            SimpleContext.Clear();
+            StartFresh();
             Console.SetOut(log);
             StartScene.Open(install, scene, installFields);
             console = new PlayerConsole(log);
@@ -38,8 +39,18 @@ namespace Tests
         public void Dispose()
         {
             Console.SetOut(previous);
+            StartFresh();
+        }
+
+        /// <summary>What a new process of the program starts without: objects, registries, loaded bundles, view models.</summary>
+        public static void StartFresh()
+        {
             Host.Reset();
             SimpleContext.Clear();
+            AssetBundle.UnloadAllAssetBundles(true);
+            ((IDictionary)typeof(ViewModelBinder).GetField("dicViewModel", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            GameRoot.audioLoad = false;
+            FileDialogHost.PendingChoice = null;
         }
     }
 }

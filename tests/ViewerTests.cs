@@ -25,20 +25,14 @@ namespace Tests
             File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"),
                 "{\"SELBETO.RootPath\": \"" + Application.streamingAssetsPath.Replace("\\", "/") + "/\", \"SELBETO.AuthorID\": \"demo\"}");
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", prefs);
-            ClearViewModels();
+            PlayerSession.StartFresh();
         }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", null);
-            ClearViewModels();
+            PlayerSession.StartFresh();
             Directory.Delete(prefs, true);
-        }
-
-        private static void ClearViewModels()
-        {
-            AssetBundle.UnloadAllAssetBundles(true);
-            ((IDictionary)typeof(ViewModelBinder).GetField("dicViewModel", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
 
         /// <summary>Opens the model list and clicks the heart button: AnatomyScene loads the package.</summary>

@@ -91,60 +91,58 @@ namespace Tests
             }
         }
 
+        const string Bar = "UIManager/UICanvas(Clone)/FixedRoot/RightToolBar/Button_big(Clone)";
+        const string Views = "UIManager/UICanvas(Clone)/NormalRoot/ModelViewWindow";
+        const string SaveShot = "UIManager/UICanvas(Clone)/PopupRoot/SaveImageWinow";
         const string Manager = "UIManager/UICanvas(Clone)/PopupRoot/ImageManagerWindow";
 
-        // Two shots saved through SaveImageWinow with the viewer's ImageManagerController, the way
-        // ModelViewWindow's add button hands a capture and its controller to that window.
-        private static void SaveShot(PlayerSession session, string name)
+        private static PlayerSession Shower()
         {
-            var controller = SimpleContext.Get<ImageManagerController>();
-            MonoSingleton<ImageManager>.Instance.Capture(null, false, o =>
-                MonoSingleton<UIManager>.Instance.ShowUIView<SaveImageWinow>(new MessageData<object, object>(o, controller)));
-            session.Input("frames 2", "type UIManager/UICanvas(Clone)/PopupRoot/SaveImageWinow/InputField " + name,
-                "click UIManager/UICanvas(Clone)/PopupRoot/SaveImageWinow/Button-确定", "frames 10");
+            var session = new PlayerSession("GameInstall", "AtatomyShower", "avideoAssetInstall=true");
+            session.Input("frames 60");
+            return session;
         }
 
+        // The object shower's views button: two shots saved through SaveImageWinow, listed, one renamed, the other deleted.
         [Fact]
-        public void TheManagerListsSavedShotsRenamesOneAndDeletesTheOther()
+        public void TheViewsWindowSavesTwoShotsListsThemRenamesOneAndDeletesTheOther()
         {
-            using (var session = OpenNotes())
+            using (var session = Shower())
             {
-                SaveShot(session, "first");
-                SaveShot(session, "second");
-                string dir = Path.Combine(writePath, "ScreenShot");
-                ThumbInfoData saved = JsonUtility.FromJson<ThumbInfoData>(File.ReadAllText(Path.Combine(dir, "NoteConfig.json")));
+                session.Input("click " + Bar + "[10]",
+                    "click " + Views + "/Button_添加", "frames 2", "type " + SaveShot + "/InputField first", "click " + SaveShot + "/Button-确定",
+                    "click " + Views + "/Button_添加", "frames 2", "type " + SaveShot + "/InputField second", "click " + SaveShot + "/Button-确定");
+                string config = Path.Combine(writePath, "ViewData", "EyeModel.json");
+                ThumbInfoData saved = JsonUtility.FromJson<ThumbInfoData>(File.ReadAllText(config));
                 Assert.Equal(new[] { "first", "second" }, saved.ScreenShotInfoList.Select(i => i.Name).ToArray());
                 ThumbInfo first = saved.ScreenShotInfoList[0], second = saved.ScreenShotInfoList[1];
                 Texture2D thumb = new Texture2D(2, 2);
                 Assert.True(thumb.LoadImage(File.ReadAllBytes(second.ThumbPath)));
                 Assert.Equal(new[] { Screen.width / 10, Screen.height / 10 }, new[] { thumb.width, thumb.height });
+                Assert.Equal(2, Child(Views).Cast<Transform>().Count(t => t.name == "ThumbImagePanel(Clone)"));
 
-                ManagerCenter.Dispatch(0, "UI_SHOW", "ImageManagerWindow");
-                session.Input("frames 2", "click " + Manager + "/Button_编辑");
-                Transform[] panels = Child(Manager).Cast<Transform>().Where(t => t.name == "ThumbImagePanel(Clone)").ToArray();
-                Assert.Equal(2, panels.Length);
-                // Both clones have one name: a path reaches the first; the second is selected directly.
-                panels[1].Find("Button_Selected").GetComponent<Toggle>().isOn = true;
-                session.Input("type " + Manager + "/ThumbImagePanel(Clone)/InputField renamed",
-                    "click " + Manager + "/Button_删除", "click " + Manager + "/Button_保存");
-
-                saved = JsonUtility.FromJson<ThumbInfoData>(File.ReadAllText(Path.Combine(dir, "NoteConfig.json")));
+                session.Input("click " + Views + "/Button_编辑", "type " + Views + "/ThumbImagePanel(Clone)[1]/InputField renamed",
+                    "toggle " + Views + "/ThumbImagePanel(Clone)[2]/Button_Selected on", "click " + Views + "/Button_删除", "click " + Views + "/Button_保存");
+                saved = JsonUtility.FromJson<ThumbInfoData>(File.ReadAllText(config));
                 Assert.Equal("renamed", saved.ScreenShotInfoList.Single().Name);
                 Assert.True(File.Exists(first.Path) && File.Exists(first.ThumbPath));
                 Assert.False(File.Exists(second.Path) || File.Exists(second.ThumbPath));
             }
         }
 
+        // No window of the program writes into ScreenShot/, so the shot is saved by the registered controller itself;
+        // the shower's notes button lists it, and a deletion without save is dropped when the window closes.
         [Fact]
-        public void DeletionsWithoutSaveAreDroppedWhenTheManagerCloses()
+        public void TheNotesButtonListsScreenShotsAndDropsDeletionsWithoutSave()
         {
-            using (var session = OpenNotes())
+            using (var session = Shower())
             {
-                SaveShot(session, "kept");
+                SimpleContext.Get<ImageManagerController>().SaveImage("kept", new Texture2D(40, 20), null);
                 string config = Path.Combine(writePath, "ScreenShot", "NoteConfig.json");
                 string before = File.ReadAllText(config);
-                ManagerCenter.Dispatch(0, "UI_SHOW", "ImageManagerWindow");
-                session.Input("frames 2", "click " + Manager + "/Button_编辑", "toggle " + Manager + "/ThumbImagePanel(Clone)/Button_Selected on",
+                session.Input("click " + Bar + "[8]", "frames 2");
+                Assert.Equal("kept", Child(Manager + "/ThumbImagePanel(Clone)/InputField").GetComponent<InputField>().text);
+                session.Input("click " + Manager + "/Button_编辑", "toggle " + Manager + "/ThumbImagePanel(Clone)/Button_Selected on",
                     "click " + Manager + "/Button_删除", "click " + Manager + "/Button_关闭", "frames 2");
                 Assert.Equal(before, File.ReadAllText(config));
                 // The config, the picture and its thumbnail.

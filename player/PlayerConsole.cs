@@ -182,16 +182,19 @@ namespace Player
                 Physics.SetPointerHit(null, Vector3.zero, Vector3.zero);
                 return;
             }
-            GameObject go = Host.FindByPath(words[0]);
+            // The last three words are the point when they are numbers; the words before them are the path (it may hold spaces).
+            float[] xyz = new float[3];
+            bool hasPoint = words.Length >= 4 && words.Skip(words.Length - 3).Select((w, i) =>
+                float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out xyz[i])).All(ok => ok);
+            string path = string.Join(" ", words.Take(hasPoint ? words.Length - 3 : words.Length));
+            GameObject go = Host.FindByPath(path);
             Collider collider = go == null ? null : go.GetComponent<Collider>();
             if (collider == null)
             {
-                output.WriteLine("[Player] no collider at " + words[0]);
+                output.WriteLine("[Player] no collider at " + path);
                 return;
             }
-            Vector3 point = words.Length >= 4
-                ? new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture))
-                : go.transform.position;
+            Vector3 point = hasPoint ? new Vector3(xyz[0], xyz[1], xyz[2]) : go.transform.position;
             Physics.SetPointerHit(collider, point, Vector3.up);
         }
 

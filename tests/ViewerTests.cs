@@ -51,10 +51,18 @@ namespace Tests
             return Host.FindByPath("Root/" + name + "(Clone)");
         }
 
-        /// <summary>A click on a part as the ray caster reports it.</summary>
-        private static void ClickPart(string name)
+        /// <summary>The mobile player (the Android host) with the heart package: its rule shows the undo, drag and multi-select tools for ANATOMY.</summary>
+        private static PlayerSession OpenHeartMobile()
         {
-            SimpleContext.Get<RayCast>().ClickEvent(name == null ? null : Part(name));
+            var session = new PlayerSession("AnatomyMobielGameInstall", "AnatomyMobielScene0");
+            session.Input("frames 1", "send GameRoot ShowModel " + Path.Combine(Application.streamingAssetsPath, "demo", "heart"), "frames 60");
+            return session;
+        }
+
+        /// <summary>A mouse click on a part: the host reports the part under the pointer, the ray caster hits its collider.</summary>
+        private static void ClickPart(PlayerSession session, string name)
+        {
+            session.Input("pointer Root/" + name + "(Clone)", "mouseclick");
         }
 
         [Fact]
@@ -62,12 +70,12 @@ namespace Tests
         {
             using (var session = OpenHeart())
             {
-                ClickPart("Atrium");
+                ClickPart(session, "Atrium");
                 AnatomyViewModel vm = ViewModelBinder.Get<AnatomyViewModel>();
                 Assert.Equal("Atrium", vm.ModelInfo.Value.NameEN);
                 Assert.Equal("The atrium receives blood.", vm.ModelInfo.Value.Resume);
                 Assert.Contains("Atrium", Host.FindByPath(Info + "NameCN").GetComponent<UnityEngine.UI.Text>().text);
-                ClickPart("Ventricle");
+                ClickPart(session, "Ventricle");
                 Assert.Single(vm.CurrentSelectedAnatomyModelViews.Value);
                 Assert.Equal("Ventricle(Clone)", vm.CurrentSelectedAnatomyModelViews.Value[0].ID);
                 Assert.True(((AnatomyModelView)vm.CurrentSelectedAnatomyModelViews.Value[0]).HightlightState);
@@ -77,26 +85,33 @@ namespace Tests
         [Fact]
         public void MultiSelectToggleKeepsEarlierParts()
         {
-            using (var session = OpenHeart())
+            using (var session = OpenHeartMobile())
             {
+                Assert.True(Host.FindByPath(Buttons + "Toggle_多选").activeInHierarchy);
                 session.Input("toggle " + Buttons + "Toggle_多选 on");
-                ClickPart("Atrium");
-                ClickPart("Ventricle");
-                Assert.Equal(2, ViewModelBinder.Get<AnatomyViewModel>().CurrentSelectedCount.Value);
+                ClickPart(session, "Atrium");
+                ClickPart(session, "Ventricle");
+                AnatomyViewModel vm = ViewModelBinder.Get<AnatomyViewModel>();
+                Assert.Equal(2, vm.CurrentSelectedCount.Value);
+                Assert.True(((AnatomyModelView)vm.CurrentSelectedAnatomyModelViews.Value[0]).HightlightState);
+                ClickPart(session, "Atrium");
+                Assert.Equal("Ventricle(Clone)", Assert.Single(vm.CurrentSelectedAnatomyModelViews.Value).ID);
+                session.Input("toggle " + Buttons + "Toggle_多选 off");
+                ClickPart(session, "Atrium");
+                Assert.Equal("Atrium(Clone)", Assert.Single(vm.CurrentSelectedAnatomyModelViews.Value).ID);
             }
         }
 
         [Fact]
         public void HideSelectionThenUndoShowsThePartAgain()
         {
-            using (var session = OpenHeart())
+            using (var session = OpenHeartMobile())
             {
-                ClickPart("Atrium");
+                ClickPart(session, "Atrium");
                 session.Input("click " + Info + "Button_隐藏选择");
                 Assert.Equal(Vector3.zero, Part("Atrium").transform.localScale);
                 Assert.Equal(Vector3.one, Part("Ventricle").transform.localScale);
-                // The undo button shows only for the types that RightUIBtnActive enables; it calls this.
-                SimpleContext.Get<AnatomyUIController>().Undo();
+                session.Input("click " + Buttons + "Button_撤销");
                 Assert.Equal(Vector3.one, Part("Atrium").transform.localScale);
             }
         }
@@ -106,7 +121,7 @@ namespace Tests
         {
             using (var session = OpenHeart())
             {
-                ClickPart("Atrium");
+                ClickPart(session, "Atrium");
                 session.Input("click " + Info + "Button_孤立选择");
                 Assert.Equal(Vector3.one, Part("Atrium").transform.localScale);
                 Assert.Equal(Vector3.zero, Part("Ventricle").transform.localScale);
@@ -118,11 +133,11 @@ namespace Tests
         {
             using (var session = OpenHeart())
             {
-                ClickPart("Atrium");
+                ClickPart(session, "Atrium");
                 session.Input("click " + Info + "Button_透明其他");
                 Assert.Same(AnatomyModelView.XrayMat, Part("Ventricle").GetComponent<Renderer>().sharedMaterial);
                 Assert.NotSame(AnatomyModelView.XrayMat, Part("Atrium").GetComponent<Renderer>().sharedMaterial);
-                ClickPart("Atrium");
+                ClickPart(session, "Atrium");
                 session.Input("click " + Info + "Button_透明选择");
                 Assert.Same(AnatomyModelView.XrayMat, Part("Atrium").GetComponent<Renderer>().sharedMaterial);
             }
@@ -133,7 +148,7 @@ namespace Tests
         {
             using (var session = OpenHeart())
             {
-                ClickPart("Atrium");
+                ClickPart(session, "Atrium");
                 session.Input("click " + Info + "Button_反选其他");
                 AnatomyViewModel vm = ViewModelBinder.Get<AnatomyViewModel>();
                 Assert.Equal("Ventricle(Clone)", Assert.Single(vm.CurrentSelectedAnatomyModelViews.Value).ID);
@@ -145,7 +160,7 @@ namespace Tests
         {
             using (var session = OpenHeart())
             {
-                ClickPart("Atrium");
+                ClickPart(session, "Atrium");
                 session.Input("click " + Info + "Button_孤立选择");
                 session.Input("click " + Buttons + "Button_重置");
                 Assert.Equal(Vector3.one, Part("Ventricle").transform.localScale);
@@ -159,7 +174,7 @@ namespace Tests
             using (var session = OpenHeart())
             {
                 Part("Ventricle").transform.position = new Vector3(3, 0, 0);
-                ClickPart("Ventricle");
+                ClickPart(session, "Ventricle");
                 session.Input("click " + Buttons + "Button_居中", "frames 60");
                 Assert.Equal(3f, Camera.main.transform.parent.position.x, 2);
             }
@@ -168,14 +183,49 @@ namespace Tests
         [Fact]
         public void DragApartMovesAPartAndUndoPutsItBack()
         {
-            using (var session = OpenHeart())
+            using (var session = OpenHeartMobile())
             {
                 session.Input("toggle " + Buttons + "Toggle_拆解 on");
                 Vector3 start = Part("Atrium").transform.position;
-                UnityEngine.EventSystems.UIInput.Drag(Part("Atrium"), new Vector2(200, 0));
+                session.Input("drag Root/Atrium(Clone) 400 300 200 0");
                 Assert.NotEqual(start, Part("Atrium").transform.position);
-                SimpleContext.Get<AnatomyUIController>().Undo();
+                session.Input("click " + Buttons + "Button_撤销");
                 Assert.Equal(start, Part("Atrium").transform.position);
+            }
+        }
+
+        [Fact]
+        public void MarkToggleShowsTheMarksAndAClickOnAMarkShowsItsPartsResume()
+        {
+            using (var session = OpenHeart())
+            {
+                const string marks = "toggle UIManager/UICanvas(Clone)/NormalRoot/AnatomyToolBar/Toggle_标识 ";
+                GameObject mark = Host.FindByPath("Root/Atrium(Clone)/New Game Object/hp_1");
+                Assert.False(mark.activeInHierarchy);
+                session.Input(marks + "on");
+                Assert.True(mark.activeInHierarchy);
+                Assert.False(Host.FindByPath("Root/Ventricle(Clone)/New Game Object/hp_2").activeInHierarchy);
+                session.Input("pointer Root/Atrium(Clone)/New Game Object/hp_1", "mouseclick");
+                Assert.Equal("The atrium receives blood.", ViewModelBinder.Get<AnatomyViewModel>().ModelInfo.Value.Resume);
+                session.Input(marks + "off");
+                Assert.False(mark.activeInHierarchy);
+            }
+        }
+
+        [Fact]
+        public void HotspotMenuSendsMediaLeavesToTheHostAndLoadsAModelLeaf()
+        {
+            using (var session = OpenHeartMobile())
+            {
+                const string cells = "UIManager/UICanvas(Clone)/PopupRoot/MobileTreeMenuPanel/Scroll View/Content/Cell ";
+                session.Input("toggle UIManager/UICanvas(Clone)/NormalRoot/AnatomyToolBar/Toggle_热点 on", "click " + cells + "0/Button");
+                session.Input("click " + cells + "1/Button", "click " + cells + "2/Button", "click " + cells + "3/Button",
+                    "click " + cells + "4/Button", "click " + cells + "5/Button", "frames 60");
+                Assert.Contains("[Android] currentActivity.HotSpotAudio(" + Path.Combine(Application.streamingAssetsPath, "demo", "heart", "media/heart.mp3") + ")", session.Log);
+                Assert.Contains("[Android] currentActivity.HotSpotVideo(", session.Log);
+                Assert.Contains("[Android] currentActivity.HotSpotImage(", session.Log);
+                Assert.Contains("[Android] currentActivity.HotLink(http://127.0.0.1/heart)", session.Log);
+                Assert.Equal("Valves", AnatomyManager.Instance.CurrentModelControl.ModelInfomation.NameEN);
             }
         }
 

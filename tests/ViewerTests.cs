@@ -401,6 +401,30 @@ namespace Tests
         }
 
         [Fact]
+        public void PenOpensTheNoteWindowAndClosingItShowsThePenAgain()
+        {
+            using (var session = OpenHeart())
+            {
+                const string pen = "UIManager/UICanvas(Clone)/SystemToolBar(Clone)/Button_画笔";
+                session.Input("click " + pen, "frames 5");
+                Assert.True(Host.FindByPath("UIManager/UICanvas(Clone)/NormalRoot/NoteControlWindow").activeSelf);
+                Assert.False(Host.FindByPath(pen).activeSelf);
+                session.Input("click UIManager/UICanvas(Clone)/NormalRoot/NoteControlWindow/Button_关闭", "frames 5");
+                Assert.True(Host.FindByPath(pen).activeSelf);
+            }
+        }
+
+        [Fact]
+        public void TopBarCloseQuitsTheApplication()
+        {
+            using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))
+            {
+                session.Input("frames 30", "click UIManager/UICanvas(Clone)/FixedRoot/AnatomyTopBar/Button_Close");
+                Assert.True(Host.QuitRequested);
+            }
+        }
+
+        [Fact]
         public void ModelListShowsOneButtonPerEntryAndOpensTheModel()
         {
             using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))

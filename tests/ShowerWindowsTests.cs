@@ -47,13 +47,21 @@ namespace Tests
         }
 
         [Fact]
-        public void LeftBarOpensTheObjectTreeWithTheTopParts()
+        public void LeftBarOpensTheObjectTreeWhoseRowsExpandAndCollapse()
         {
             using (var session = Shower())
             {
+                string row = Normal + "ShowObjectTreeMenu/Content/ModelTreeButton(Clone)";
                 session.Input("click " + Normal + "ModelLeftControlBar/Button_目录");
-                Assert.NotNull(Host.FindByPath(Normal + "ShowObjectTreeMenu/Content/ModelTreeButton(Clone)[2]"));
-                Assert.Null(Host.FindByPath(Normal + "ShowObjectTreeMenu/Content/ModelTreeButton(Clone)[3]"));
+                Assert.Equal("晶状体", Host.FindByPath(row + "[2]").GetComponent<Text>().text);
+                Assert.Null(Host.FindByPath(row + "[3]"));
+                session.Input("click " + row + "[1]");
+                Assert.Equal("　　角膜", Host.FindByPath(row + "[2]").GetComponent<Text>().text);
+                Assert.Equal("晶状体", Host.FindByPath(row + "[4]").GetComponent<Text>().text);
+                session.Input("click " + row + "[4]/Button_Visible");
+                Assert.False(Part("Lens").State);
+                session.Input("click " + row + "[1]");
+                Assert.Null(Host.FindByPath(row + "[3]"));
             }
         }
 

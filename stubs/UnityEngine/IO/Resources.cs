@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): working replacement; prefabs load as placeholders (a .prefab text file names the project components on them), data assets from the files in Application's Resources folder.
+// Stand-in for UnityEngine.Resources (Unity engine): working replacement; prefabs load as placeholders (a .prefab text file names the project components on them and their fields' objects), data assets from the files in Application's Resources folder.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -108,10 +108,13 @@ namespace Player
                     {
                         // As the program's callers show a window: its CustomUIClass name, with data when given.
                         string name = words.Length > 1 ? words[1] : "";
-                        object message = words.Length > 2 ? new SELBETO.MessageData<object, object>(name, words[2]) : (object)name;
+                        string data = words.Length > 2 ? words[2] : null;
                         try
                         {
-                            SELBETO.ManagerCenter.Dispatch(0, "UI_SHOW", message);
+                            Action after;
+                            object value = ShowData(data, out after);
+                            SELBETO.ManagerCenter.Dispatch(0, "UI_SHOW", value == null ? (object)name : new SELBETO.MessageData<object, object>(name, value));
+                            after?.Invoke();
                         }
                         catch (Exception e)
                         {
@@ -168,6 +171,44 @@ namespace Player
                     break;
             }
             return !Host.QuitRequested;
+        }
+
+        /// <summary>
+        /// The data of "show NAME DATA", as the window's callers hand it: "TYPE[.FIELD] FILE" is the project's class
+        /// TYPE read with JsonUtility from the JSON file FILE (below StreamingAssets unless rooted), or that field of it;
+        /// "VIEWMODEL.FIELD=VALUE" sets that bindable property of the bound view model to VALUE once the window is shown
+        /// (the window reads it there); any other DATA is the text itself.
+        /// </summary>
+        private static object ShowData(string data, out Action after)
+        {
+            after = null;
+            if (data == null)
+            {
+                return null;
+            }
+            string[] parts = data.Split(new[] { ' ' }, 2);
+            int eq = parts[0].IndexOf('=');
+            string head = eq < 0 ? parts[0] : parts[0].Substring(0, eq);
+            int dot = head.IndexOf('.');
+            Type type = typeof(GameRoot).Assembly.GetTypes().FirstOrDefault(t => t.Name == (dot < 0 ? head : head.Substring(0, dot)));
+            if (type == null || (eq < 0 && parts.Length < 2))
+            {
+                return data;
+            }
+            if (eq > 0 && dot > 0 && typeof(SELBETO.IViewModel).IsAssignableFrom(type))
+            {
+                string field = head.Substring(dot + 1), text = data.Substring(eq + 1);
+                after = () =>
+                {
+                    object property = typeof(SELBETO.ViewModelBinder).GetMethod("Get").MakeGenericMethod(type).Invoke(null, null);
+                    property = type.GetField(field).GetValue(property);
+                    property.GetType().GetProperty("Value").SetValue(property, text);
+                };
+                return null;
+            }
+            string file = Path.IsPathRooted(parts[1]) ? parts[1] : Path.Combine(Application.streamingAssetsPath, parts[1]);
+            object value = JsonUtility.FromJson(File.ReadAllText(file), type);
+            return dot < 0 ? value : type.GetField(head.Substring(dot + 1)).GetValue(value);
         }
 
         /// <summary>

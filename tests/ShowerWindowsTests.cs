@@ -117,6 +117,9 @@ namespace Tests
         [InlineData("show TopBar", "TopBar")]
         [InlineData("show VideoPlayerWindow StreamingAssets/EyeModel/Media/Cornea.mp4", "VideoPlayerWindow")]
         [InlineData("show ImagePreviewPage EyeModel/Media/Cornea.png", "ImagePreviewPage/ImagePreviewPanel")]
+        [InlineData("show ImageListWindow ImageData.VideoInfoList EyeModel/Media/Images.json", "ImageListWindow/ScrollView/Content/Toggle_Thumb(Clone)[2]")]
+        [InlineData("show VideoListWindow VideoData.VideoInfoList EyeModel/Media/Videos.json", "VideoListWindow/ThumbImagePanel(Clone)")]
+        [InlineData("show ImageWordPanel ImageWordViewModel.Path=EyeModel/ImageWord.json", "ImageWordPanel/Scroll View/Viewport/Content/paragraphItem(Clone)[2]/cnt")]
         public void WindowsShowByTheirName(string line, string window)
         {
             using (var session = Shower())
@@ -126,6 +129,49 @@ namespace Tests
                     ?? Host.FindByPath("UIManager/UICanvas(Clone)/FixedRoot/" + window);
                 Assert.True(shown != null && shown.activeInHierarchy, session.Log);
                 Assert.DoesNotContain("[Error]", session.Log);
+            }
+        }
+
+        [Fact]
+        public void ThumbListPanelListsTheAnimationsOfTheViewerAndClosesOnAChoice()
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), "thumbs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(prefs);
+            File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"), "{\"SELBETO.RootPath\": \""
+                + Application.streamingAssetsPath.Replace("\\", "/") + "/\", \"SELBETO.AuthorID\": \"demo\"}");
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", prefs);
+            try
+            {
+                using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))
+                {
+                    string items = Popup + "ThumbListPanel/Scroll View/Viewport/Content/ThumbItem(Clone)";
+                    session.Input("frames 30", "click UIManager/UICanvas(Clone)/ModelListPanel(Clone)/Scroll View/Viewport/Content/Button_item(Clone)",
+                        "frames 60", "show ThumbListPanel AnimationListInfo EyeModel/Media/Animations.json", "frames 3");
+                    Assert.Equal("血流", Host.FindByPath(items + "[2]/label").GetComponent<Text>().text);
+                    Assert.NotNull(Host.FindByPath(items + "[1]/thumb").GetComponent<Image>().sprite);
+                    session.Input("click " + items + "[2]");
+                    Assert.False(Host.FindByPath(Popup + "ThumbListPanel").activeSelf);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", null);
+                Directory.Delete(prefs, true);
+            }
+        }
+
+        [Fact]
+        public void TreeMenuPanelListsTheTopicsOfTheMenuButtonAndSelectsThePart()
+        {
+            using (var session = new PlayerSession("AnatomyMobielGameInstall", "AnatomyMobielScene0"))
+            {
+                string cells = Popup + "MobileTreeMenuPanel/Scroll View/Content/";
+                session.Input("frames 1", "send GameRoot ShowModel " + Path.Combine(Application.streamingAssetsPath, "demo", "heart"), "frames 60",
+                    "click " + Normal + "AnatomyToolBar/Button_目录", "frames 3");
+                Assert.Equal("心室", Host.FindByPath(cells + "Cell 1").GetComponent<Text>().text);
+                session.Input("click " + cells + "Cell 1");
+                Assert.Contains("高亮显示Ventricle(Clone)", session.Log);
+                Assert.True(Host.FindByPath(cells + "Cell 1/Image_Selected").activeSelf);
             }
         }
 

@@ -193,6 +193,17 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ExamWindowWithoutRegisteredExamDataSaysSoAndStillCloses()
+        {
+            using (var session = Shower())
+            {
+                session.Input("show QuestonWinow", "click " + Popup + "QuestonWinow/Button_关闭", "frames 2");
+                Assert.Contains("考试数据为空", session.Log);
+                Assert.False(Host.FindByPath(Popup + "QuestonWinow").activeSelf);
+            }
+        }
+
         [Theory]
         [InlineData(new[] { 1, 3 }, true)]
         [InlineData(new[] { 3, 1 }, true)]

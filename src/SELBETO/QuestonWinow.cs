@@ -102,13 +102,13 @@ namespace SELBETO
             wrongIcon = Util.FindChildTrans(this.UIObject, "_Wrong").gameObject;
             QuestionText = Util.FindChildTrans(this.UIObject, "Text_问题").GetComponent<Text>();
 
-            examQuestion = SimpleContext.Get<ExamQuestion>();
+            examQuestion = SimpleContext.Get<ExamQuestion>() ?? new ExamQuestion();
 
             // The close button is wired before the data check, so the window can still be closed
             // when exam data is missing. In that case confirm, previous and next get no handlers.
             RegistButtonClickEvent(btn_close.gameObject, (p) =>
             {
-                MonoSingleton<UIManager>.Instance.HideUIView<QuestonWinow>(null);
+                MonoSingleton<UIManager>.Instance.HideUIView("QuestonWinow", null);
             });
 
             if (examQuestion.ExaminationData == null)

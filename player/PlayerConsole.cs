@@ -125,7 +125,9 @@ namespace Player
                     }
                 case "place":
                     {
-                        // Adds the project's component of that name to the object at PATH, or to a new object.
+                        // Adds the project's component of that name to the object at PATH, or to a new object; its
+                        // fields set as the scene set them: field=PATH (that object, or its component of the field's
+                        // type), field=@NAME (the Resources asset NAME). A new object wakes after its fields are set.
                         Type type = typeof(GameRoot).Assembly.GetTypes().FirstOrDefault(
                             t => t.Name == (words.Length > 1 ? words[1] : "") && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
                         if (type == null)
@@ -133,13 +135,31 @@ namespace Player
                             output.WriteLine("[Player] no component " + rest);
                             break;
                         }
-                        GameObject go = words.Length > 2 ? Host.FindByPath(words[2]) : new GameObject(type.Name);
+                        string[] args = (words.Length > 2 ? words[2] : "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string at = string.Join(" ", args.Where(a => !a.Contains('=')));
+                        GameObject go = at.Length > 0 ? Host.FindByPath(at) : new GameObject(type.Name);
                         if (go == null)
                         {
-                            output.WriteLine("[Player] no object " + words[2]);
+                            output.WriteLine("[Player] no object " + at);
                             break;
                         }
-                        go.AddComponent(type);
+                        bool wake = at.Length == 0;
+                        if (wake) go.SetActive(false);
+                        Component placed = go.AddComponent(type);
+                        foreach (string arg in args.Where(a => a.Contains('=')))
+                        {
+                            string field = arg.Substring(0, arg.IndexOf('=')), value = arg.Substring(arg.IndexOf('=') + 1);
+                            if (value.StartsWith("@"))
+                            {
+                                System.Reflection.FieldInfo info = type.GetField(field);
+                                info.SetValue(placed, Resources.Load(value.Substring(1), info.FieldType));
+                            }
+                            else
+                            {
+                                PlaceholderFactory.SetField(placed, field, Host.FindByPath(value));
+                            }
+                        }
+                        if (wake) go.SetActive(true);
                         Host.RunFrame();
                         break;
                     }

@@ -245,6 +245,36 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void PlacedTreeMenuTestWithItsSceneFieldsListsTheMenuWhoseParentExpandsAndCollapses()
+        {
+            using (var session = Shower())
+            {
+                string cells = "TreeMenuTest/Content/Cell ";
+                session.Input("place TreeMenuTest enhancedScroller=TreeMenuTest enhancedScrollerCellView=@TreeMenuCellButton");
+                Assert.Equal("晶状体", Host.FindByPath(cells + "1").GetComponent<Text>().text);
+                session.Input("click " + cells + "0");
+                Assert.Equal("巩膜", Host.FindByPath(cells + "2").GetComponent<Text>().text);
+                Assert.Equal("晶状体", Host.FindByPath(cells + "3").GetComponent<Text>().text);
+                session.Input("click " + cells + "0");
+                Assert.Null(Host.FindByPath(cells + "2"));
+            }
+        }
+
+        [Fact]
+        public void PlacedCubeClickerHighlightsUnderThePointerAndMovesTheCameraOnAClick()
+        {
+            using (var session = Shower())
+            {
+                session.Input("place CubeClicker EyeModel/Lens_4 Target=EyeModel/Lens_4", "pointer EyeModel/Lens_4", "frames 1");
+                var highlighter = Host.FindByPath("EyeModel/Lens_4").GetComponent<HighlightingSystem.Highlighter>();
+                Assert.True(highlighter.IsConstantOn);
+                session.Input("mouseclick", "pointer", "frames 1");
+                Assert.False(highlighter.IsConstantOn);
+                Assert.DoesNotContain("[Error]", session.Log);
+            }
+        }
+
         [Theory]
         [InlineData("place TreeMenuContoller", "2")]
         [InlineData("place Test3DU", "TestWorldUI  ")]

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop (Unity engine): working frame runner and registry of live objects, used by player/ and tests.
+// Stand-in for the Unity player loop (Unity engine): working frame runner (mouse messages included) and registry of live objects, used by player/ and tests.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -74,6 +74,7 @@ namespace UnityEngine
             {
                 SceneManager.ProcessOperations();
                 CallStarts();
+                SendMouseEvents();
                 CallEach("Update");
                 Coroutines.RunPhase(false);
                 CallEach("LateUpdate");
@@ -100,9 +101,36 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        static GameObject mouseOver, mousePressed;
+
+        // Unity's mouse messages to the object whose collider is under the pointer: OnMouseEnter/OnMouseExit when
+        // it changes, OnMouseDown when the left button goes down on it, OnMouseUp to that object when it goes up.
+        static void SendMouseEvents()
+        {
+            Collider hit = Physics.PointerCollider;
+            GameObject now = hit == null ? null : hit.gameObject;
+            if (now != mouseOver)
+            {
+                if (mouseOver != null) mouseOver.SendMessage("OnMouseExit", null, SendMessageOptions.DontRequireReceiver);
+                if (now != null) now.SendMessage("OnMouseEnter", null, SendMessageOptions.DontRequireReceiver);
+                mouseOver = now;
+            }
+            if (now != null && Input.GetMouseButtonDown(0))
+            {
+                mousePressed = now;
+                now.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+            }
+            if (mousePressed != null && Input.GetMouseButtonUp(0))
+            {
+                mousePressed.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+                mousePressed = null;
+            }
+        }
+
         // Destroys every object and clears the state the stand-in keeps; time starts again at 0.
         public static void Reset()
         {
+            mouseOver = mousePressed = null;
             inFrame = false;
             inEndOfFramePhase = false;
             // OnDestroy code may make new objects (singletons): those go too.

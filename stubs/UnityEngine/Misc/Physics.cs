@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics (Unity engine): plain; there is no physics world, so a ray hits only what the host reports under the pointer.
+// Stand-in for UnityEngine.Physics (Unity engine): plain; there is no physics world, so a ray (and the mouse messages) hits only what the host reports under the pointer.
 namespace UnityEngine
 {
     public static class Physics
@@ -16,6 +16,12 @@ namespace UnityEngine
             pointerCollider = collider;
             pointerPoint = point;
             pointerNormal = normal;
+        }
+
+        // The collider under the pointer while its object is active (the host's mouse messages go to it).
+        internal static Collider PointerCollider
+        {
+            get { return pointerCollider != null && pointerCollider.gameObject.activeInHierarchy ? pointerCollider : null; }
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)

@@ -73,9 +73,10 @@ namespace Tests
                 session.Input("click EyeModel/EyeBall_1/Cornea_2");
                 Assert.Equal("角膜", Host.FindByPath(Selected + "NameText").GetComponent<Text>().text);
                 Assert.Equal("Cornea", Host.FindByPath(Selected + "NameEnText").GetComponent<Text>().text);
-                session.Input("click " + Selected + "Button_语音", "click " + Selected + "Button_视频",
-                    "click " + Selected + "Button_图片", "click " + Selected + "Toggle_标注", "frames 2");
-                Assert.DoesNotContain("音频不存在", session.Log);
+                session.Input("click " + Selected + "Button_语音");
+                Assert.Equal("Cornea", MonoSingleton<AudioManager>.Instance.GetUsingAudioSource("Audios/Cornea").clip.name);
+                session.Input("click " + Selected + "Button_视频", "click " + Selected + "Button_图片",
+                    "click " + Selected + "Toggle_标注", "frames 2");
                 Assert.Contains("视频地址：StreamingAssets/EyeModel/Media/Cornea.mp4", session.Log);
                 Assert.NotNull(Host.FindByPath(Popup + "ImagePreviewPage"));
                 Assert.NotNull(Host.FindByPath("EyeModel/EyeBall_1/Cornea_2/SignLabel(Clone)"));

@@ -47,13 +47,21 @@ namespace Tests
         }
 
         [Fact]
-        public void LeftBarOpensTheObjectTreeWithTheTopParts()
+        public void LeftBarOpensTheObjectTreeWhoseRowsExpandAndCollapse()
         {
             using (var session = Shower())
             {
+                string row = Normal + "ShowObjectTreeMenu/Content/ModelTreeButton(Clone)";
                 session.Input("click " + Normal + "ModelLeftControlBar/Button_目录");
-                Assert.NotNull(Host.FindByPath(Normal + "ShowObjectTreeMenu/Content/ModelTreeButton(Clone)[2]"));
-                Assert.Null(Host.FindByPath(Normal + "ShowObjectTreeMenu/Content/ModelTreeButton(Clone)[3]"));
+                Assert.Equal("晶状体", Host.FindByPath(row + "[2]").GetComponent<Text>().text);
+                Assert.Null(Host.FindByPath(row + "[3]"));
+                session.Input("click " + row + "[1]");
+                Assert.Equal("　　角膜", Host.FindByPath(row + "[2]").GetComponent<Text>().text);
+                Assert.Equal("晶状体", Host.FindByPath(row + "[4]").GetComponent<Text>().text);
+                session.Input("click " + row + "[4]/Button_Visible");
+                Assert.False(Part("Lens").State);
+                session.Input("click " + row + "[1]");
+                Assert.Null(Host.FindByPath(row + "[3]"));
             }
         }
 
@@ -65,9 +73,10 @@ namespace Tests
                 session.Input("click EyeModel/EyeBall_1/Cornea_2");
                 Assert.Equal("角膜", Host.FindByPath(Selected + "NameText").GetComponent<Text>().text);
                 Assert.Equal("Cornea", Host.FindByPath(Selected + "NameEnText").GetComponent<Text>().text);
-                session.Input("click " + Selected + "Button_语音", "click " + Selected + "Button_视频",
-                    "click " + Selected + "Button_图片", "click " + Selected + "Toggle_标注", "frames 2");
-                Assert.DoesNotContain("音频不存在", session.Log);
+                session.Input("click " + Selected + "Button_语音");
+                Assert.Equal("Cornea", MonoSingleton<AudioManager>.Instance.GetUsingAudioSource("Audios/Cornea").clip.name);
+                session.Input("click " + Selected + "Button_视频", "click " + Selected + "Button_图片",
+                    "click " + Selected + "Toggle_标注", "frames 2");
                 Assert.Contains("视频地址：StreamingAssets/EyeModel/Media/Cornea.mp4", session.Log);
                 Assert.NotNull(Host.FindByPath(Popup + "ImagePreviewPage"));
                 Assert.NotNull(Host.FindByPath("EyeModel/EyeBall_1/Cornea_2/SignLabel(Clone)"));
@@ -109,6 +118,9 @@ namespace Tests
         [InlineData("show TopBar", "TopBar")]
         [InlineData("show VideoPlayerWindow StreamingAssets/EyeModel/Media/Cornea.mp4", "VideoPlayerWindow")]
         [InlineData("show ImagePreviewPage EyeModel/Media/Cornea.png", "ImagePreviewPage/ImagePreviewPanel")]
+        [InlineData("show ImageListWindow ImageData.VideoInfoList EyeModel/Media/Images.json", "ImageListWindow/ScrollView/Content/Toggle_Thumb(Clone)[2]")]
+        [InlineData("show VideoListWindow VideoData.VideoInfoList EyeModel/Media/Videos.json", "VideoListWindow/ThumbImagePanel(Clone)")]
+        [InlineData("show ImageWordPanel ImageWordViewModel.Path=EyeModel/ImageWord.json", "ImageWordPanel/Scroll View/Viewport/Content/paragraphItem(Clone)[2]/cnt")]
         public void WindowsShowByTheirName(string line, string window)
         {
             using (var session = Shower())
@@ -118,6 +130,49 @@ namespace Tests
                     ?? Host.FindByPath("UIManager/UICanvas(Clone)/FixedRoot/" + window);
                 Assert.True(shown != null && shown.activeInHierarchy, session.Log);
                 Assert.DoesNotContain("[Error]", session.Log);
+            }
+        }
+
+        [Fact]
+        public void ThumbListPanelListsTheAnimationsOfTheViewerAndClosesOnAChoice()
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), "thumbs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(prefs);
+            File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"), "{\"SELBETO.RootPath\": \""
+                + Application.streamingAssetsPath.Replace("\\", "/") + "/\", \"SELBETO.AuthorID\": \"demo\"}");
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", prefs);
+            try
+            {
+                using (var session = new PlayerSession("AnatomyPCGameInstall", "AnatomyExamineScene"))
+                {
+                    string items = Popup + "ThumbListPanel/Scroll View/Viewport/Content/ThumbItem(Clone)";
+                    session.Input("frames 30", "click UIManager/UICanvas(Clone)/ModelListPanel(Clone)/Scroll View/Viewport/Content/Button_item(Clone)",
+                        "frames 60", "show ThumbListPanel AnimationListInfo EyeModel/Media/Animations.json", "frames 3");
+                    Assert.Equal("血流", Host.FindByPath(items + "[2]/label").GetComponent<Text>().text);
+                    Assert.NotNull(Host.FindByPath(items + "[1]/thumb").GetComponent<Image>().sprite);
+                    session.Input("click " + items + "[2]");
+                    Assert.False(Host.FindByPath(Popup + "ThumbListPanel").activeSelf);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", null);
+                Directory.Delete(prefs, true);
+            }
+        }
+
+        [Fact]
+        public void TreeMenuPanelListsTheTopicsOfTheMenuButtonAndSelectsThePart()
+        {
+            using (var session = new PlayerSession("AnatomyMobielGameInstall", "AnatomyMobielScene0"))
+            {
+                string cells = Popup + "MobileTreeMenuPanel/Scroll View/Content/";
+                session.Input("frames 1", "send GameRoot ShowModel " + Path.Combine(Application.streamingAssetsPath, "demo", "heart"), "frames 60",
+                    "toggle " + Normal + "AnatomyToolBar/Toggle_标识 on", "frames 3");
+                Assert.Equal("心室", Host.FindByPath(cells + "Cell 1").GetComponent<Text>().text);
+                session.Input("click " + cells + "Cell 1");
+                Assert.Contains("高亮显示Ventricle(Clone)", session.Log);
+                Assert.True(Host.FindByPath(cells + "Cell 1/Image_Selected").activeSelf);
             }
         }
 
@@ -136,6 +191,17 @@ namespace Tests
                 Assert.True(exam.GetQuestionItem(0).IsFinish);
                 Assert.False(exam.GetQuestionItem(0).IsRight);
                 Assert.Equal(0, exam.Num);
+            }
+        }
+
+        [Fact]
+        public void ExamWindowWithoutRegisteredExamDataSaysSoAndStillCloses()
+        {
+            using (var session = Shower())
+            {
+                session.Input("show QuestonWinow", "click " + Popup + "QuestonWinow/Button_关闭", "frames 2");
+                Assert.Contains("考试数据为空", session.Log);
+                Assert.False(Host.FindByPath(Popup + "QuestonWinow").activeSelf);
             }
         }
 
@@ -177,6 +243,36 @@ namespace Tests
 
                 controller.RemoveData(children);
                 Assert.Equal(2, controller.GetNumberOfCells(scroller));
+            }
+        }
+
+        [Fact]
+        public void PlacedTreeMenuTestWithItsSceneFieldsListsTheMenuWhoseParentExpandsAndCollapses()
+        {
+            using (var session = Shower())
+            {
+                string cells = "TreeMenuTest/Content/Cell ";
+                session.Input("place TreeMenuTest enhancedScroller=TreeMenuTest enhancedScrollerCellView=@TreeMenuCellButton");
+                Assert.Equal("晶状体", Host.FindByPath(cells + "1").GetComponent<Text>().text);
+                session.Input("click " + cells + "0");
+                Assert.Equal("巩膜", Host.FindByPath(cells + "2").GetComponent<Text>().text);
+                Assert.Equal("晶状体", Host.FindByPath(cells + "3").GetComponent<Text>().text);
+                session.Input("click " + cells + "0");
+                Assert.Null(Host.FindByPath(cells + "2"));
+            }
+        }
+
+        [Fact]
+        public void PlacedCubeClickerHighlightsUnderThePointerAndMovesTheCameraOnAClick()
+        {
+            using (var session = Shower())
+            {
+                session.Input("place CubeClicker EyeModel/Lens_4 Target=EyeModel/Lens_4", "pointer EyeModel/Lens_4", "frames 1");
+                var highlighter = Host.FindByPath("EyeModel/Lens_4").GetComponent<HighlightingSystem.Highlighter>();
+                Assert.True(highlighter.IsConstantOn);
+                session.Input("mouseclick", "pointer", "frames 1");
+                Assert.False(highlighter.IsConstantOn);
+                Assert.DoesNotContain("[Error]", session.Log);
             }
         }
 

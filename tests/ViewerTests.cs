@@ -218,9 +218,9 @@ namespace Tests
             using (var session = OpenHeartMobile())
             {
                 const string cells = "UIManager/UICanvas(Clone)/PopupRoot/MobileTreeMenuPanel/Scroll View/Content/Cell ";
-                session.Input("toggle UIManager/UICanvas(Clone)/NormalRoot/AnatomyToolBar/Toggle_热点 on", "click " + cells + "0/Button");
-                session.Input("click " + cells + "1/Button", "click " + cells + "2/Button", "click " + cells + "3/Button",
-                    "click " + cells + "4/Button", "click " + cells + "5/Button", "frames 60");
+                session.Input("toggle UIManager/UICanvas(Clone)/NormalRoot/AnatomyToolBar/Toggle_热点 on", "click " + cells + "0");
+                session.Input("click " + cells + "1", "click " + cells + "2", "click " + cells + "3",
+                    "click " + cells + "4", "click " + cells + "5", "frames 60");
                 Assert.Contains("[Android] currentActivity.HotSpotAudio(" + Path.Combine(Application.streamingAssetsPath, "demo", "heart", "media/heart.mp3") + ")", session.Log);
                 Assert.Contains("[Android] currentActivity.HotSpotVideo(", session.Log);
                 Assert.Contains("[Android] currentActivity.HotSpotImage(", session.Log);

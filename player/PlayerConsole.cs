@@ -82,6 +82,14 @@ namespace Player
                         WithObject(path, go => UIInput.Drag(go, new Vector2(n[2], n[3])));
                         break;
                     }
+                case "slide":
+                    {
+                        // slide PATH VALUE: presses the slider at PATH, moves its handle to VALUE, releases.
+                        int cut = rest.LastIndexOf(' ');
+                        WithObject(cut < 0 ? rest : rest.Substring(0, cut),
+                            go => UIInput.Slide(go, float.Parse(rest.Substring(cut + 1), CultureInfo.InvariantCulture)));
+                        break;
+                    }
                 case "key":
                     {
                         var key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);

@@ -66,7 +66,7 @@ namespace UnityEngine
             for (int i = 0; i < n && !QuitRequested; i++) RunFrame();
         }
 
-        // One frame: scene loads, Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, destroys.
+        // One frame: scene loads, Start, Update, coroutines, animations, LateUpdate, OnGUI, end-of-frame coroutines, destroys.
         public static void RunFrame()
         {
             inFrame = true;
@@ -76,6 +76,7 @@ namespace UnityEngine
                 CallStarts();
                 CallEach("Update");
                 Coroutines.RunPhase(false);
+                Animation.Advance(DeltaTime);
                 CallEach("LateUpdate");
                 CallEach("OnGUI");
                 inEndOfFramePhase = true;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle (Unity engine): working replacement; a bundle is a zip whose entries are the assets (prefabs load as placeholders).
+// Stand-in for UnityEngine.AssetBundle (Unity engine): working replacement; a bundle is a zip whose entries are the assets (prefabs load as placeholders; a .prefab entry's text is its layout, as in Resources).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -137,15 +137,16 @@ namespace UnityEngine
             string assetName = AssetFactory.AssetName(askedName);
             Func<byte[]> read = null;
             if (e != null) read = () => e.Data;
-            return AssetFactory.Load(type, assetName, e == null ? null : Path.GetExtension(e.Path), read, () => Template(askedName, assetName));
+            return AssetFactory.Load(type, assetName, e == null ? null : Path.GetExtension(e.Path), read, () => Template(askedName, assetName, e));
         }
 
-        private GameObject Template(string askedName, string assetName)
+        private GameObject Template(string askedName, string assetName, Entry e)
         {
             string key = askedName.Replace('\\', '/').ToLowerInvariant();
             GameObject go;
             if (templates.TryGetValue(key, out go) && go != null) return go;
-            go = PlaceholderFactory.Create(assetName);
+            bool layout = e != null && string.Equals(Path.GetExtension(e.Path), ".prefab", StringComparison.OrdinalIgnoreCase);
+            go = layout ? PlaceholderFactory.Create(assetName, WWW.DecodeText(e.Data)) : PlaceholderFactory.Create(assetName);
             templates[key] = go;
             return go;
         }

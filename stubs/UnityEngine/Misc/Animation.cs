@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animation, AnimationClip, AnimationState, Animator and AnimatorStateInfo (Unity engine): plain; play state and times are kept, no pose is animated and time does not advance by itself.
+// Stand-in for UnityEngine.Animation, AnimationClip, AnimationState, Animator and AnimatorStateInfo (Unity engine): plain; play state and times are kept and a playing state's time advances each frame, no pose is animated.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -31,8 +31,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Legacy animation player. Clips come from clip/AddClip; the indexer makes a state for any name.
-    /// Play(name) plays only a name that has a clip; isPlaying then stays true until Stop (or until the
-    /// code disables the state), since time does not advance here.
+    /// Play(name) plays only a name that has a clip; isPlaying then stays true until Stop, until the code
+    /// disables the state, or until the clip ends (it plays once).
     /// </summary>
     public class Animation : Behaviour
     {
@@ -122,6 +122,23 @@ namespace UnityEngine
 
         /// <summary>Does nothing: no pose is applied.</summary>
         public void Sample() { }
+
+        // The engine's animation step, once a frame after Update and coroutines: each playing state of an enabled
+        // Animation on an active object advances by deltaTime * speed; at the clip's end it stops and rewinds.
+        internal static void Advance(float deltaTime)
+        {
+            foreach (KeyValuePair<Animation, Dictionary<string, AnimationState>> pair in stateTable)
+            {
+                Animation a = pair.Key;
+                if (a.isDestroyed || !a.enabled || a.gameObject.isTemplate || !a.gameObject.activeInHierarchy) continue;
+                foreach (AnimationState s in pair.Value.Values)
+                {
+                    if (!s.playing || !s.enabled) continue;
+                    s.time += deltaTime * s.speed;
+                    if (s.time >= s.length) { s.playing = false; s.enabled = false; s.time = 0f; }
+                }
+            }
+        }
     }
 
     public struct AnimatorStateInfo

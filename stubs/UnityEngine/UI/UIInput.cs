@@ -1,4 +1,4 @@
-// Stand-in for the Unity input module's pointer dispatch (Unity engine): working UIInput.Click/Drag that the host calls on a named object.
+// Stand-in for the Unity input module's pointer dispatch (Unity engine): working UIInput.Click/Drag/Slide that the host calls on a named object.
 using System;
 using System.Collections.Generic;
 
@@ -68,6 +68,20 @@ namespace UnityEngine.EventSystems
 
             if (pressed != null) UIDispatch.Execute<IPointerUpHandler>(pressed, h => h.OnPointerUp(data));
             if (dragged != null) UIDispatch.Execute<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
+        }
+
+        /// <summary>
+        /// Press on the slider go, move its handle to value, release: pointer down, the Slider's value
+        /// set as its drag sets it (onValueChanged), pointer up.
+        /// </summary>
+        public static void Slide(GameObject go, float value)
+        {
+            if (go == null || !UIState.ActiveInHierarchy(go)) return;
+            PointerEventData data = NewPointer(go);
+            GameObject pressed = UIDispatch.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            data.pointerPress = pressed;
+            go.GetComponent<UnityEngine.UI.Slider>().value = value;
+            if (pressed != null) UIDispatch.Execute<IPointerUpHandler>(pressed, h => h.OnPointerUp(data));
         }
 
         private static PointerEventData NewPointer(GameObject go)

@@ -439,6 +439,67 @@ namespace Tests
             }
         }
 
+        private const string Popup = "UIManager/UICanvas(Clone)/PopupRoot/";
+        private const string Clips = Popup + "MobileTreeMenuPanel/Scroll View/Content/";
+
+        /// <summary>The mobile player with an ANIMATION package; the tool bar's animation toggle opens the play panel.</summary>
+        private static PlayerSession OpenAnimation(string folder)
+        {
+            var session = new PlayerSession("AnatomyMobielGameInstall", "AnatomyMobielScene0");
+            session.Input("frames 1", "send GameRoot ShowModel " + folder, "frames 60",
+                "toggle UIManager/UICanvas(Clone)/NormalRoot/AnatomyToolBar/Toggle_动画 on", "frames 2");
+            return session;
+        }
+
+        [Fact]
+        public void AnimationPanelPlaysAClipFromTheListPausesSeeksAndPlaysToTheEnd()
+        {
+            const string panel = Popup + "AnimationPlayPanel/";
+            using (var session = OpenAnimation(Path.Combine(Application.streamingAssetsPath, "demo", "heartbeat")))
+            {
+                AnimationViewModel vm = ViewModelBinder.Get<AnimationViewModel>();
+                GameObject heartPanel = Host.FindByPath("UIManager/UICanvas(Clone)/NormalRoot/AnimationHeartPlayPanel");
+                Assert.True(heartPanel.activeSelf);
+                session.Input("click " + Clips + "Cell 0/Button", "frames 15");
+                Assert.True(vm.IsAnimationPlay.Value);
+                Assert.Equal(0.25f, vm.AnimSeekValue.Value, 3);
+                session.Input("click " + panel + "Button_Pause", "frames 10", "slide " + panel + "Slider 0.75");
+                Assert.False(vm.IsAnimationPlay.Value);
+                Animation anim = Host.FindByPath("Root/Atrium(Clone)").GetComponent<Animation>();
+                Assert.Equal(1.5f, anim["Beat"].time, 3);
+                Assert.Equal(0.75f, heartPanel.transform.Find("Slider").GetComponent<UnityEngine.UI.Slider>().value);
+                session.Input("click " + panel + "Button_Play", "frames 5");
+                Assert.True(vm.AnimSeekValue.Value > 0.75f);
+                session.Input("frames 15");
+                Assert.False(vm.IsAnimationPlay.Value);
+                session.Input("click " + Clips + "Cell 1/Button", "frames 5");
+                Assert.True(vm.IsAnimationPlay.Value);
+                Assert.Equal(0.2f, anim["Contract"].time, 3);
+            }
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void OneClipPlaysAtOnceAndSeveralWaitForTheClipList(int clips)
+        {
+            string folder = Path.Combine(prefs, "heartbeat" + clips);
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "demo", "heartbeat")))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            }
+            var table = JsonUtility.FromJson<AnimationListInfo>(File.ReadAllText(Path.Combine(folder, "table_Animation.dat")));
+            table.InfoList.RemoveRange(clips, table.InfoList.Count - clips);
+            File.WriteAllText(Path.Combine(folder, "table_Animation.dat"), JsonUtility.ToJson(table));
+            using (var session = OpenAnimation(folder))
+            {
+                Assert.Equal(clips == 1, ViewModelBinder.Get<AnimationViewModel>().IsAnimationPlay.Value);
+                Assert.Equal(clips == 1, Host.FindByPath(Popup + "AnimationPlayPanel/Button_close").activeSelf);
+                Assert.Equal(clips == 1, Host.FindByPath(Clips + "Cell 0") == null);
+            }
+        }
+
         [Fact]
         public void ViewerLoadsThePackageWithItsPartsAndTables()
         {

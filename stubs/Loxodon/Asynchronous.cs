@@ -22,9 +22,6 @@ namespace Loxodon.Framework.Asynchronous
     /// <summary>Where callbacks of a progress result are registered.</summary>
     public interface IProgressCallbackable<TProgress>
     {
-        /// <summary>Called once when the operation ends (at once if it already has).</summary>
-        void OnCallback(Action<IProgressResult<TProgress>> callback);
-
         /// <summary>Called on every progress change (at once with the current progress).</summary>
         void OnProgressCallback(Action<TProgress> callback);
     }
@@ -32,7 +29,6 @@ namespace Loxodon.Framework.Asynchronous
     /// <summary>An operation that reports progress.</summary>
     public interface IProgressResult<TProgress> : IAsyncResult
     {
-        TProgress Progress { get; }
         IProgressCallbackable<TProgress> Callbackable();
     }
 
@@ -54,16 +50,8 @@ namespace Loxodon.Framework.Asynchronous
         void SetResult(TResult result);
     }
 
-    /// <summary>The producer side of an operation with progress and a result.</summary>
-    public interface IProgressPromise<TProgress, TResult> : IPromise<TResult>
-    {
-        void UpdateProgress(TProgress progress);
-    }
-
     /// <summary>
     /// Result and promise in one. The first SetResult/SetException ends it; later ones are ignored.
-    /// A coroutine can wait on it: it has a public isDone (the frame runner waits until true), and
-    /// WaitForDone() gives an IEnumerator that ends when it is done.
     /// </summary>
     public class AsyncResult : IAsyncResult, IPromise
     {
@@ -71,9 +59,6 @@ namespace Loxodon.Framework.Asynchronous
 
         public bool IsDone { get; private set; }
         public Exception Exception { get; private set; }
-
-        /// <summary>Same as IsDone, for coroutine waits.</summary>
-        public bool isDone => IsDone;
 
         public virtual void SetException(string error)
         {
@@ -99,12 +84,6 @@ namespace Loxodon.Framework.Asynchronous
 
         protected object ResultObject => result;
 
-        /// <summary>Yields null until the operation is done.</summary>
-        public IEnumerator WaitForDone()
-        {
-            while (!IsDone) yield return null;
-        }
-
         protected virtual void RaiseOnDone() { }
     }
 
@@ -121,9 +100,8 @@ namespace Loxodon.Framework.Asynchronous
 
     /// <summary>An AsyncResult with progress and a typed result.</summary>
     public class ProgressResult<TProgress, TResult> : AsyncResult<TResult>, IProgressResult<TProgress, TResult>,
-        IProgressPromise<TProgress, TResult>, IProgressCallbackable<TProgress>
+        IProgressCallbackable<TProgress>
     {
-        private readonly List<Action<IProgressResult<TProgress>>> doneCallbacks = new List<Action<IProgressResult<TProgress>>>();
         private readonly List<Action<TProgress>> progressCallbacks = new List<Action<TProgress>>();
         private TProgress progress;
 
@@ -145,13 +123,6 @@ namespace Loxodon.Framework.Asynchronous
             return this;
         }
 
-        public void OnCallback(Action<IProgressResult<TProgress>> callback)
-        {
-            if (callback == null) return;
-            if (IsDone) callback(this);
-            else doneCallbacks.Add(callback);
-        }
-
         public void OnProgressCallback(Action<TProgress> callback)
         {
             if (callback == null) return;
@@ -162,9 +133,6 @@ namespace Loxodon.Framework.Asynchronous
         protected override void RaiseOnDone()
         {
             progressCallbacks.Clear();
-            Action<IProgressResult<TProgress>>[] callbacks = doneCallbacks.ToArray();
-            doneCallbacks.Clear();
-            foreach (Action<IProgressResult<TProgress>> cb in callbacks) cb(this);
         }
     }
 

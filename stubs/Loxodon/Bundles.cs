@@ -14,23 +14,17 @@ namespace Loxodon.Framework.Bundles
 {
     /// <summary>
     /// One bundle of a manifest. Public fields, so the same JSON reads through JsonUtility too:
-    /// {"Name":"..","Variant":"","Hash":"","CRC":0,"FileSize":0,"Filename":"..","Encoding":0,
-    ///  "Published":true,"Assets":["path/Asset"],"Dependencies":["other bundle"]}
+    /// {"Name":"..","FileSize":0,"Filename":"..","Published":true,"Assets":["path/Asset"],"Dependencies":["other bundle"]}
     /// </summary>
     [Serializable]
     public class BundleInfo
     {
         /// <summary>Bundle name (key in the manifest).</summary>
         public string Name = "";
-        public string Variant = "";
-        public string Hash = "";
-        public long CRC;
         /// <summary>Size of the bundle file in bytes.</summary>
         public long FileSize;
         /// <summary>File name of the bundle, relative to the bundle folder (empty: the Name).</summary>
         public string Filename = "";
-        /// <summary>0 = plain file.</summary>
-        public int Encoding;
         /// <summary>Only published bundles are mapped by path parsers.</summary>
         public bool Published = true;
         /// <summary>Asset paths held by the bundle.</summary>
@@ -78,18 +72,6 @@ namespace Loxodon.Framework.Bundles
             return bundleName != null && bundles.TryGetValue(bundleName, out info) ? info : null;
         }
 
-        /// <summary>The bundles of those names that exist.</summary>
-        public BundleInfo[] GetBundleInfos(params string[] bundleNames)
-        {
-            List<BundleInfo> list = new List<BundleInfo>();
-            foreach (string name in bundleNames)
-            {
-                BundleInfo info = GetBundleInfo(name);
-                if (info != null) list.Add(info);
-            }
-            return list.ToArray();
-        }
-
         /// <summary>Reads a manifest from JSON; throws on malformed JSON.</summary>
         public static BundleManifest Parse(string json)
         {
@@ -102,12 +84,6 @@ namespace Loxodon.Framework.Bundles
             }
             manifest.Index();
             return manifest;
-        }
-
-        /// <summary>Writes the manifest as JSON (the shape Parse reads).</summary>
-        public string ToJson()
-        {
-            return JsonSerializer.Serialize(this, jsonOptions);
         }
 
         private void Index()
@@ -146,7 +122,6 @@ namespace Loxodon.Framework.Bundles
     /// </summary>
     public interface IBundle : IDisposable
     {
-        string Name { get; }
         /// <summary>The asset of that name or path (null when missing).</summary>
         T LoadAsset<T>(string name) where T : UnityEngine.Object;
         /// <summary>Every asset of type T in the bundle.</summary>
@@ -156,14 +131,8 @@ namespace Loxodon.Framework.Bundles
     /// <summary>Loads and keeps bundles.</summary>
     public interface IBundleManager
     {
-        /// <summary>The bundle if it is loaded now, else null (no reference taken).</summary>
-        IBundle GetBundle(string bundleName);
         /// <summary>Loads the bundle (and its dependencies first) and takes one reference.</summary>
         IProgressResult<float, IBundle> LoadBundle(string bundleName, int priority = 0);
-        /// <summary>Unloads the bundle now, whatever its references.</summary>
-        void Unload(string bundleName);
-        /// <summary>Unloads every bundle.</summary>
-        void UnloadAll();
     }
 
     /// <summary>
@@ -188,12 +157,6 @@ namespace Loxodon.Framework.Bundles
         /// <summary>Folder of the bundle files.</summary>
         public string BaseDirectory { get; set; }
 
-        public IBundle GetBundle(string bundleName)
-        {
-            LoadedBundle bundle;
-            return bundleName != null && loaded.TryGetValue(bundleName, out bundle) ? bundle : null;
-        }
-
         public IProgressResult<float, IBundle> LoadBundle(string bundleName, int priority = 0)
         {
             ProgressResult<float, IBundle> result = new ProgressResult<float, IBundle>();
@@ -209,13 +172,6 @@ namespace Loxodon.Framework.Bundles
                 result.SetException(e);
             }
             return result;
-        }
-
-        public void Unload(string bundleName)
-        {
-            LoadedBundle bundle;
-            if (bundleName != null && loaded.TryGetValue(bundleName, out bundle))
-                bundle.Release(true);
         }
 
         public void UnloadAll()
@@ -328,9 +284,9 @@ namespace Loxodon.Framework.Bundles
     }
 
     /// <summary>The producer side of a scene load, with its state and settings.</summary>
-    public interface ISceneLoadingPromise<T> : IProgressPromise<float, T>, IProgressResult<float, T>
+    public interface ISceneLoadingPromise<T> : IPromise<T>, IProgressResult<float, T>
     {
-        new float Progress { get; set; }
+        float Progress { get; set; }
         LoadState State { get; set; }
         /// <summary>When false the loaded scene waits before it activates.</summary>
         bool AllowSceneActivation { get; set; }
@@ -348,97 +304,27 @@ namespace Loxodon.Framework.Bundles
     /// <summary>
     /// Base of bundle-backed resources: maps paths to bundles with the path parser and loads
     /// through the bundle manager. Scene loading is left to the subclass (DoLoadSceneAsync, run as
-    /// a coroutine on a hidden object; an exception in it fails the promise).
+    /// a coroutine on a hidden object; an exception in it fails the promise). No asset cache is
+    /// kept, so useWeakCache changes nothing.
     /// </summary>
     public abstract class AbstractResources
     {
-        private static readonly ILog log = LogManager.GetLogger(typeof(AbstractResources));
-
         /// <summary>Short wait used between progress checks.</summary>
         protected static readonly WaitForSeconds waitForSeconds = new WaitForSeconds(0.02f);
 
         protected readonly IPathInfoParser pathInfoParser;
         protected readonly IBundleManager bundleManager;
-        protected readonly bool useWeakCache;
-        private readonly Dictionary<string, WeakReference<UnityEngine.Object>> cache = new Dictionary<string, WeakReference<UnityEngine.Object>>();
 
         protected AbstractResources(IPathInfoParser pathInfoParser, IBundleManager manager, bool useWeakCache)
         {
             this.pathInfoParser = pathInfoParser;
             this.bundleManager = manager;
-            this.useWeakCache = useWeakCache;
-        }
-
-        /// <summary>The bundle if loaded now, else null.</summary>
-        public virtual IBundle GetBundle(string bundleName)
-        {
-            return bundleManager.GetBundle(bundleName);
         }
 
         /// <summary>Loads a bundle (one reference, given back by disposing the result).</summary>
         public virtual IProgressResult<float, IBundle> LoadBundle(string bundleName, int priority)
         {
             return bundleManager.LoadBundle(bundleName, priority);
-        }
-
-        /// <summary>
-        /// Loads an asset from its already loaded bundle; null (with a warning) when the path is
-        /// unknown or its bundle is not loaded. With the weak cache, the same object is returned
-        /// while it lives.
-        /// </summary>
-        public virtual T LoadAsset<T>(string path) where T : UnityEngine.Object
-        {
-            T cached = FromCache<T>(path);
-            if (cached != null) return cached;
-            AssetPathInfo info = pathInfoParser.Parse(path);
-            if (info == null)
-            {
-                log.Warn(string.Format("Parses the path info '{0}' failure.", path));
-                return null;
-            }
-            IBundle bundle = bundleManager.GetBundle(info.BundleName);
-            if (bundle == null)
-            {
-                log.Warn(string.Format("The bundle '{0}' of '{1}' is not loaded.", info.BundleName, path));
-                return null;
-            }
-            T asset = bundle.LoadAsset<T>(info.AssetName);
-            ToCache(path, asset);
-            return asset;
-        }
-
-        /// <summary>Loads an asset, loading its bundle first when needed.</summary>
-        public virtual IProgressResult<float, T> LoadAssetAsync<T>(string path) where T : UnityEngine.Object
-        {
-            ProgressResult<float, T> result = new ProgressResult<float, T>();
-            T cached = FromCache<T>(path);
-            if (cached != null)
-            {
-                result.UpdateProgress(1f);
-                result.SetResult(cached);
-                return result;
-            }
-            AssetPathInfo info = pathInfoParser.Parse(path);
-            if (info == null)
-            {
-                result.SetException(string.Format("Parses the path info '{0}' failure.", path));
-                return result;
-            }
-            IProgressResult<float, IBundle> bundleResult = bundleManager.LoadBundle(info.BundleName, 0);
-            if (bundleResult.Exception != null)
-            {
-                result.SetException(bundleResult.Exception);
-                return result;
-            }
-            using (IBundle bundle = bundleResult.Result)
-            {
-                T asset = bundle.LoadAsset<T>(info.AssetName);
-                ToCache(path, asset);
-                result.UpdateProgress(1f);
-                if (asset == null) result.SetException(string.Format("Not found the asset '{0}'.", path));
-                else result.SetResult(asset);
-            }
-            return result;
         }
 
         /// <summary>Starts loading a scene through DoLoadSceneAsync; the returned promise reports it.</summary>
@@ -450,20 +336,5 @@ namespace Loxodon.Framework.Bundles
         }
 
         protected abstract IEnumerator DoLoadSceneAsync(ISceneLoadingPromise<Scene> promise, string path, LoadSceneMode mode = LoadSceneMode.Single);
-
-        private T FromCache<T>(string path) where T : UnityEngine.Object
-        {
-            WeakReference<UnityEngine.Object> weak;
-            UnityEngine.Object obj;
-            if (useWeakCache && cache.TryGetValue(path + "|" + typeof(T).FullName, out weak) && weak.TryGetTarget(out obj) && obj != null)
-                return obj as T;
-            return null;
-        }
-
-        private void ToCache(string path, UnityEngine.Object asset)
-        {
-            if (useWeakCache && asset != null)
-                cache[path + "|" + asset.GetType().FullName] = new WeakReference<UnityEngine.Object>(asset);
-        }
     }
 }

@@ -7,11 +7,7 @@ namespace Loxodon.Log
     /// <summary>A named logger.</summary>
     public interface ILog
     {
-        void Debug(object message);
-        void Info(object message);
-        void Warn(object message);
         void Error(object message);
-        void Fatal(object message);
     }
 
     /// <summary>Hands out loggers named after a type.</summary>
@@ -22,18 +18,14 @@ namespace Loxodon.Log
             return new DebugLog(type == null ? "" : type.Name);
         }
 
-        /// <summary>Prints "[Name] message" with Debug.Log / LogWarning / LogError by level.</summary>
+        /// <summary>Prints "[Name] message" with Debug.LogError.</summary>
         private class DebugLog : ILog
         {
             private readonly string name;
 
             internal DebugLog(string name) { this.name = name; }
 
-            public void Debug(object message) { UnityEngine.Debug.Log(Format(message)); }
-            public void Info(object message) { UnityEngine.Debug.Log(Format(message)); }
-            public void Warn(object message) { UnityEngine.Debug.LogWarning(Format(message)); }
             public void Error(object message) { UnityEngine.Debug.LogError(Format(message)); }
-            public void Fatal(object message) { UnityEngine.Debug.LogError(Format(message)); }
 
             private string Format(object message) { return "[" + name + "] " + message; }
         }

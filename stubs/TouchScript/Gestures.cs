@@ -105,9 +105,7 @@ namespace TouchScript.Layers
         /// <summary>Which camera the layer belongs to.</summary>
         public enum LayerType
         {
-            MainCamera,
-            Camera,
-            Global
+            MainCamera
         }
 
         public LayerType Type { get; set; }

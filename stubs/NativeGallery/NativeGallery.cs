@@ -13,8 +13,7 @@ public static class NativeGallery
     public enum Permission
     {
         Denied = 0,
-        Granted = 1,
-        ShouldAsk = 2
+        Granted = 1
     }
 
     /// <summary>Told when a save ends: error is null on success.</summary>

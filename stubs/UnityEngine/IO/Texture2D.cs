@@ -135,27 +135,6 @@ namespace UnityEngine
                     Put(((y + j) * texWidth + x + i) * 4, colors[j * blockWidth + i]);
         }
 
-        public Color32[] GetPixels32()
-        {
-            Color32[] result = new Color32[texWidth * texHeight];
-            for (int i = 0; i < result.Length; i++)
-                result[i] = new Color32(pixels[i * 4], pixels[i * 4 + 1], pixels[i * 4 + 2], pixels[i * 4 + 3]);
-            return result;
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length < texWidth * texHeight)
-                throw new ArgumentException("Array size must be at least width*height");
-            for (int i = 0; i < texWidth * texHeight; i++)
-            {
-                pixels[i * 4] = colors[i].r;
-                pixels[i * 4 + 1] = colors[i].g;
-                pixels[i * 4 + 2] = colors[i].b;
-                pixels[i * 4 + 3] = colors[i].a;
-            }
-        }
-
         private void CheckBlock(int x, int y, int w, int h)
         {
             if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > texWidth || y + h > texHeight)

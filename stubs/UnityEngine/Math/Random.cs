@@ -1,14 +1,9 @@
-// Stand-in for UnityEngine.Random (Unity engine): working seeded random numbers (seed 0 unless InitState, so runs repeat).
+// Stand-in for UnityEngine.Random (Unity engine): working seeded random numbers (seed 0, so runs repeat).
 namespace UnityEngine
 {
     public static class Random
     {
         private static System.Random rng = new System.Random(0);
-
-        public static void InitState(int seed) { rng = new System.Random(seed); }
-
-        /// <summary>Float in [0, 1].</summary>
-        public static float value { get { return (float)rng.NextDouble(); } }
 
         /// <summary>Float between min and max, both included.</summary>
         public static float Range(float min, float max) { return min + (max - min) * (float)rng.NextDouble(); }

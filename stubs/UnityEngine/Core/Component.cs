@@ -20,12 +20,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
 
         // Makes a component of the given type that already knows its GameObject while its constructor runs.
         internal static Component Create(Type type, GameObject owner)
@@ -65,11 +62,6 @@ namespace UnityEngine
                 enabledValue = value;
                 if (this is MonoBehaviour mb) Lifecycle.EnabledChanged(mb);
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledValue && gameObjectRef != null && gameObjectRef.activeInHierarchy; }
         }
     }
 }

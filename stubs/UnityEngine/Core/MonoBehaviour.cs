@@ -25,7 +25,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
     }
 

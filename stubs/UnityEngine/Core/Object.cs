@@ -65,7 +65,6 @@ namespace UnityEngine
         // ---- destroy ----
 
         public static void Destroy(Object obj) { Host.ScheduleDestroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { Host.ScheduleDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
@@ -108,15 +107,7 @@ namespace UnityEngine
 
         // ---- instantiate ----
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, false, default, default); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, false, default, default); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, false, default, default); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, false, true, position, rotation); }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, false, default, default); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, false, default, default); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, false, default, default); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, false, true, position, rotation); }
 
         // Used by the cloner for objects that are not GameObjects or Components (Material, ScriptableObject...).
         internal Object ShallowCopy()

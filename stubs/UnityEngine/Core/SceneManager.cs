@@ -15,19 +15,6 @@ namespace UnityEngine
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
 
-        // For other parts of the stand-in (resource and bundle requests): done at once, or at the next frame.
-        internal void CompleteNow()
-        {
-            progressValue = 1f;
-            done = true;
-        }
-
-        internal void CompleteNextFrame(Action onComplete)
-        {
-            complete = onComplete;
-            SceneManagement.SceneManager.Track(this);
-        }
-
         // Finishes the operation on the next frame; while activation is held back it stays at 0.9.
         internal void Advance()
         {
@@ -53,7 +40,6 @@ namespace UnityEngine.SceneManagement
 
         internal Scene(string name) { sceneName = name; }
 
-        public string name { get { return sceneName; } }
         public bool IsValid() { return sceneName != null; }
     }
 
@@ -82,8 +68,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        internal static void Track(AsyncOperation op) { operations.Add(op); }
-
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
@@ -96,8 +80,6 @@ namespace UnityEngine.SceneManagement
         {
             return loadedScenes.Contains(name) ? new Scene(name) : default(Scene);
         }
-
-        public static Scene GetActiveScene() { return new Scene(activeScene); }
 
         static void Load(string sceneName, LoadSceneMode mode)
         {

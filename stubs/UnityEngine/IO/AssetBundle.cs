@@ -43,12 +43,6 @@ namespace UnityEngine
             return Open(binary, "memory:" + Convert.ToHexString(SHA256.HashData(binary)), "");
         }
 
-        // Loads at once; the request is already done.
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-        {
-            return new AssetBundleCreateRequest(LoadFromFile(path));
-        }
-
         // Unity's "unload everything" (for a host or test that starts over).
         public static void UnloadAllAssetBundles(bool unloadAllObjects)
         {
@@ -186,24 +180,6 @@ namespace UnityEngine
             int dot = p.LastIndexOf('.');
             int slash = p.LastIndexOf('/');
             return dot > slash + 1 ? p.Substring(0, dot) : p;
-        }
-    }
-
-    // Stand-in for UnityEngine.AssetBundleCreateRequest: the bundle is loaded before the request is returned.
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        private readonly AssetBundle bundle;
-
-        internal AssetBundleCreateRequest(AssetBundle bundle)
-        {
-            this.bundle = bundle;
-            done = true;
-            progressValue = 1f;
-        }
-
-        public AssetBundle assetBundle
-        {
-            get { return bundle; }
         }
     }
 }

@@ -76,29 +76,6 @@ namespace UnityEngine
             return ColorAt(Index(x, y));
         }
 
-        // u, v in 0..1 over the whole texture; blends the four nearest pixels.
-        public Color GetPixelBilinear(float u, float v)
-        {
-            if (texWidth == 0 || texHeight == 0) return new Color(0f, 0f, 0f, 0f);
-            float fx = u * texWidth - 0.5f;
-            float fy = v * texHeight - 0.5f;
-            int x0 = (int)Math.Floor(fx);
-            int y0 = (int)Math.Floor(fy);
-            float tx = fx - x0;
-            float ty = fy - y0;
-            Color a = GetPixel(x0, y0), b = GetPixel(x0 + 1, y0), c = GetPixel(x0, y0 + 1), d = GetPixel(x0 + 1, y0 + 1);
-            return new Color(
-                Lerp(Lerp(a.r, b.r, tx), Lerp(c.r, d.r, tx), ty),
-                Lerp(Lerp(a.g, b.g, tx), Lerp(c.g, d.g, tx), ty),
-                Lerp(Lerp(a.b, b.b, tx), Lerp(c.b, d.b, tx), ty),
-                Lerp(Lerp(a.a, b.a, tx), Lerp(c.a, d.a, tx), ty));
-        }
-
-        private static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * t;
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= texWidth || y >= texHeight) return;
@@ -146,28 +123,6 @@ namespace UnityEngine
         {
         }
 
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        // New size; the contents are cleared (Unity leaves them undefined).
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            Allocate(width, height);
-            this.format = format;
-            return true;
-        }
-
         // Copies from the screen. The stand-in draws nothing, so the screen is opaque black.
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -188,11 +143,6 @@ namespace UnityEngine
                     pixels[k + 3] = 255;
                 }
             }
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            ReadPixels(source, destX, destY);
         }
     }
 }

@@ -23,11 +23,6 @@ namespace UnityEngine
             task = Task.Run(() => Fetch(url));
         }
 
-        public string url
-        {
-            get { return address; }
-        }
-
         // Checking waits for the background work, so a coroutine sees the request done at its first check and every
         // run takes the same number of frames.
         public bool isDone

@@ -30,29 +30,11 @@ namespace UnityEngine
             return Answer<ReturnType>(methodName);
         }
 
-        public void CallStatic(string methodName, params object[] args) { Print(methodName, args); }
-
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-        {
-            Print(methodName, args);
-            return Answer<ReturnType>(methodName);
-        }
-
-        public FieldType Get<FieldType>(string fieldName)
-        {
-            Print("Get", new object[] { fieldName });
-            return Answer<FieldType>(fieldName);
-        }
-
-        public void Set<FieldType>(string fieldName, FieldType val) { Print("Set", new object[] { fieldName, val }); }
-
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             Print("GetStatic", new object[] { fieldName });
             return Answer<FieldType>(fieldName);
         }
-
-        public void SetStatic<FieldType>(string fieldName, FieldType val) { Print("SetStatic", new object[] { fieldName, val }); }
 
         public void Dispose() { }
 
@@ -90,13 +72,5 @@ namespace UnityEngine
         public readonly string javaInterface;
 
         public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
-
-        /// <summary>Calls the public method of that name on this proxy, as the Java side would.</summary>
-        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
-        {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            if (m == null) return null;
-            return m.Invoke(this, args) as AndroidJavaObject;
-        }
     }
 }

@@ -14,9 +14,7 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
 
         private float Now { get { return paused ? pauseTime : Time.time; } }
@@ -53,15 +51,5 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; paused = false; }
-
-        public void Pause()
-        {
-            if (playing && !paused) { pauseTime = Time.time; paused = true; }
-        }
-
-        public void UnPause()
-        {
-            if (paused) { startTime += Time.time - pauseTime; paused = false; }
-        }
     }
 }

@@ -4,8 +4,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     /// <summary>
     /// Projection follows Unity: the camera looks along its transform's +Z, viewport (0,0) is bottom-left,
     /// (1,1) top-right, and the z of a viewport/screen point is the distance in world units along the view axis.
@@ -16,12 +14,8 @@ namespace UnityEngine
 
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float depth;
-        public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.192156866f, 0.301960796f, 0.474509805f, 0f);
         /// <summary>Normalised viewport rectangle on the screen.</summary>
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
@@ -56,10 +50,7 @@ namespace UnityEngine
             get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-
-        /// <summary>Width over height of the viewport unless set; ResetAspect goes back to that.</summary>
+        /// <summary>Width over height of the viewport unless set.</summary>
         public float aspect
         {
             get
@@ -70,11 +61,6 @@ namespace UnityEngine
             }
             set { aspectOverride = value; }
         }
-
-        public void ResetAspect() { aspectOverride = null; }
-
-        /// <summary>Does nothing: nothing is drawn.</summary>
-        public void Render() { }
 
         // Half sizes of the view at distance 1 (perspective) or absolute (orthographic).
         private float HalfHeight(float distance)

@@ -57,8 +57,6 @@ namespace UnityEngine
         public Color GetColor(string name) { Color c; colors.TryGetValue(name, out c); return c; }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; textures.TryGetValue(name, out t); return t; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float f; floats.TryGetValue(name, out f); return f; }
 
         /// <summary>True for the colour and main texture every shader here has, and for any property set before.</summary>
         public bool HasProperty(string name)

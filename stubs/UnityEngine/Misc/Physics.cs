@@ -58,8 +58,5 @@ namespace UnityEngine
             hitInfo = default(RaycastHit);
             return false;
         }
-
-        public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return new RaycastHit[0]; }
     }
 }

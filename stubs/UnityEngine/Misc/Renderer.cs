@@ -97,11 +97,6 @@ namespace UnityEngine
         }
 
         // Changes go to a fresh array (a clone made by Instantiate may share the old one).
-        public void SetPosition(int index, Vector3 position)
-        {
-            points = (Vector3[])points.Clone();
-            points[index] = position;
-        }
         public Vector3 GetPosition(int index) { return points[index]; }
 
         public void SetPositions(Vector3[] positions)

@@ -29,13 +29,7 @@ namespace UnityEngine
 
         public static int width { get { return w; } }
         public static int height { get { return h; } }
-        public static float dpi { get { return 96f; } }
         public static bool fullScreen { get; set; }
-
-        public static Resolution currentResolution
-        {
-            get { return new Resolution { width = Modes[Modes.GetLength(0) - 1, 0], height = Modes[Modes.GetLength(0) - 1, 1], refreshRate = 60 }; }
-        }
 
         public static Resolution[] resolutions
         {

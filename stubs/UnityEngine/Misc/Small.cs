@@ -6,15 +6,12 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize;
     }
 
     public static class QualitySettings
     {
         private static int level = 5;
 
-        public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = index; }
     }
 
@@ -34,12 +31,10 @@ namespace UnityEngine
             PendingPress = null;
             return true;
         }
-        public static void Label(Rect position, string text) { }
     }
 
     public static class GUILayout
     {
         public static void Label(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         ScreenSpaceOverlay = 0,
         ScreenSpaceCamera = 1,
-        WorldSpace = 2
     }
 
     public class Canvas : Behaviour

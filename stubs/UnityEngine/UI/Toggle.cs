@@ -11,9 +11,6 @@ namespace UnityEngine.UI
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
-        /// <summary>The check mark graphic (kept; nothing is drawn).</summary>
-        public Graphic graphic;
-
         private bool m_IsOn;
         private ToggleGroup m_Group;
         private ToggleEvent m_OnValueChanged;
@@ -126,11 +123,6 @@ namespace UnityEngine.UI
                 if (t == toggle || t == null) continue;
                 t.Set(false, sendCallback);
             }
-        }
-
-        public bool AnyTogglesOn()
-        {
-            return AnyTogglesOn(null);
         }
 
         internal bool AnyTogglesOn(Toggle except)

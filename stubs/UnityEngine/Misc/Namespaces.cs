@@ -1,4 +1,4 @@
-// Stand-in for the UnityEngine.Rendering and UnityEngine.Serialization namespaces (Unity engine): src only imports them.
+// Stand-in for the UnityEngine.Rendering and UnityEngine.Serialization namespaces (Unity engine): plain; src only imports them.
 namespace UnityEngine.Rendering
 {
     internal static class NamespacePlaceholder { }

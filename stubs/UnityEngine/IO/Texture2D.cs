@@ -76,29 +76,6 @@ namespace UnityEngine
             return ColorAt(Index(x, y));
         }
 
-        // u, v in 0..1 over the whole texture; blends the four nearest pixels.
-        public Color GetPixelBilinear(float u, float v)
-        {
-            if (texWidth == 0 || texHeight == 0) return new Color(0f, 0f, 0f, 0f);
-            float fx = u * texWidth - 0.5f;
-            float fy = v * texHeight - 0.5f;
-            int x0 = (int)Math.Floor(fx);
-            int y0 = (int)Math.Floor(fy);
-            float tx = fx - x0;
-            float ty = fy - y0;
-            Color a = GetPixel(x0, y0), b = GetPixel(x0 + 1, y0), c = GetPixel(x0, y0 + 1), d = GetPixel(x0 + 1, y0 + 1);
-            return new Color(
-                Lerp(Lerp(a.r, b.r, tx), Lerp(c.r, d.r, tx), ty),
-                Lerp(Lerp(a.g, b.g, tx), Lerp(c.g, d.g, tx), ty),
-                Lerp(Lerp(a.b, b.b, tx), Lerp(c.b, d.b, tx), ty),
-                Lerp(Lerp(a.a, b.a, tx), Lerp(c.a, d.a, tx), ty));
-        }
-
-        private static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * t;
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= texWidth || y >= texHeight) return;
@@ -135,27 +112,6 @@ namespace UnityEngine
                     Put(((y + j) * texWidth + x + i) * 4, colors[j * blockWidth + i]);
         }
 
-        public Color32[] GetPixels32()
-        {
-            Color32[] result = new Color32[texWidth * texHeight];
-            for (int i = 0; i < result.Length; i++)
-                result[i] = new Color32(pixels[i * 4], pixels[i * 4 + 1], pixels[i * 4 + 2], pixels[i * 4 + 3]);
-            return result;
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length < texWidth * texHeight)
-                throw new ArgumentException("Array size must be at least width*height");
-            for (int i = 0; i < texWidth * texHeight; i++)
-            {
-                pixels[i * 4] = colors[i].r;
-                pixels[i * 4 + 1] = colors[i].g;
-                pixels[i * 4 + 2] = colors[i].b;
-                pixels[i * 4 + 3] = colors[i].a;
-            }
-        }
-
         private void CheckBlock(int x, int y, int w, int h)
         {
             if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > texWidth || y + h > texHeight)
@@ -165,28 +121,6 @@ namespace UnityEngine
         // Pixels live only in memory: nothing to upload.
         public void Apply()
         {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        // New size; the contents are cleared (Unity leaves them undefined).
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            Allocate(width, height);
-            this.format = format;
-            return true;
         }
 
         // Copies from the screen. The stand-in draws nothing, so the screen is opaque black.
@@ -209,11 +143,6 @@ namespace UnityEngine
                     pixels[k + 3] = 255;
                 }
             }
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            ReadPixels(source, destX, destY);
         }
     }
 }

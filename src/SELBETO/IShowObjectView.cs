@@ -22,7 +22,7 @@ namespace SELBETO
 
         bool TransparentState { get; }
 
-        bool SignLabelState { get; set; }
+        bool SignLabelState { get; }
 
         GameObject GameObject { get; }
 

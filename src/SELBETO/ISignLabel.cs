@@ -8,7 +8,7 @@ namespace SELBETO
     /// </summary>
     public interface ISignLabel : IDisposable
     {
-        string ID { get; set; }
+        string ID { get; }
 
         void OnInit(Transform _parent, SignLabel _info);
 

@@ -6,12 +6,6 @@ namespace SELBETO
     public interface ISingleton
     {
         /// <summary>
-        /// Initialisation hook of the singleton. The implementors call it themselves where they
-        /// need it (ShowObjectManager.OnCreate does).
-        /// </summary>
-        void OnSingletonInit();
-
-        /// <summary>
         /// Called once by MonoSingletonProperty right after the instance is found or created.
         /// </summary>
         void OnCreate();

@@ -12,9 +12,7 @@ namespace SELBETO
     {
         public enum CenterMode
         {
-            FirstTarget,
-            Camera,
-            SpecificTarget
+            Camera
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -237,14 +238,15 @@ namespace Tests
                 Transform links = Host.FindByPath(Info + "LinkList").transform;
                 Assert.Equal(2, links.childCount);
                 GameObject heartRoot = Part("Atrium").transform.parent.gameObject;
-                links.GetChild(1).GetComponent<UnityEngine.UI.Toggle>().isOn = true;
-                session.Input("frames 30");
+                session.Input("toggle " + Info + "LinkList/Toggle_link(Clone)[2] on", "frames 30");
                 Assert.Equal(2, ViewModelBinder.Get<AnatomyViewModel>().ModelStackCount.Value);
                 Assert.Equal("Valves", AnatomyManager.Instance.CurrentModelControl.ModelInfomation.NameEN);
                 Assert.False(heartRoot.activeSelf);
                 session.Input("click " + Info + "Button_back", "frames 5");
                 Assert.True(heartRoot.activeSelf);
                 Assert.Equal("Heart", AnatomyManager.Instance.CurrentModelControl.ModelInfomation.NameEN);
+                // The parent's mark points come back once, not once more for each time its model info is set.
+                Assert.Single(Part("Atrium").transform.Cast<Transform>(), t => t.name == "New Game Object");
             }
         }
 

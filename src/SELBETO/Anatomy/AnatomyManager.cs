@@ -71,10 +71,9 @@ namespace SELBETO.Anatomy
                 modelShower.Unload();//卸载模型 
                 // mCurrentModelControl still points at the popped shower here, so
                 // UnFreezModelShower does not take its early return and does unfreeze the one
-                // below.
+                // below, setting its model info and mark points once.
                 var peek = stackModelControl.Peek(); 
                 mCurrentModelControl = UnFreezModelShower(peek);
-                SetModelInfo(mCurrentModelControl); 
                 // 模型重置 
                 if (anatomyViewModel.LoadReset != null)
                     anatomyViewModel.LoadReset.Invoke();

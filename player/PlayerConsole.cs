@@ -21,6 +21,21 @@ namespace Player
         /// <summary>Runs one input line; false at quit.</summary>
         public bool Execute(string line)
         {
+            try
+            {
+                return Run(line);
+            }
+            catch (Exception e)
+            {
+                // As Unity's input module does, an exception of the code that handles the input is logged and the
+                // program goes on.
+                Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+                return !Host.QuitRequested;
+            }
+        }
+
+        private bool Run(string line)
+        {
             string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#"))
             {

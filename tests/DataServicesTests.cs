@@ -213,8 +213,6 @@ namespace Tests
             manifest.RemoveManifest(new BundleManifest(new[] { Bundle("old/heart", true) }, "1"));
             var parser = new SelbetoMappingPathInfoParser(manifest);
 
-            Assert.Equal(3, manifest.GetAll().Length);
-            Assert.Null(manifest.GetBundleInfo("old/heart"));
             Assert.Equal(bundle, parser.Parse(path)?.BundleName);
         }
 

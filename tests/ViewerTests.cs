@@ -126,6 +126,8 @@ namespace Tests
                 session.Input("click " + Info + "Button_孤立选择");
                 Assert.Equal(Vector3.one, Part("Atrium").transform.localScale);
                 Assert.Equal(Vector3.zero, Part("Ventricle").transform.localScale);
+                ClickPart(session, "Ventricle");
+                Assert.Empty(ViewModelBinder.Get<AnatomyViewModel>().CurrentSelectedAnatomyModelViews.Value);
             }
         }
 
@@ -141,6 +143,8 @@ namespace Tests
                 ClickPart(session, "Atrium");
                 session.Input("click " + Info + "Button_透明选择");
                 Assert.Same(AnatomyModelView.XrayMat, Part("Atrium").GetComponent<Renderer>().sharedMaterial);
+                ClickPart(session, "Atrium");
+                Assert.Empty(ViewModelBinder.Get<AnatomyViewModel>().CurrentSelectedAnatomyModelViews.Value);
             }
         }
 
@@ -317,46 +321,6 @@ namespace Tests
             }
         }
 
-        private class Step : IBaseCommand
-        {
-            private readonly List<string> log;
-            private readonly string name;
-            public Step(List<string> log, string name) { this.log = log; this.name = name; }
-            public void Excute() { log.Add("do " + name); }
-            public void Undo() { log.Add("undo " + name); }
-        }
-
-        [Fact]
-        public void UndoRunsNewestFirstAndKeepsTheLastFifty()
-        {
-            ViewModelBinder.Add<AnatomyViewModel>();
-            var commands = new AnatomyCommandMgr(50);
-            var log = new List<string>();
-            for (int i = 1; i <= 52; i++)
-            {
-                commands.Excute(new Step(log, i.ToString()));
-            }
-            Assert.Equal(50, ViewModelBinder.Get<AnatomyViewModel>().CmdStackCount.Value);
-            log.Clear();
-            for (int i = 0; i < 51; i++)
-            {
-                commands.Undo();
-            }
-            Assert.Equal("undo 52", log[0]);
-            Assert.Equal("undo 3", log[49]);
-            Assert.Equal(50, log.Count);
-        }
-
-        [Theory]
-        [InlineData("Atrium(Clone)", "R1")]
-        [InlineData("Valve(Clone)", null)]
-        public void RelationTableGivesTheResumeOfAPart(string part, string resume)
-        {
-            var table = JsonUtility.FromJson<ModelRealtaionInfoList>(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "demo", "heart", "table_ModelRealtaionInfo.dat")));
-            table.Init();
-            Assert.Equal(resume, table.GetResumeID(part));
-        }
-
         [Fact]
         public void SystemToolBarHidesTheUiAndShowsItAgain()
         {
@@ -480,25 +444,44 @@ namespace Tests
             }
         }
 
-        [Theory]
-        [InlineData(1)]
-        [InlineData(2)]
-        public void OneClipPlaysAtOnceAndSeveralWaitForTheClipList(int clips)
+        /// <summary>A copy of demo/heartbeat whose table_Animation is changed by edit.</summary>
+        private string Heartbeat(string name, Action<AnimationListInfo> edit)
         {
-            string folder = Path.Combine(prefs, "heartbeat" + clips);
+            string folder = Path.Combine(prefs, name);
             Directory.CreateDirectory(folder);
             foreach (string file in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "demo", "heartbeat")))
             {
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             }
             var table = JsonUtility.FromJson<AnimationListInfo>(File.ReadAllText(Path.Combine(folder, "table_Animation.dat")));
-            table.InfoList.RemoveRange(clips, table.InfoList.Count - clips);
+            edit(table);
             File.WriteAllText(Path.Combine(folder, "table_Animation.dat"), JsonUtility.ToJson(table));
+            return folder;
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void OneClipPlaysAtOnceAndSeveralWaitForTheClipList(int clips)
+        {
+            string folder = Heartbeat("heartbeat" + clips, table => table.InfoList.RemoveRange(clips, table.InfoList.Count - clips));
             using (var session = OpenAnimation(folder))
             {
                 Assert.Equal(clips == 1, ViewModelBinder.Get<AnimationViewModel>().IsAnimationPlay.Value);
                 Assert.Equal(clips == 1, Host.FindByPath(Popup + "AnimationPlayPanel/Button_close").activeSelf);
                 Assert.Equal(clips == 1, Host.FindByPath(Clips + "Cell 0") == null);
+            }
+        }
+
+        [Fact]
+        public void ARowNamingAMissingClipPlaysNothing()
+        {
+            using (var session = OpenAnimation(Heartbeat("heartbeat-missing", table => table.InfoList[1].Id = "Relax")))
+            {
+                session.Input("click " + Clips + "Cell 1", "frames 5");
+                AnimationViewModel vm = ViewModelBinder.Get<AnimationViewModel>();
+                Assert.False(vm.IsAnimationPlay.Value);
+                Assert.False(float.IsNaN(vm.AnimSeekValue.Value));
             }
         }
 

@@ -30,7 +30,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Legacy animation player. Clips come from clip/AddClip; the indexer makes a state for any name.
+    /// Legacy animation player. Clips come from clip/AddClip; the indexer gives a clip's state, null for a name without a clip.
     /// Play(name) plays only a name that has a clip; isPlaying then stays true until Stop, until the code
     /// disables the state, or until the clip ends (it plays once).
     /// </summary>
@@ -81,6 +81,7 @@ namespace UnityEngine
                 AnimationState s;
                 if (!States.TryGetValue(name, out s))
                 {
+                    if (GetClip(name) == null) return null;
                     s = new AnimationState { name = name, clip = GetClip(name) };
                     States[name] = s;
                 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 
         /// <summary>
         /// The host reports the collider under the pointer, with the point and normal of the hit (null: nothing).
-        /// Rays (Raycast with a Ray) hit it while its object is active; nothing else is ever hit.
+        /// Rays (Raycast with a Ray) hit it while it is enabled, its object active and not scaled to 0; nothing else is ever hit.
         /// </summary>
         public static void SetPointerHit(Collider collider, Vector3 point, Vector3 normal)
         {
@@ -18,15 +18,20 @@ namespace UnityEngine
             pointerNormal = normal;
         }
 
-        // The collider under the pointer while its object is active (the host's mouse messages go to it).
+        // The collider under the pointer while it can be hit (the host's mouse messages go to it).
         internal static Collider PointerCollider
         {
-            get { return pointerCollider != null && pointerCollider.gameObject.activeInHierarchy ? pointerCollider : null; }
+            get
+            {
+                if (pointerCollider == null || !pointerCollider.enabled || !pointerCollider.gameObject.activeInHierarchy) return null;
+                Vector3 scale = Renderer.WorldScale(pointerCollider.transform);
+                return scale.x == 0f || scale.y == 0f || scale.z == 0f ? null : pointerCollider;
+            }
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            if (pointerCollider == null || !pointerCollider.gameObject.activeInHierarchy)
+            if (PointerCollider == null)
             {
                 hitInfo = default(RaycastHit);
                 return false;

@@ -97,6 +97,34 @@ namespace Player
                         WithObject(path, go => UIInput.Drag(go, new Vector2(n[2], n[3])));
                         break;
                     }
+                case "hold":
+                    {
+                        // hold left|right X Y DX DY: presses the mouse button at screen point (X, Y), moves by (DX, DY)
+                        // over ten frames with the button held, releases it; a frame after each step.
+                        string[] parts = rest.Split(' ');
+                        float[] n = parts.Skip(1).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+                        int button = parts[0] == "right" ? 1 : 0;
+                        Input.SetMousePosition(new Vector3(n[0], n[1], 0f));
+                        Host.RunFrame();
+                        Input.SetMouseButton(button, true);
+                        Host.RunFrame();
+                        for (int i = 1; i <= 10; i++)
+                        {
+                            Input.SetMousePosition(new Vector3(n[0] + n[2] * i / 10f, n[1] + n[3] * i / 10f, 0f));
+                            Host.RunFrame();
+                        }
+                        Input.SetMouseButton(button, false);
+                        Host.RunFrame();
+                        break;
+                    }
+                case "wheel":
+                    // wheel AMOUNT: the mouse wheel turns by AMOUNT ("Mouse ScrollWheel") for one frame.
+                    Input.SetAxis("Mouse ScrollWheel", float.Parse(rest, CultureInfo.InvariantCulture));
+                    Host.RunFrame();
+                    break;
+                case "look":
+                    Look(rest);
+                    break;
                 case "slide":
                     {
                         // slide PATH VALUE: presses the slider at PATH, moves its handle to VALUE, releases.
@@ -292,6 +320,26 @@ namespace Player
             }
             action(go);
             Host.RunFrame();
+        }
+
+        /// <summary>What the screen shows of the object at PATH: active or not, world position, rotation, scale, its text.</summary>
+        private void Look(string path)
+        {
+            GameObject go = Host.FindByPath(path);
+            if (go == null)
+            {
+                output.WriteLine("[Player] no object " + path);
+                return;
+            }
+            Transform t = go.transform;
+            // Looked up without growing a placeholder's components.
+            Text text = go.GetComponents<Component>().OfType<Text>().FirstOrDefault();
+            InputField field = go.GetComponents<Component>().OfType<InputField>().FirstOrDefault();
+            Vector3 scale = Vector3.one;
+            for (Transform p = t; p != null; p = p.parent) scale = Vector3.Scale(scale, p.localScale);
+            output.WriteLine(t.name + (go.activeInHierarchy ? " active" : " inactive") + " position " + t.position.ToString("F2")
+                + " rotation " + t.eulerAngles.ToString("F1") + " scale " + scale.ToString("F2")
+                + (text != null ? " text \"" + text.text + "\"" : "") + (field != null ? " input \"" + field.text + "\"" : ""));
         }
 
         private void PrintTree(string path)

@@ -486,6 +486,24 @@ namespace Tests
         }
 
         [Fact]
+        public void HeldDragsTurnAndPanTheCameraAndTheWheelBringsItCloser()
+        {
+            using (var session = OpenHeart())
+            {
+                Transform camera = Camera.main.transform, pivot = camera.parent;
+                float distance = Vector3.Distance(camera.position, pivot.position);
+                session.Input("hold left 400 300 200 0", "frames 30");
+                Assert.NotEqual(0f, camera.eulerAngles.y);
+                Assert.Equal(distance, Vector3.Distance(camera.position, pivot.position), 2);
+                Vector3 centre = pivot.position;
+                session.Input("hold right 400 300 200 0", "frames 30");
+                Assert.NotEqual(centre, pivot.position);
+                session.Input("wheel 0.5", "frames 30");
+                Assert.True(Vector3.Distance(camera.position, pivot.position) < distance);
+            }
+        }
+
+        [Fact]
         public void ViewerLoadsThePackageWithItsPartsAndTables()
         {
             using (var session = OpenHeart())

@@ -34,9 +34,10 @@ namespace TouchScript.Gestures.TransformGestures
     }
 
     /// <summary>
-    /// Screen-space pan and zoom from the mouse. A drag with button 0 counts as one pointer:
-    /// when the gesture accepts one pointer and Translation, each frame the mouse moved while held
-    /// raises Transformed with DeltaPosition = the mouse delta. The scroll wheel stands for a
+    /// Screen-space pan and zoom from the mouse. A drag with button 0 counts as one pointer, a drag
+    /// with button 1 stands for two pointers moving together: when the gesture accepts one pointer
+    /// (else two) and Translation, each frame the mouse moved while that button is held raises
+    /// Transformed with DeltaPosition = the mouse delta. The scroll wheel stands for a
     /// two-pointer pinch: when the gesture accepts two pointers and Scaling, a frame with a non-zero
     /// Input.GetAxis("Mouse ScrollWheel") raises Transformed with DeltaScale = 1 + axis.
     /// TransformCompleted is raised once when the input that transformed it ends (button
@@ -63,15 +64,16 @@ namespace TouchScript.Gestures.TransformGestures
         private void Update()
         {
             Vector3 mouse = Input.mousePosition;
-            bool held = Input.GetMouseButton(0);
+            int button = Accepts(1) ? 0 : 1;
+            bool held = Input.GetMouseButton(button);
             float wheel = Input.GetAxis("Mouse ScrollWheel");
-            bool drag = Accepts(1) && (Type & TransformGesture.TransformType.Translation) != 0;
+            bool drag = (Accepts(1) || Accepts(2)) && (Type & TransformGesture.TransformType.Translation) != 0;
             bool pinch = Accepts(2) && (Type & TransformGesture.TransformType.Scaling) != 0;
 
             DeltaPosition = new Vector3(0f, 0f, 0f);
             DeltaScale = 1f;
             bool changed = false;
-            if (drag && held && !Input.GetMouseButtonDown(0) && (mouse.x != lastMouse.x || mouse.y != lastMouse.y))
+            if (drag && held && !Input.GetMouseButtonDown(button) && (mouse.x != lastMouse.x || mouse.y != lastMouse.y))
             {
                 DeltaPosition = new Vector3(mouse.x - lastMouse.x, mouse.y - lastMouse.y, 0f);
                 changed = true;

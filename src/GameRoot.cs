@@ -31,6 +31,13 @@ public class GameRoot : MonoBehaviour
         Application.targetFrameRate = Frame;
         // When ShowLog is false, nothing is logged through Debug's default logger.
         Debug.unityLogger.logEnabled = ShowLog;
+        // The window tools (user32) run on a Windows player only; registered before the scenes build their views.
+        if (Application.platform == RuntimePlatform.WindowsPlayer)
+        {
+            WinTools = new WinTools();
+            SimpleContext.Regist(WinTools);
+            if (DefaultFullScreen) WinTools.SetMax();
+        }
     }
 
     private IEnumerator Start()

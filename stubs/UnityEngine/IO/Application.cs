@@ -1,9 +1,12 @@
-// Stand-in for UnityEngine.Application (Unity engine): working replacement (folder paths, frame rate, quit, open URL).
+// Stand-in for UnityEngine.Application and RuntimePlatform (Unity engine): working replacement (folder paths, frame rate, quit, open URL, the platform it runs on).
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
+    /// <summary>The player platforms; Unity's numbers.</summary>
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13 }
+
     public static class Application
     {
         // Folder that holds Assembly-CSharp.csproj (the repository root); null when none is found.
@@ -11,6 +14,12 @@ namespace UnityEngine
         private static bool rootSearched;
 
         public static int targetFrameRate { get; set; } = -1;
+
+        // The standalone player of the machine it runs on.
+        public static RuntimePlatform platform
+        {
+            get { return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer; }
+        }
 
         // StreamingAssets/ at the repository root, or UNITY_STREAMING_ASSETS.
         public static string streamingAssetsPath

@@ -81,8 +81,9 @@ namespace UnityEngine
                 AnimationState s;
                 if (!States.TryGetValue(name, out s))
                 {
-                    if (GetClip(name) == null) return null;
-                    s = new AnimationState { name = name, clip = GetClip(name) };
+                    AnimationClip c = GetClip(name);
+                    if (c == null) return null;
+                    s = new AnimationState { name = name, clip = c };
                     States[name] = s;
                 }
                 return s;

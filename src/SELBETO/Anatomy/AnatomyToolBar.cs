@@ -368,10 +368,10 @@ namespace SELBETO.Anatomy
                 // Application.Quit has no effect inside the Unity editor.
                 Application.Quit();
             });
-            btn_Max.onClick.AddListener(() => { });
+            btn_Max.onClick.AddListener(() => { WinTools.SetMax(); });
 
-            btn_Min.onClick.AddListener(() => { });
-            btn_Win.onClick.AddListener(() => { });
+            btn_Min.onClick.AddListener(() => { WinTools.SetMin(); });
+            btn_Win.onClick.AddListener(() => { WinTools.SetRestore(); });
 
             RegistButtonEvent("Image", EventTriggerType.OnDown, (p) =>
             {
@@ -379,6 +379,7 @@ namespace SELBETO.Anatomy
                 // in Update ends it.
                 curTragTime = Time.time;
                 isWindowTrag = true;
+                WinTools.BegainDragWindow();
             });
 
 
@@ -424,11 +425,13 @@ namespace SELBETO.Anatomy
                     if (Input.GetMouseButtonUp(0))
                     {
                         isWindowTrag = false;
+                        WinTools.EndDragWindow();
                     }
                     else
                     { 
                         if (Input.GetMouseButton(0))
                         {
+                            WinTools.DragWindow();
                         }
                     }
                 }

@@ -197,7 +197,7 @@ public class ARTargetImageToolWindow : MonoBehaviour
     /// </summary>
     IEnumerator LoadImage(string path)
     {
-        WWW www = new WWW(path);
+        WWW www = new WWW(new Uri(Path.GetFullPath(path)).AbsoluteUri);
         yield return www;
 
         if (www.isDone)

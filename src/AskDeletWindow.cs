@@ -46,7 +46,7 @@ public class AskDeletWindow : ModelZipUIViewBase
 
 		// Only this exact MessageData type matches. Any other UI data is cast to string and shown
 		// as the name.
-		if (UIData.GetType()==typeof(MessageData<object, object, System.Action >)) {
+		if (UIData.GetType()==typeof(MessageData<object, System.Action >)) {
 
 			MessageData<object,System.Action > data = UIData as MessageData<object, System.Action>;
 			zipFileName.text =(string)data.Arg1; 

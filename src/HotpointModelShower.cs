@@ -58,10 +58,11 @@ using SELBETO.Anatomy;
 			
 
 		/// <summary>
-		/// Detaches the view model list events, the selection event and the Forcus2Point listener.
+		/// Detaches the raycast click, the view model list events, the selection event and the Forcus2Point listener.
 		/// </summary>
 		public void Dispose(){
 
+			rayCast.ClickEvent -= ClickObject;
 			anatomyViewModel.SelectModelEvent -= ClickObject;
 			modelToolViewModel.HotpointModelViews.OnUpdate -= UpdateHotpoint;
 			modelToolViewModel.HotpointModelViews.OnAdd -= AddHotpoint;
@@ -139,10 +140,9 @@ using SELBETO.Anatomy;
 						Debug.Log ("创建热点.......："+name);
 						// AddHotpoint ignores views outside HOTPOINT mode, so this loop fills the
 						// lookup itself.
-						if (hotpointViewDic.ContainsKey (name)) {
-							return;
+						if (!hotpointViewDic.ContainsKey (name)) {
+							hotpointViewDic.Add (name, hotpoint);
 						}
-						hotpointViewDic.Add (name, hotpoint);
 
 						// Info already held for an ID is kept. Only new IDs take Type and Style
 						// from the table.

@@ -8,7 +8,7 @@ public class ImageListView :  IEnhancedScrollerDelegate
 {
     /// <summary>
     /// Cells kept by data index so SetImage can switch them on. An index appears only after its
-    /// cell is requested, and only the first cell returned for it is stored.
+    /// cell is requested, and the latest cell returned for it is stored.
     /// </summary>
     Dictionary<int, ImageThumbButton> dicImageThumbButton; 
 
@@ -75,10 +75,14 @@ public class ImageListView :  IEnhancedScrollerDelegate
             cellView.SetData(_data[dataIndex], SetImageAction);
         }
         
-        if (!dicImageThumbButton.ContainsKey(dataIndex))
+        foreach (int key in new List<int>(dicImageThumbButton.Keys))
         {
-            dicImageThumbButton.Add(dataIndex, cellView);
+            if (dicImageThumbButton[key] == cellView)
+            {
+                dicImageThumbButton.Remove(key);
+            }
         }
+        dicImageThumbButton[dataIndex] = cellView;
         return cellView;
     }
 

@@ -121,6 +121,10 @@ public class ImagePreviewPanel : MonoBehaviour
                 defaultSizeDelta = _sprite.rect.height / _sprite.rect.width;
                 imagePanel.sprite = _sprite;
                 rect.sizeDelta = defaultSize;
+                if (_action != null)
+                {
+                    _action();
+                }
             });
         StartCoroutine(iE);
     }

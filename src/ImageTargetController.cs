@@ -93,7 +93,6 @@ public class ImageTargetController : MonoBehaviour {
         {
             case easyar.PathType.Absolute:
                 path = easyar.Utility.AddFileHeader(path);
-                path = "file://" + path;
                 break;
             case easyar.PathType.StreamingAssets:
                 path = easyar.Utility.AddFileHeader(Application.streamingAssetsPath + "/" + path);

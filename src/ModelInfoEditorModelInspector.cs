@@ -185,7 +185,7 @@ public class ModelInfoEditorModelInspector : AnatomyModelToolUIBase
       }
 
       // Hides the panel only when the shown part used the removed entry.
-      if (string.Equals(currentObjectModelRealtaionInfo.ResumeId, _info.Id))
+      if (currentObjectModelRealtaionInfo != null && string.Equals(currentObjectModelRealtaionInfo.ResumeId, _info.Id))
       {
         modelResumInfoPanel.SetActive(false);
       }

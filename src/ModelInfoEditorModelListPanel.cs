@@ -41,14 +41,7 @@ public class ModelInfoEditorModelListPanel : AnatomyModelToolUIBase
 
 		// A new load returns the panel to info-editing mode and drops every row. Rows come back
 		// through the CurrentModelViews events.
-		anatomyViewModel.LoadReset += delegate
-		{
-			modelListPanel.gameObject.SetActive(true);
-			hotpointListPanel.gameObject.SetActive(false);
-			toggle_infoEditor.isOn = true;
-			modelToolViewModel.infoEditorEnumType = InfoEditorEnumType.NORMAL;
-			Clear();
-		};
+		anatomyViewModel.LoadReset += OnLoadReset;
 		anatomyViewModel.CurrentModelViews.OnValueChanged += UpdateList;
 		anatomyViewModel.CurrentModelViews.OnAdd += AddItem;
 		anatomyViewModel.CurrentModelViews.OnRemove += RemoveItem;
@@ -84,6 +77,7 @@ public class ModelInfoEditorModelListPanel : AnatomyModelToolUIBase
 	{
 		base.Dispose();
 
+		anatomyViewModel.LoadReset -= OnLoadReset;
 		anatomyViewModel.CurrentModelViews.OnValueChanged -= UpdateList;
 		anatomyViewModel.CurrentModelViews.OnAdd -= AddItem;
 		anatomyViewModel.CurrentModelViews.OnRemove -= RemoveItem;
@@ -92,6 +86,15 @@ public class ModelInfoEditorModelListPanel : AnatomyModelToolUIBase
 		modelToolViewModel.ModelRealtaionInfoDictionary.OnRemove -= RemoveItemInfo;
 
 		anatomyViewModel.UnBind<GameObject>("currentClickObject", UpdateClickObject);
+	}
+
+	private void OnLoadReset()
+	{
+		modelListPanel.gameObject.SetActive(true);
+		hotpointListPanel.gameObject.SetActive(false);
+		toggle_infoEditor.isOn = true;
+		modelToolViewModel.infoEditorEnumType = InfoEditorEnumType.NORMAL;
+		Clear();
 	}
 
 	/// <summary>

@@ -36,18 +36,7 @@ public class ModelToolEditorMgr : System.IDisposable
 		// without a null check.
 		IRayCastKeyDown key = rayCast as IRayCastKeyDown;
 		HotpointModelShower = new HotpointModelShower();
-		// A key click creates a hotpoint only outside NORMAL mode and only when something was hit.
-		key.KeyClickEvent += delegate(object hit) {
-			Debug.Log ("创建热点");
-			if(modelToolViewModel.infoEditorEnumType == InfoEditorEnumType.NORMAL){
-				return;
-			}
-			if (hit == null) {
-				return;
-			}
-			RayHitClass rayHit = hit as RayHitClass;
-			HotpointModelShower.CreateHotpoint (rayHit);
-		};
+		key.KeyClickEvent += OnKeyClick;
 		
 		anatomyViewModel.LoadReset += LoadModelReset;
 		anatomyViewModel.LoadModelCompleted += LoadModelCompleted;
@@ -70,6 +59,22 @@ public class ModelToolEditorMgr : System.IDisposable
 
 		anatomyViewModel.CurrentAnatomyModelViews.OnValueChanged -= UpdateModelViewList;
 		anatomyViewModel.CurrentSelectedAnatomyModelViews.OnValueChanged -= UpdateSelectedModelViewList;
+
+		IRayCastKeyDown key = rayCast as IRayCastKeyDown;
+		key.KeyClickEvent -= OnKeyClick;
+	}
+
+	// A key click creates a hotpoint only outside NORMAL mode and only when something was hit.
+	private void OnKeyClick(object hit) {
+		Debug.Log ("创建热点");
+		if(modelToolViewModel.infoEditorEnumType == InfoEditorEnumType.NORMAL){
+			return;
+		}
+		if (hit == null) {
+			return;
+		}
+		RayHitClass rayHit = hit as RayHitClass;
+		HotpointModelShower.CreateHotpoint (rayHit);
 	}
 
 

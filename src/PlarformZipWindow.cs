@@ -29,8 +29,8 @@ public class PlarformZipWindow : ModelZipUIViewBase
     /// </summary>
     private GameObject[] lastMainItemArray = new GameObject[3];
     /// <summary>
-    /// SetModelPathState sets this to false on any mismatch, and only HideView sets it back to
-    /// true. Once a mismatch has been shown, saving stays blocked until the window is hidden.
+    /// SetModelPathState sets this to false on any mismatch. ListModelIsSame sets it back to true
+    /// before each check, and HideView resets it too.
     /// </summary>
     private bool isSave = true;
     private Text Text_info;
@@ -85,8 +85,7 @@ public class PlarformZipWindow : ModelZipUIViewBase
 
         RegistButtonEvent("Button_save", EventTriggerType.OnClick, (parentItem) =>
         {
-            // Saving needs at least one PC row and no mismatch flagged since the window was last
-            // hidden.
+            // Saving needs at least one PC row and no mismatch flagged by the last check.
             if (isSave && PcModelPathList.Count>0)
             {
                 // Collects the platforms whose lists are empty, e.g. "Android,iOS", for the
@@ -310,8 +309,8 @@ public class PlarformZipWindow : ModelZipUIViewBase
     }
 
     /// <summary>
-    /// Matches on the last path segment by substring, so "heart2" counts as present when "heart" is
-    /// listed. A null path returns false, and CreatItemFileUI then rejects it.
+    /// Matches on the last path segment by equality. A null path returns false, and CreatItemFileUI
+    /// then rejects it.
     /// </summary>
     private bool isExistsModelPath(string path, List<GameObject> _list, string typePath)
     {
@@ -322,7 +321,7 @@ public class PlarformZipWindow : ModelZipUIViewBase
         string _path = Path.GetFileName(path);
         for (int i = 0; i < _list.Count; i++)
         {
-            if (_path.Contains(Path.GetFileName(_list[i].name)))
+            if (_path == Path.GetFileName(_list[i].name))
             {
                 return true;
             }
@@ -378,8 +377,7 @@ public class PlarformZipWindow : ModelZipUIViewBase
                 Application.OpenURL(Path.GetDirectoryName(SimpleContext.Get<IZIP>().ZipPath));
                 SimpleContext.Get<IZIP>().CompressMultiSuccess = false;
                 // Each archive starts only after the previous one succeeded. If the Android list
-                // is empty, ZipFile is skipped, the count stays at 2, and the iOS step is never
-                // reached.
+                // is empty, the count is advanced and the iOS archive starts directly.
                 if (platformCount <= 3)
                 {
                     if (platformCount == 2)
@@ -387,6 +385,11 @@ public class PlarformZipWindow : ModelZipUIViewBase
                         if (AndroidModelPathList.Count > 0)
                         {
                            ZipFile(AndroidModelPathList, Android);
+                        }
+                        else if (IOSModelPathList.Count > 0)
+                        {
+                            platformCount += 1;
+                            ZipFile(IOSModelPathList, iOS);
                         }
                        
                     }
@@ -748,6 +751,7 @@ public class PlarformZipWindow : ModelZipUIViewBase
     /// </summary>
     private bool ListModelIsSame()
     {
+        isSave = true;
         SetModelPathState(AndroidModelPathList);
         SetModelPathState(IOSModelPathList);
         for (int i = 0; i < PcModelPathList.Count; i++)

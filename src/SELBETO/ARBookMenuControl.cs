@@ -110,7 +110,7 @@ namespace SELBETO {
                 {
                     string manifestPath = Path.Combine(modlePaths[index], "manifest.dat");
                     string configPath = Path.Combine(modlePaths[index], "Config.dat");
-                    if (IsLoadAsset(manifestPath) && IsInitModel(configPath))
+                    if (IsInitModel(configPath) && IsLoadAsset(manifestPath))
                     {
                         Debug.Log("加载:" + modlePaths[index]);
                         #region 异步的方式加载模型
@@ -162,6 +162,7 @@ namespace SELBETO {
             if (totalSize > maxSize)
             {
                 Debug.LogFormat("总大小超出{0},目前大小{1}", maxSize, totalSize);
+                totalSize -= size;
                 return false;
             }
             return true;

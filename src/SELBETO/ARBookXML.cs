@@ -71,7 +71,7 @@ namespace SELBETO
                         XmlNodeList nodeList = item.ChildNodes;
                         if (item.Name.Equals("targetImages"))
                         {
-                            if (nodeList[0].ChildNodes[0] != null)
+                            if (nodeList[0] != null && nodeList[0].ChildNodes[0] != null)
                             {
                                 imagePath = nodeList[0].ChildNodes[0].Value;
                             }

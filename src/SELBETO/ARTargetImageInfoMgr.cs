@@ -44,7 +44,7 @@ namespace SELBETO {
 
             string str = JsonUtility.ToJson(arCardInfo);
 
-            File.WriteAllText(modlePath + "/ARConfig.dat",str,Encoding.ASCII);
+            File.WriteAllText(modlePath + "/ARConfig.dat",str,new UTF8Encoding(false));
 
             imgPath = modlePath + "/" + imageName;
         }

@@ -30,7 +30,7 @@ namespace SELBETO.Anatomy
 		public ARModelLoader (string _rootPath)
 			:this()
 		{
-			rootPath = System.Environment.CurrentDirectory + "/";
+			rootPath = _rootPath;
 		}
 
 		public virtual IEnumerator LoadAsyn(string _path, Action<float> _progress, Action<object> _action = null)
@@ -59,16 +59,16 @@ namespace SELBETO.Anatomy
 				{
 					_assetPath = _path + "/";
 				}
-				// Relative paths are placed under rootPath when one is set, and the path as given
-				// is the bundle ID.
-				_bundleID = _path;
+				// Relative paths are placed under rootPath when one is set, and the last segment
+				// of the path is the bundle ID.
+				_bundleID = _path.Substring(_path.LastIndexOf("/") + 1);
 			}
 			_configPath = _assetPath + CONFIG;
 			Debug.Log ("_bundleID :" + _bundleID);
 			Debug.Log ("AR_assetPath...."+_assetPath);
 			// Remote folders load as coroutines. Local folders load synchronously in the same
 			// frame.
-			if (_assetPath.Contains("http://")) 
+			if (_assetPath.Contains("http://") || _assetPath.Contains("https://")) 
 			{
 				yield return MonoSingleton<LoxodonResManager>.Instance.LoadAsynResource(_assetPath);
 				yield return fileOperation.ReadFileAsyn (_configPath, (str) => {

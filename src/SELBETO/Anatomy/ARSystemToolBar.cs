@@ -300,6 +300,7 @@ namespace SELBETO.Anatomy
                 // DestroyImmediate removes the toolbar at once. Repeated calls are skipped by
                 // disposedValue.
                 UnityEngine.Object.DestroyImmediate(UIObject);
+                UnityEngine.Object.DestroyImmediate(simpleNamePanel);
                 anatomyViewModel.UnBind<ModelInfomation>(
                     nameof(anatomyViewModel.ModelInfo), UpdatePanel);
                 anatomyViewModel.LoadModelCompleted -= OnARBtnState;

@@ -212,6 +212,7 @@ namespace SELBETO.Anatomy
             anatomyViewModel.CmdStackCount.Value = -1;
 
             //以BundlePath  为唯一标识来检测模型是否需要更新
+            string previousBundlePath = currentBundlePath;
             currentBundlePath = _bundleID;
             // Every exit after this point must send UI_HIDE for WaitPage; the failure branch and
             // the end of the method both do.
@@ -231,8 +232,16 @@ namespace SELBETO.Anatomy
             //加载失败
             if (bundleInfo == null)
             {
-                // currentBundlePath still holds this ID and the previous model stays frozen, so a
-                // repeat Load with the same ID takes the early return.
+                // currentBundlePath goes back to the previous model, which is unfrozen, so a
+                // repeat Load with the same ID tries the load again.
+                currentBundlePath = previousBundlePath;
+                if (mCurrentModelControl != null)
+                {
+                    mCurrentModelControl.UnFreeze();
+                    // Freeze cleared the mark points; SetModelInfo puts them, the model info and
+                    // LoadModelPath back, as UnFreezModelShower does.
+                    SetModelInfo(mCurrentModelControl);
+                }
                 if (_action != null)
                     _action.Invoke();
 

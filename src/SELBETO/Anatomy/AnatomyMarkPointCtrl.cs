@@ -235,10 +235,7 @@ namespace SELBETO.Anatomy
             }
             else
             {
-                foreach (var item in lastTextList)
-                {
-                    dicMRender[item.Key].material.mainTexture = item.Value;
-                }
+                dicMRender[id].material.mainTexture = lastTextList[id];
                 lastTextList.Remove(id);
                 markStateList.Remove(dicMRender[id].name);
 
@@ -305,14 +302,10 @@ namespace SELBETO.Anatomy
                         lastMatList.Clear();
                     }
                 }
-                else
-                {
-                    materialSelected = UnityEngine.Object.Instantiate<Material>(dicMRender[id].sharedMaterial);
-                    // Cyan emission (R 0, G 1, B 1) on the copy; the original shared material is
-                    // left unchanged.
-                    materialSelected.SetColor("_EmissionColor", new Color(0, 1, 1));
-
-                }
+                materialSelected = UnityEngine.Object.Instantiate<Material>(dicMRender[id].sharedMaterial);
+                // Cyan emission (R 0, G 1, B 1) on the copy; the original shared material is
+                // left unchanged.
+                materialSelected.SetColor("_EmissionColor", new Color(0, 1, 1));
 
                 lastMatList.Add(id, dicMRender[id].sharedMaterial);
                 dicMRender[id].sharedMaterial = materialSelected;

@@ -145,6 +145,7 @@ namespace SELBETO.Anatomy
         {
             base.Unload();
             rayCast.ClickEvent -= ClickObject;
+            rayCast.ClickEvent -= ClickedObject;
             rayCast.ClickDownEvent -= ClickDown;
             rayCast.ClickUpEvent -= ClickUp;
 
@@ -335,7 +336,7 @@ namespace SELBETO.Anatomy
                 
                 var markPointCtrl = (SimpleContext.Get<IMarkPointCtrl>() as AnatomyMarkPointCtrl);
                 // 当前模型为热点
-                if (markPointCtrl.GetMarkType(_obj.name) == "HT")
+                if (markPointCtrl != null && markPointCtrl.GetMarkType(_obj.name) == "HT")
                 {
                     Debug.Log($"热点：{_obj.name}");
                     return;

@@ -115,9 +115,12 @@ namespace SELBETO.Anatomy
                 // Renderer.materials gives this renderer's own instances. They are kept so
                 // SetOpaque can put them back after SetTransparent swaps in XrayMat.
                 var mats = renders[i].materials;
-                // Keys are GameObject names, so two renderers with the same name under one model
-                // make Add throw.
-                dicMaterials.Add(renders[i].gameObject.name, mats);
+                // Keys are GameObject names, so of two renderers with the same name under one model
+                // only the first is registered.
+                if (!dicMaterials.ContainsKey(renders[i].gameObject.name))
+                {
+                    dicMaterials.Add(renders[i].gameObject.name, mats);
+                }
                 for (int j = 0; j < mats.Length; j++)
                 {
                     materials.Add(mats[j]);

@@ -142,14 +142,21 @@ namespace SELBETO.Anatomy
             Debug.Log("========AnatomyToolBar.UpdateView");
             base.UpdateView(_uiData);
             // A null SetEnableHotpoint means Dispose has removed the handlers. Re-adding them only
-            // then avoids subscribing twice. Only these three are re-added; the other handlers
-            // registered in InitView are not restored here.
+            // then avoids subscribing twice. All the view-model handlers that Dispose removes
+            // are restored here.
             if (AnatomyViewModel.SetEnableHotpoint == null)
             {
                 Debug.Log("========AnatomyToolBar.UpdateView ok!==");
                 AnatomyViewModel.SetEnableHotpoint += OnEnableHotpintButton;
                 AnatomyViewModel.SetEnableMarkpoint += OnEnableMarkpointButton;
                 AnatomyViewModel.Bind<bool>("EnableAnim", OnEnableAnimButton);
+                AnatomyViewModel.LoadReset += OnReset;
+                AnatomyViewModel.SetEnableMemuBtn += SetEnableMemuBtn;
+                AnatomyViewModel.MarkUIBtnActive = OnEnableMarkToggle;
+                AnatomyViewModel.HotUIBtnActive = OnEnableHotToggle;
+                AnatomyViewModel.AnimUIBtnActive = OnEnableAnimToggle;
+                AnatomyViewModel.MenuUIBtnActive = OnEnableMenuBtn;
+                AnatomyViewModel.Bind<int>("systemToolCount", OnToolBarPosChange);
             }
             // The bar is placed again on every show, using the current tool count.
             OnToolBarPosChange(0, AnatomyViewModel.systemToolCount.Value);

@@ -123,9 +123,10 @@ namespace SELBETO.Anatomy
 				if (disposing)
 				{
 					
+					GameObject.Destroy (UIObject);
 					UIObject = null;
 					buttonItem = null;
-					// Only the cloned item buttons are destroyed here. A second call does nothing.
+					// The panel object and the cloned item buttons are destroyed here. A second call does nothing.
 					for (int i = 0; i < itemList.Count; i++) {
 						GameObject.DestroyImmediate (itemList[i]);
 					}

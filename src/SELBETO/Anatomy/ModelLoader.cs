@@ -34,9 +34,9 @@ namespace SELBETO.Anatomy
 
         public ModelLoader(string _rootPath):this()
         {
-            // Relative paths then resolve against the working directory, e.g. cwd "C:/App" and
+            // Relative paths then resolve against the given root, e.g. root "C:/App/" and
             // path "Heart" give "C:/App//Heart/".
-            rootPath = System.Environment.CurrentDirectory + "/";
+            rootPath = _rootPath;
         }
 
         public virtual IEnumerator LoadAsyn(string _path, Action<float> _progress, Action<object> _action = null)
@@ -70,7 +70,7 @@ namespace SELBETO.Anatomy
             _configPath = _assetPath + CONFIG;
             
             Debug.Log("_assetPath...." + _assetPath);
-            if (_assetPath.Contains("http://"))
+            if (_assetPath.Contains("http://") || _assetPath.Contains("https://"))
             {
                 yield return MonoSingleton<LoxodonResManager>.Instance.LoadAsynResource(_assetPath);
                 yield return fileOperation.ReadFileAsyn(_configPath, (string str) => { _modelConfig = str; });
@@ -122,10 +122,13 @@ namespace SELBETO.Anatomy
 
         public virtual void Unload(string _bundleID)
         {
-            // Only the last path segment is kept, e.g. "Models/Heart" becomes "Heart", to match
-            // IDs registered from rooted paths.
+            // Unless the whole ID is registered, only the last path segment is kept, e.g.
+            // "D:/Models/Heart" becomes "Heart", to match IDs registered from rooted paths.
             string[] tNames = _bundleID.Split('/');
-            _bundleID = tNames[tNames.Length - 1];
+            if (!dicBundleInfo.ContainsKey(_bundleID))
+            {
+                _bundleID = tNames[tNames.Length - 1];
+            }
             if (dicBundleInfo.ContainsKey(_bundleID))
             {
                 this.AnatomyViewModel.Clear();

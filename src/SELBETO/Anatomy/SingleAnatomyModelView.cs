@@ -116,7 +116,7 @@ namespace SELBETO.Anatomy
                 // Renderer.materials returns instanced copies; these are kept as the opaque set
                 // that SetOpaque puts back.
                 Material[] materials = renderer.materials;
-                dicMaterials.Add(renderer.gameObject.name, materials);
+                dicMaterials[renderer.gameObject.name] = materials;
             }
             // The original scale is kept so Show can restore it after Hide set it to zero.
             localScale = _trans.localScale;

@@ -153,6 +153,7 @@ namespace SELBETO.Anatomy
             if (!disposedValue)
             {
                 UnityEngine.Object.DestroyImmediate(UIObject);
+                UnityEngine.Object.DestroyImmediate(simpleNamePanel);
                 anatomyViewModel.UnBind<ModelInfomation>(
                     nameof(anatomyViewModel.ModelInfo), UpdatePanel);
                 disposedValue = true;

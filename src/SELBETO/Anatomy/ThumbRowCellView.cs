@@ -33,6 +33,11 @@ namespace SELBETO.Anatomy
             {
                 text.text = data.Name;
                 string url = anatomyViewModel.LoadModelPath + "/" + data.Path;
+                if (loadSprite != null)
+                {
+                    StopCoroutine(loadSprite);
+                    loadSprite = null;
+                }
                 // The sprite is assigned when the load finishes. If the load fails, thumb keeps
                 // whatever sprite it had before.
                 loadSprite = StartCoroutine(LoadSprite(url, (sprite) =>

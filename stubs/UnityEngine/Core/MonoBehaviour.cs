@@ -25,6 +25,7 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
+        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
     }
 

@@ -178,7 +178,10 @@ namespace SELBETO.Anatomy
         {
             float rext_y1 = rectTransform.rect.height / 2f;
             rext_y = rext_y1 + newValue;
-            rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, rext_y);
+            if (anatomyViewModel.MenuListActive.Value)
+            {
+                rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, rext_y);
+            }
         }
     }
 }

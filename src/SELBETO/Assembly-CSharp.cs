@@ -613,15 +613,17 @@ namespace SELBETO {
         public string GetShowObjectsStrValue() {
             using (PString str=new PString()) {
                 str.Add("");
-                // Needs at least one registered view. The last view is appended after the loop
-                // without checking whether it is hidden.
-                for(int i = 0; i < AllObjectViews.Count - 1; i++) {
+                // Hidden views are skipped; commas go only between listed views.
+                bool added = false;
+                for(int i = 0; i < AllObjectViews.Count; i++) {
                     if(!HideObjectViews.Contains(AllObjectViews[i])) {
+                        if(added) {
+                            str.Add(",");
+                        }
                         str.Add(AllObjectViews[i].Index);
-                        str.Add(",");
+                        added = true;
                     }
                 }
-                str.Add(AllObjectViews[this.AllObjectViews.Count - 1].Index);
                 return str.Value;
             }
         }
@@ -699,10 +701,14 @@ namespace SELBETO {
                 }
             }
             if(!string.IsNullOrEmpty(_data.SelectObjects)) {
-                // Each id goes through SelectObject, so unless IsMultiSelection is true only the
-                // last id stays selected, and an id equal to the last clicked view toggles it off.
+                // The selection is cleared first and multi-selection is on while the saved ids are
+                // selected, so every saved id stays selected.
                 string[] selectIndexs = _data.SelectObjects.Split(',');
+                bool wasMultiSelection = mIsMultiSelection;
+                UnSelectObject();
+                mIsMultiSelection = true;
                 SelectObjects(GetIDArray(selectIndexs));
+                mIsMultiSelection = wasMultiSelection;
             } else {
                 UnSelectObject();
                 if(ClickObjectAction != null) {
@@ -733,7 +739,11 @@ namespace SELBETO {
             }
             if(!string.IsNullOrEmpty(_data.SelectObjects)) {
                 string[] selectIndexs = _data.SelectObjects.Split(',');
+                bool wasMultiSelection = mIsMultiSelection;
+                UnSelectObject();
+                mIsMultiSelection = true;
                 SelectObjects(GetIDArray(selectIndexs));
+                mIsMultiSelection = wasMultiSelection;
             } else {
                 UnSelectObject();
                 if(ClickObjectAction != null) {

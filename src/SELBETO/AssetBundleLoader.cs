@@ -75,10 +75,17 @@ namespace SELBETO
             WWW _configWWW = new WWW(_filePath);
             yield return _configWWW;
 
-            AssetBundleConfig _abConfig = JsonUtility.FromJson<AssetBundleConfig>(_configWWW.text);
-            for (int i = 0; i < _abConfig.assetBundleInfos.Count; i++)
+            if (_configWWW.error == null && !string.IsNullOrEmpty(_configWWW.text))
             {
-                dicEncryptBundle.Add(_abConfig.assetBundleInfos[i].AssetName, _abConfig.assetBundleInfos[i]);
+                AssetBundleConfig _abConfig = JsonUtility.FromJson<AssetBundleConfig>(_configWWW.text);
+                for (int i = 0; i < _abConfig.assetBundleInfos.Count; i++)
+                {
+                    dicEncryptBundle.Add(_abConfig.assetBundleInfos[i].AssetName, _abConfig.assetBundleInfos[i]);
+                }
+            }
+            else
+            {
+                Debug.LogError("配置文件下载错误：" + _configWWW.error);
             }
             _action?.Invoke();
         }
@@ -168,7 +175,7 @@ namespace SELBETO
             {
                 Debug.LogError("资源加载地址错误！");
             }
-            if (loadPath.Contains("http://"))
+            if (loadPath.Contains("http://") || loadPath.Contains("https://"))
             {
                 return loadPath;
             }

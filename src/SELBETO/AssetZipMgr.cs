@@ -250,8 +250,8 @@ namespace SELBETO
                 var values = content.Split('\n');
                 for (int i = 0; i < values.Length; i++)
                 {
-                    if (values[i] != null && values[i] != "")
-                        baseFileList.Add(values[i].ToLower().Trim(), false);
+                    if (!string.IsNullOrWhiteSpace(values[i]))
+                        baseFileList[values[i].ToLower().Trim()] = false;
                 }
             }
         }

@@ -262,7 +262,8 @@ namespace SELBETO
             if (_path.Contains(".") && _path.Contains(mRootPath))
             {
                 int _startIndex = _path.LastIndexOf(@".");
-                return _path.Substring(0, _startIndex).Replace(mRootPath, "").Trim();
+                string _id = _path.Substring(0, _startIndex);
+                return (mRootPath.Length == 0 ? _id : _id.Replace(mRootPath, "")).Trim();
             }
 
             return _path.Trim();

@@ -227,8 +227,8 @@ namespace SELBETO.CameraControl
                         disTarget = GetChildrenMaxBoundSize(target.transform);
                     }
                    
-                    DOTween.To(() => mDealX, x => mDealX = x, rcData.BasicData.InitAngle.x, 0.7f);
-                    DOTween.To(() => mDealY, x => mDealY = x, rcData.BasicData.InitAngle.y, 0.7f);
+                    DOTween.To(() => mDealX, x => mDealX = x, rcData.BasicData.InitAngle.y, 0.7f);
+                    DOTween.To(() => mDealY, x => mDealY = x, rcData.BasicData.InitAngle.x, 0.7f);
                     DOTween.To(() => mDealDistance, x => mDealDistance = x, disTarget, 0.7f);
                     parentTrans.DOMove(Vector3.zero, 0.7f);
                     break;
@@ -236,8 +236,8 @@ namespace SELBETO.CameraControl
                 // Same targets as RESET but set instantly. Apply still lerps the smoothed values
                 // toward them when smoothing is on.
                 case "RESET_AT_ONCE":
-                    mDealX = rcData.BasicData.InitAngle.x;
-                    mDealY = rcData.BasicData.InitAngle.y;                   
+                    mDealX = rcData.BasicData.InitAngle.y;
+                    mDealY = rcData.BasicData.InitAngle.x;                   
                     var target_ = _data as GameObject;
                     if (target_ != null)
                     {

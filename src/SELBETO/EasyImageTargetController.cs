@@ -114,7 +114,7 @@ namespace SELBETO
             {
                 case PathType.Absolute:
                     path = Utility.AddFileHeader(path);
-                    path = "file://" + path;
+                    if (!path.StartsWith("file://")) path = "file://" + path;
                     break;
                 case PathType.StreamingAssets:
                     path = Utility.AddFileHeader(path);

@@ -91,7 +91,7 @@ namespace SELBETO
 		// 设置题目
 		public void SetQuestion(int _num)
 		{
-			SetQuestion(GetQuestionItem(Num));
+			SetQuestion(GetQuestionItem(_num));
 		}
 		//下一题
 		public void SetNextQuestion()

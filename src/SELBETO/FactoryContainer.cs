@@ -143,8 +143,8 @@ namespace SELBETO
         public void Register<TInterface, TClass>(FactoryType _factoryType = FactoryType.Transient, params object[] _params)
             where TClass : class, TInterface
         {
-            // Always registers with FactoryType.Transient, keyed by TInterface's full name.
-            Register(typeof(TInterface), typeof(TClass), FactoryType.Transient);
+            // Registers with the given factory type and parameters, keyed by TInterface's full name.
+            Register(typeof(TInterface), typeof(TClass), _factoryType, _params);
         }
         /// <summary>
         /// 注册类型
@@ -196,9 +196,8 @@ namespace SELBETO
         /// <param name="_name">类型名称</param>
         public T GetObject<T>(string _name = null) where T : class
         {
-            // _name must not be null, because Dictionary.ContainsKey throws ArgumentNullException
-            // for a null key.
-            return GetObject(_name, typeof(T)) as T;
+            // A null _name falls back to T's full name, the key used by Register<TClass>.
+            return GetObject(_name ?? typeof(T).ToString(), typeof(T)) as T;
         }
         /// <summary>
         /// 获取对象实例
@@ -251,8 +250,8 @@ namespace SELBETO
         /// <param name="_Target">对象</param>
         public void ReleaseObject(object _Target)
         {
-            // If the object implements any interface, only registrations keyed by those interface
-            // names are released and its own type name is not tried. An object with no interfaces
+            // If the object implements any interface, registrations keyed by those interface
+            // names are released, then its own type name if that is registered. An object with no interfaces
             // is released by its concrete type name, which throws if that name is not registered.
             Type _type = _Target.GetType();
             Type[] _interfaces = _type.GetInterfaces();
@@ -265,7 +264,8 @@ namespace SELBETO
                         ReleaseObject(_interfaces[i], _Target);
                     }
                 }
-                return;
+                if (!container.ContainsKey(_type.ToString()))
+                    return;
             }
             ReleaseObject(_type, _Target);
         }

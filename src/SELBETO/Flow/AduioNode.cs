@@ -167,6 +167,7 @@ namespace SELBETO.Flow
             {
                 Debug.LogError("音频源为空！");
             }
+            eventNumber = 0;
             AudioS.PlayDelayed(0.1f);
         }
 

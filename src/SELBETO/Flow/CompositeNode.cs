@@ -21,8 +21,8 @@ namespace SELBETO.Flow
         public List<IBaseNode> GetChildNodeList()
         {
             // Returns only direct children, skipping the node's own object and deeper descendants.
-            // Every MonoBehaviour on a direct child is added, and one that is not an IBaseNode is
-            // added as null by the as cast.
+            // Every MonoBehaviour on a direct child that is an IBaseNode is added, and one that is
+            // not an IBaseNode is skipped.
             var tempNodeList = new List<IBaseNode>();
             // Inactive children are left out, because includeInactive defaults to false.
             var tempList = gameObject.GetComponentsInChildren<MonoBehaviour>();
@@ -33,7 +33,9 @@ namespace SELBETO.Flow
                 if (tempList[i].gameObject == currentNode.gameObject ||
                     tempList[i].transform.parent.gameObject != gameObject)
                     continue;
-                tempNodeList.Add(tempList[i] as IBaseNode);
+                var node = tempList[i] as IBaseNode;
+                if (node != null)
+                    tempNodeList.Add(node);
             }
 
             return tempNodeList;

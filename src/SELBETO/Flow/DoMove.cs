@@ -43,14 +43,15 @@ namespace SELBETO.Flow
         public Ease EaseType = Ease.InOutQuad;
 
         /// <summary>
-        /// Both lookups are dereferenced straight away, so each name must find an object.
+        /// MoveObjectName must find an object; an unfound target leaves TargetPosition in use.
         /// </summary>
         protected override void Awake()
         {
             base.Awake();
             
             MoveObject = GetSceneObject(MoveObjectName).transform;
-            targetPosition = GetSceneObject(TargetObjectName).transform;
+            var targetObject = string.IsNullOrEmpty(TargetObjectName) ? null : GetSceneObject(TargetObjectName);
+            targetPosition = targetObject != null ? targetObject.transform : null;
         }
 
         private void Start()
@@ -59,7 +60,7 @@ namespace SELBETO.Flow
         }
 
         /// <summary>
-        /// Written by OnEnter and by the tween callback. OnRun copies it into nodeState on each
+        /// Written by OnEnter, by the tween callback and by OnStop. OnRun copies it into nodeState on each
         /// tick.
         /// </summary>
         private NodeState state = NodeState.RUNNING;
@@ -118,6 +119,7 @@ namespace SELBETO.Flow
         public override void OnStop()
         {
             MoveObject.DOKill(false);
+            state = NodeState.COMPLETE;
             nodeState = NodeState.COMPLETE;
         }
     }

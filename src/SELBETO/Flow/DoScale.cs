@@ -87,7 +87,10 @@ namespace SELBETO.Flow
         /// </summary>
         public override void OnStop()
         {
-            Target.transform.DOKill(false);
+            if (Target != null)
+            {
+                Target.transform.DOKill(false);
+            }
             nodeState = NodeState.COMPLETE;
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 
 using DG.Tweening;
@@ -74,13 +75,13 @@ namespace SELBETO.Flow
                                 {
                                     // Malformed text throws FormatException, which ends
                                     // CreateNodes for the whole list.
-                                    int a = int.Parse(value);
+                                    int a = int.Parse(value, CultureInfo.InvariantCulture);
                                     fi.SetValue(node, a);
                                     Debug.Log(a);
                                 }
                                 else if (fi.FieldType == typeof(Single))
                                 {
-                                    float a = float.Parse(value);
+                                    float a = float.Parse(value, CultureInfo.InvariantCulture);
                                     fi.SetValue(node, a);
                                 }
                                 else if (fi.FieldType == typeof(Vector3))
@@ -90,7 +91,7 @@ namespace SELBETO.Flow
                                 }
                                 else if (fi.FieldType == typeof(double))
                                 {
-                                    float a = float.Parse(value);
+                                    float a = float.Parse(value, CultureInfo.InvariantCulture);
                                     fi.SetValue(node, a);
                                 }
                                 else if (fi.FieldType == typeof(bool))
@@ -178,7 +179,7 @@ namespace SELBETO.Flow
         public static Vector3 ParseVector3(string _v)
         {
             string[] a = _v.Replace("(", "").Replace(")", "").Split(',');
-            return new Vector3(float.Parse(a[0]), float.Parse(a[1]), float.Parse(a[2]));
+            return new Vector3(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture));
         }
 
         /// <summary>

@@ -74,8 +74,8 @@ namespace SELBETO.Flow
             }
 
             // Checked after success, so all-failed returns FAILURE. A mix of success and failure
-            // stays RUNNING.
-            if (failCount <= 0)
+            // with no child still running also returns FAILURE.
+            if (failCount <= 0 || (successCount > 0 && successCount + failCount <= ChildNodeList.Count))
             {
                 nodeState = NodeState.FAILURE;
             }

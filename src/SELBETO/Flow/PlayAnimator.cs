@@ -74,11 +74,13 @@ namespace SELBETO.Flow
         {
             if (IsWait)
             {
-                // Layer 0 only. Completes once the current state is AnimStateName and
+                // Layer 0 only. Completes once the trigger is consumed, no transition is running,
+                // the current state is AnimStateName and
                 // normalizedTime reaches 1, that is one full pass. For example, 0.5 means halfway,
                 // and a looping state passes 1 after its first loop.
                 animatorInfo = Animator.GetCurrentAnimatorStateInfo(0);
-                if (animatorInfo.normalizedTime >= 1 && animatorInfo.IsName(AnimStateName))
+                if (!Animator.GetBool(AnimTriggerName) && !Animator.IsInTransition(0) &&
+                    animatorInfo.normalizedTime >= 1 && animatorInfo.IsName(AnimStateName))
                 {
                     nodeState = NodeState.COMPLETE;
                 }

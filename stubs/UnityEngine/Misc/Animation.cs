@@ -159,6 +159,8 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
+        public bool GetBool(string name) { return triggers.Contains(name); }
+        public bool IsInTransition(int layerIndex) { return false; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
     }

@@ -60,12 +60,12 @@ namespace SELBETO.Flow
                     break;
                 case MessageDataType.Int:
                     // These Parse calls throw FormatException on text that does not fit.
-                    // Single.Parse uses the current culture. bool.Parse accepts "true" or "false"
+                    // Single.Parse uses the invariant culture. bool.Parse accepts "true" or "false"
                     // in any letter case.
                     t = Int32.Parse(Value);
                     break;
                 case MessageDataType.Float:
-                    t = Single.Parse(Value);
+                    t = Single.Parse(Value, System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case MessageDataType.Bool:
                     t = bool.Parse(Value);

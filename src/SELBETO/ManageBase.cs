@@ -103,9 +103,9 @@ namespace SELBETO
                 return;
             }
             List<IModuleBase> moduleList = this.dict[eventCode];
-            // With exactly one subscriber left, the whole code is dropped without comparing that
-            // subscriber to moduleBase.
-            if (moduleList.Count == 1)
+            // With exactly one subscriber left, the whole code is dropped when that subscriber is
+            // moduleBase.
+            if (moduleList.Count == 1 && moduleList.Contains(moduleBase))
             {
                 this.dict.Remove(eventCode);
                 return;

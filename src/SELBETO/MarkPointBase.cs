@@ -27,7 +27,7 @@ namespace SELBETO
 		//析构函数
 		~MarkPointBase()
 		{
-			Dispose();
+			Dispose( false );
 		}
 
 		/// <summary>
@@ -35,7 +35,16 @@ namespace SELBETO
 		/// </summary>
 		public void Dispose()
 		{
-			Clear();
+			Dispose( true );
+			System.GC.SuppressFinalize( this );
+		}
+
+		private void Dispose( bool disposing )
+		{
+			if ( disposing )
+			{
+				Clear();
+			}
 		}
 
 		/// <summary>

@@ -92,13 +92,17 @@ namespace SELBETO
             dicModelData.Add(_id, _data);
         }
         /// <summary>
-        /// Removes the entry from the ID map only. The Index map keeps it, so GetModelDataByIndex
-        /// can still return it.
+        /// Removes the entry from the ID map and, when it has a non-empty Index, from the Index map.
         /// </summary>
         public void RemoveModelData(string _id)
         {
             if (dicModelData.ContainsKey(_id))
             {
+                ModelData data = dicModelData[_id];
+                if (!string.IsNullOrEmpty(data.Index))
+                {
+                    dicModelDataByIndex.Remove(data.Index);
+                }
                 dicModelData.Remove(_id);
             }
             else

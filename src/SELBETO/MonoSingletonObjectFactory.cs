@@ -19,9 +19,10 @@ namespace SELBETO
             Type _type = _obj.GetType();
             if (dicMono.ContainsKey(_type))
             {
-                // The type stays in the dictionary after Destroy, so a later CreateObject for it
-                // returns null instead of building a new object.
+                // The type is removed from the dictionary after Destroy, so a later CreateObject for it
+                // builds a new object.
                 UnityEngine.Object.Destroy(dicMono[_type]);
+                dicMono.Remove(_type);
             }
         }
 
@@ -74,7 +75,7 @@ namespace SELBETO
                 throw new Exception(string.Format("该类型不是MonoBehaviour类型", _type));
             }
             // Returns the new component only on the first call. Later calls for the same type
-            // return null.
+            // return null until that type is released.
             if (!dicMono.ContainsKey(_type))
             {
                 GameObject _go = new GameObject("[ " + _type.ToString() + "_MonoSigleton ]");

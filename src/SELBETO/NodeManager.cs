@@ -191,6 +191,7 @@ namespace SELBETO
             {
                 // Takes the tree out of the tick source and disposes it before the id is dropped.
                 nodeTreeList.Remove(dicNodeTree[_id]);
+                runNodeTreeList.Remove(dicNodeTree[_id]);
                 dicNodeTree[_id].Dispose();
                 dicNodeTree.Remove(_id);
             }
@@ -206,6 +207,7 @@ namespace SELBETO
                 nodeTreeList[i].Dispose();
             }
             nodeTreeList.Clear();
+            runNodeTreeList.Clear();
             dicNodeTree.Clear();
         }
 

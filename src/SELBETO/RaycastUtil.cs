@@ -63,14 +63,14 @@ namespace SELBETO {
 		/// <param name="_layerMask">投射射线时要使用的物理层的遮罩 可选</param>
 		public void UpdateRaycast(Vector3 _origin,Vector3 _direction,float _distance= 100,int _layerMask = 1) {
 			if (Physics.Raycast(_origin,_direction, out mHit, _distance, _layerMask)) {
-				// After a collider switch, isEnter is cleared below, so the new collider's Enter
-				// comes on the next call, after its first Stay.
-				if (!isEnter) { isEnter = true; isExit = false; OnRaycastEnter?.Invoke(mHit.collider); }
-				OnRaycastStay?.Invoke(mHit.collider);
+				// After a collider switch, Exit fires for the old collider and isEnter is cleared, so the
+				// new collider's Enter comes before its first Stay.
 				if (mHit.collider != lastCollider && lastCollider != null) {
 					isEnter = false; isExit = false;
-					if (!isExit) { isExit = true;isEnter = false;OnRaycastExit?.Invoke(lastCollider);lastCollider = null; }
+					OnRaycastExit?.Invoke(lastCollider);
 				}
+				if (!isEnter) { isEnter = true; isExit = false; OnRaycastEnter?.Invoke(mHit.collider); }
+				OnRaycastStay?.Invoke(mHit.collider);
 				lastCollider = mHit.collider;
 			} else {
 				// On a miss, Exit fires once for the last collider; isExit blocks repeats until
@@ -87,12 +87,12 @@ namespace SELBETO {
 		/// <param name="_layerMask">投射射线时要使用的物理层的遮罩 可选</param>
 		public bool UpdateRaycast(Ray ray,float _distance = 100,int _layerMask = 1) {
 			if (Physics.Raycast(ray,out mHit,_distance,_layerMask)) {
-				if (!isEnter) { isEnter = true; isExit = false; OnRaycastEnter?.Invoke(mHit.collider); }
-				OnRaycastStay?.Invoke(mHit.collider);
 				if (mHit.collider != lastCollider && lastCollider != null) {
 					isEnter = false; isExit = false;
-					if (!isExit) { isExit = true;isEnter = false;OnRaycastExit?.Invoke(lastCollider);lastCollider = null; }
+					OnRaycastExit?.Invoke(lastCollider);
 				}
+				if (!isEnter) { isEnter = true; isExit = false; OnRaycastEnter?.Invoke(mHit.collider); }
+				OnRaycastStay?.Invoke(mHit.collider);
 				lastCollider = mHit.collider;
 				// Besides raising the events, this overload reports whether anything was hit.
 				return true;

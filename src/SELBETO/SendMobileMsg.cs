@@ -171,7 +171,7 @@ namespace SELBETO
         {
             if (parm1 != null)
             {
-                Debug.LogFormat("<T>调用移动端方法:{0},参数1：{1},参数2：{2}", funcName, (string)parm1, (string)parm2);
+                Debug.LogFormat("<T>调用移动端方法:{0},参数1：{1},参数2：{2}", funcName, parm1, parm2);
             }
             else {
                 Debug.LogFormat("<T>调用移动端方法:{0}", funcName);

@@ -94,13 +94,9 @@ namespace SELBETO
         }
 
         /// <summary>
-        /// Dispose sets modelList to null, so a second call, including this one, does nothing.
+        /// Sets modelList to null, so a second call does nothing. Unity objects can only be
+        /// destroyed on the main thread, so there is no finalizer; the owner calls this from there.
         /// </summary>
-        ~ShowModelLoader()
-        {
-            Dispose();
-        }
-
         public void Dispose()
         {
             if (modelList == null)

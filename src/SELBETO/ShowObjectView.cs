@@ -75,15 +75,18 @@ namespace SELBETO
         {
             base.Start();
             // Reading Renderer.materials gives each renderer its own instances, so shader swaps
-            // touch only this part. Entries are keyed by object name, and a second renderer with
-            // the same name makes Add throw.
+            // touch only this part. Entries are keyed by object name, and only the first renderer
+            // with a given name is stored.
             var parentRenderers = GetComponentsInChildren<Renderer>();
 
             for (int i = 0; i < parentRenderers.Length; i++)
             {
                 var item = parentRenderers[i];
                 var parentMats = item.materials;
-                dicMaterials.Add(item.gameObject.name, parentMats);
+                if (!dicMaterials.ContainsKey(item.gameObject.name))
+                {
+                    dicMaterials.Add(item.gameObject.name, parentMats);
+                }
                 for (int j = 0; j < parentMats.Length; j++)
                 {
                     materials.Add(parentMats[j]);

@@ -37,6 +37,7 @@ namespace SELBETO
             if (Laststate != null)
             {
                 Laststate.OnExit();
+                Laststate = null;
             }
             dicState.Clear();
         }

@@ -97,7 +97,6 @@ namespace SELBETO
 		
 		private void pointersRemovedHandler(object sender, PointerEventArgs e)
 		{
-			mTouchUp = false;
 			mTouchPosition = e.Pointers[0].Position;
 		}
 		

@@ -79,7 +79,7 @@ namespace SELBETO.UI
             float w = cs.referenceResolution.x;
             float h = cs.referenceResolution.y;
             Vector3 viewPos = _camera.WorldToViewportPoint(_pos);
-            if (IsInView(_pos))
+            if (viewPos.z > 0 && viewPos.x >= 0 && viewPos.x <= 1 && viewPos.y >= 0 && viewPos.y <= 1)
             {
                 return new Vector3(viewPos.x * w - w * 0.5f, viewPos.y * h - h * 0.5f, 0);
             }
@@ -187,7 +187,7 @@ namespace SELBETO.UI
                     _action.Invoke(_caseID);
                 });
                 button.GetComponentInChildren<Text>().text = _infoList[i].GetName();
-                btn.interactable = !_infoList[i].GetEnable();
+                btn.interactable = _infoList[i].GetEnable();
 
                 buttons.Add(button);
                 // Copies are activated because the template may be inactive.

@@ -76,7 +76,7 @@ namespace SELBETO.UI
         }
         public override void ShowView(Action _action = null)
         {
-            base.ShowView(_action);
+            base.ShowView(interfaceAnimMgr != null ? null : _action);
 
             if (UIObject != null && UIObject.activeSelf == false)
             {

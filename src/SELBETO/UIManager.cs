@@ -798,6 +798,21 @@ namespace SELBETO
             {
                 item.HideView();
                 UIUpdate -= item.Update;
+                listPopupView.Remove(item);
+            }
+            if (StackShowViews.Count > 0)
+            {
+                UIViewBase stackTop = StackShowViews.Peek();
+                stackTop.HideView();
+                UIUpdate -= stackTop.Update;
+            }
+            foreach (var item in StackShowViews)
+            {
+                listPopupView.Remove(item);
+            }
+            if (!listPopupView.Exists(v => v.UIDisType.mUIPierceType == UIPierceType.WithBg))
+            {
+                CancelColliderBg();
             }
             // Showing a NoNeedBack page drops the whole back history, so a later NeedBack hide has
             // nothing to return to.

@@ -46,6 +46,7 @@ namespace SELBETO
 
 		private void OnEnable()
 		{
+			if( animVM == null ) return;
 			animVM.OnSetAnimClipName += SetAnimClip;
 			//开启绑定播放进度值
 			animVM.Bind<float>( "AnimInvertSeekValue", OnSeek );
@@ -59,6 +60,7 @@ namespace SELBETO
 
 		private void OnDisable()
 		{
+			if( animVM == null ) return;
 			animVM.Play -= Play;
 			animVM.Pause -= Pause;
 			animVM.Stop -= Stop;
@@ -68,6 +70,7 @@ namespace SELBETO
 
 		private void OnDestroy()
 		{
+			if( animVM == null ) return;
 			animVM.Play -= Play;
 			animVM.Pause -= Pause;
 			animVM.Stop -= Stop;
@@ -122,13 +125,13 @@ namespace SELBETO
 			// there.
 			if( anim != null && !anim.isPlaying )
 			{
-				anim.Play();
+				if( animState != null ) anim.Play( animState.name ); else anim.Play();
 			}
 
 			if( animState == null ) return;
 			animState.speed = 0;//关掉动画的影响
 			// _value is a 0..1 fraction; 0.5 on a 4 s clip sets time to 2 s.
-			animState.time = _value * animStateLength;
+			animState.time = _value * animState.length;
 		}
 
 		/// <summary>
@@ -136,6 +139,7 @@ namespace SELBETO
 		/// </summary>
 		public void Play( string _animName )
 		{
+			if( anim == null || animVM == null ) return;
 			animState = anim[_animName];
 			if( animState == null ) return;
 			animState.speed = 1f;
@@ -150,6 +154,7 @@ namespace SELBETO
 
 		private void Update()
 		{
+			if( animVM == null ) return;
 			//刷新进度的UI
 			if( animState != null && animVM.IsAnimationPlay.Value == true )//避免动画停止仍反馈至外部数据导致错误
 			{

@@ -13,6 +13,7 @@ namespace SELBETO
         private void Awake()
         {
             textM = this.GetComponent<TextMesh>();
+            lastUserName = null;
         }
         /// <summary>
         /// 设置 TextMesh

@@ -173,7 +173,7 @@ namespace SELBETO
         /// <typeparam name="T">类型</typeparam>
         public void UpdateView<T>(object _uiData = null) where T : SELBETO.UI.UIViewBase, new()
         {
-            string _uiViewName = (typeof(T)).ToString();
+            string _uiViewName = (typeof(T).Name).ToString();
             UpdateView(_uiViewName, _uiData);
         }
         /// <summary>

@@ -49,10 +49,10 @@ namespace SELBETO {
 					yield return null;
 					ZipEntry zipEntry = zipFile[i];
 					if (zipEntry.FileName != string.Empty) {
-						string dirname = Path.GetFileNameWithoutExtension(_unzipFolder);
+						string dirname = Path.GetFileNameWithoutExtension(_unzipFolder.TrimEnd('/','\\'));
 						// Folder "C:/x/Heart" turns entry "Heart/a.obj" into "a.obj", so the
 						// folder is not nested again. Only the first "Heart/" is removed.
-						if (isRootPath && zipEntry.FileName.StartsWith(dirname)) {
+						if (isRootPath && dirname != string.Empty && zipEntry.FileName.StartsWith(dirname)) {
 							zipEntry.FileName = Replace(zipEntry.FileName,dirname + "/","",1);
 						}
 

@@ -246,6 +246,7 @@ public class SelectedObjectWindow : ObjectShowerUIBase
             Toggle_Transparent.interactable = true;
             Toggle_SelectOther.interactable = true;
             Toggle_SignLabel.interactable = true;
+            Toggle_HideOther.interactable = true;
 
             // State true means the part is visible, so the hide toggle is on exactly when the part
             // is hidden.

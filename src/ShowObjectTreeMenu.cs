@@ -91,6 +91,8 @@ public class TreeButton : MonoBehaviour
     {
 
         RemoveListener();
+        _btn.onClick.RemoveAllListeners();
+        _btn_visible.onClick.RemoveAllListeners();
     }
     public void OnInit(IModeData _tmdb, TreeMenuView _menuView)
     {
@@ -238,8 +240,6 @@ public class TreeButton : MonoBehaviour
     }
     void RemoveListener()
     {
-        _btn.onClick.RemoveAllListeners();
-        _btn_visible.onClick.RemoveAllListeners();
         if (ShowObjView == null)
         {
             return;
@@ -313,6 +313,8 @@ public class ModelTreeButtonView : SELBETO.TreeMenu.TreeButtonView
     public override void SetData(ITreeMenuData _data)
     {
         base.SetData(_data);
+        RemoveListener();
+        btn_visible.onClick.RemoveAllListeners();
         modelData = TreeViewData.Data;
         showObjView = ShowObjectManager.Instance.GetObjectView(ID);
         string _title = "";
@@ -359,10 +361,7 @@ public class ModelTreeButtonView : SELBETO.TreeMenu.TreeButtonView
         }
         Label.text = _title + Name;
         AddListener();
-        if (!showObjView.State)
-        {
-            SetVisibleIconState(false);
-        }
+        SetVisibleIconState(showObjView.State);
         // isVisible decides whether the eye button hides or shows; SetVisibleIconState keeps it in
         // step with the part.
         isVisible = showObjView.State;

@@ -67,6 +67,7 @@ public class VideoPlayerWindow : CommonUIBase
         RegistButtonClickEvent(btn_pause, p =>
         {
            videoContoller.OnPause();
+           btn_play.transform.localScale = Vector3.one;
         });
 
         RegistButtonClickEvent(btn_fullscreen, p =>

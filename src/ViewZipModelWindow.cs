@@ -145,7 +145,8 @@ public class ViewZipModelWindow : ModelZipUIViewBase
 
     private void CreatItemFileUI(string path, bool isMain = false)
     {
-        // A folder is skipped when an existing row's folder name contains the new folder's name.
+        // A folder is skipped when an existing row has the same folder name: sub-models are
+        // zipped under "<main>/child/<folder name>", so equal names would collide.
         if (!isExistsPath(path))
         {
             var itemFile = GameObject.Instantiate(itemFileObj);
@@ -300,7 +301,7 @@ public class ViewZipModelWindow : ModelZipUIViewBase
         bool isExists = false;
         for (int i = 0; i < itemFileUIObjList.Count; i++)
         {
-            if (Path.GetFileName(itemFileUIObjList[i].name).Contains(Path.GetFileName(path)))
+            if (Path.GetFileName(itemFileUIObjList[i].name) == Path.GetFileName(path))
             {
                 isExists = true;
                 break;

@@ -92,7 +92,7 @@ namespace SELBETO
 
 		/// <summary>
 		/// Expects "x,y,z" with optional parentheses. Fewer than three parts throws, and
-		/// float.Parse follows the current culture.
+		/// numbers are parsed with the invariant culture.
 		/// </summary>
 		private Vector3 StringToVector3( string _posStr )
 		{
@@ -100,9 +100,9 @@ namespace SELBETO
 			string[] posStrs = _posStr.Split( ',' );
 
 			Vector3 pos = Vector3.zero;
-			pos.x = float.Parse( posStrs[0] );
-			pos.y = float.Parse( posStrs[1] );
-			pos.z = float.Parse( posStrs[2] );
+			pos.x = float.Parse( posStrs[0], System.Globalization.CultureInfo.InvariantCulture );
+			pos.y = float.Parse( posStrs[1], System.Globalization.CultureInfo.InvariantCulture );
+			pos.z = float.Parse( posStrs[2], System.Globalization.CultureInfo.InvariantCulture );
 
 			return pos;
 		}

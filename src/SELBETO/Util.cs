@@ -231,14 +231,14 @@ namespace SELBETO {
 		/// <returns>The to vector3.</returns>
 		/// <param name="_posStr">Position string.</param>
 		public static Vector3 StringToVector3(string _posStr) {
-			// Needs three comma-separated parts and ignores any beyond; float.Parse follows the
-			// current culture's decimal separator.
+			// Needs three comma-separated parts and ignores any beyond; numbers are parsed with the
+			// invariant culture.
 			_posStr = _posStr.Replace("(","").Replace(")","");
 			string[] str = _posStr.Split(',');
 			Vector3 pos = Vector3.zero;
-			pos.x = float.Parse(str[0]);
-			pos.y = float.Parse(str[1]);
-			pos.z = float.Parse(str[2]);
+			pos.x = float.Parse(str[0], System.Globalization.CultureInfo.InvariantCulture);
+			pos.y = float.Parse(str[1], System.Globalization.CultureInfo.InvariantCulture);
+			pos.z = float.Parse(str[2], System.Globalization.CultureInfo.InvariantCulture);
 			return pos;
 		}
 
@@ -249,11 +249,11 @@ namespace SELBETO {
 			// Writes three decimals with no parentheses, e.g. 0.490,-0.570,2.700, which
 			// StringToVector3 also accepts.
 			PString value = new PString();
-			value.Add(_vec.x.ToString("f3"));
+			value.Add(_vec.x.ToString("f3", System.Globalization.CultureInfo.InvariantCulture));
 			value.Add(",");
-			value.Add(_vec.y.ToString("f3"));
+			value.Add(_vec.y.ToString("f3", System.Globalization.CultureInfo.InvariantCulture));
 			value.Add(",");
-			value.Add(_vec.z.ToString("f3"));
+			value.Add(_vec.z.ToString("f3", System.Globalization.CultureInfo.InvariantCulture));
 			return value.Value;
 		}
 	}

@@ -188,7 +188,7 @@ namespace SELBETO
         /// 
         public static void SendMsgToMobile(string funcName, object parm = null)
         {
-            Debug.LogFormat("调用移动端方法:{0},参数:{1}", funcName, (string)parm);
+            Debug.LogFormat("调用移动端方法:{0},参数:{1}", funcName, parm);
             SendMsg(funcName, parm);
         }
 

@@ -92,7 +92,7 @@ namespace SELBETO
             }
 
             List<IMessageNode> iNodeList = dict[_msgID];
-            if (iNodeList.Count == 1)
+            if (iNodeList.Count == 1 && iNodeList.Contains(_iMsgNode))
             {
                 dict.Remove(_msgID);
             }

@@ -782,8 +782,8 @@ public class PlarformZipWindow : ModelZipUIViewBase
             isSave = false;
             return;
         }
-        // This is a substring test, so PC "heart2" against "heart" counts as a match.
-        if (PCModelName.Contains(Path.GetFileName(item.name)))
+        // The folder names must be equal.
+        if (PCModelName == Path.GetFileName(item.name))
         {
             stateObj.SetActive(false);
         }

@@ -366,7 +366,7 @@ namespace SELBETO.Anatomy
             // 获取缩略图路径
             Debug.Log("缩略图路径：" + preview_path);
 
-            if (anatomyViewModel.LoadModelPath.Contains("http://"))
+            if (anatomyViewModel.LoadModelPath.Contains("http://") || anatomyViewModel.LoadModelPath.Contains("https://"))
             {
                 MonoSingleton<UIManager>.Instance.StartCoroutine(LoadSprite(preview_path, (s) => { _icon.sprite = s; }));
             }

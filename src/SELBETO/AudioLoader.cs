@@ -274,7 +274,7 @@ namespace SELBETO
         /// </summary>
         private string NoramlizePath(string _path)
         {
-            if (_path.Contains("http://") == false && _path.Contains("file:///") == false)
+            if (_path.Contains("http://") == false && _path.Contains("https://") == false && _path.Contains("file:///") == false)
             {
                 _path = "file:///" + _path;
             }

@@ -120,6 +120,14 @@ namespace Tests
         }
 
         [Fact]
+        public void AConfigItemListedTwiceIsRequiredOnce()
+        {
+            Write("modelConfigItem.dat", "Config.dat\r\nmanifest.dat\r\nConfig.dat\r\n");
+            Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS", temp);
+            new AssetZipMgr().Init();
+        }
+
+        [Fact]
         public void AudioListIsReadAtStartAndClipsPlayByTheirId()
         {
             Write("Audios/Bundles/UI/click.wav", Wav(4000));

@@ -111,6 +111,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AParallelWhoseChildrenEndInSuccessAndFailureFails()
+        {
+            Node("1", "ParallelNode", "", "2", "3");
+            Node("2", "SelectorNode");
+            Node("3", "Delay", "delayTime=0.2");
+            MonoBaseNode root = Load("Mixed");
+            Host.RunFrames(20);
+            Assert.Equal(NodeState.FAILURE, root.NodeState);
+        }
+
+        [Fact]
         public void ASelectorOfWaitNodesCompletesOnTheNodeAreaMessage()
         {
             Node("1", "SelectorNode", "", "2", "3");

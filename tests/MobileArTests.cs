@@ -107,6 +107,29 @@ namespace Tests
         }
 
         [Fact]
+        public void AModelOverTheSizeLimitDoesNotUseUpTheBudgetOfTheModelsAfterIt()
+        {
+            Model("brain", "脑", 1, true);
+            using (var session = new PlayerSession("AnatomyMobielGameInstall", "AnatomyMobielScene0"))
+            {
+                session.Input("send GameRoot SetLoadSize 2", "send GameRoot ShowAR", "frames 90");
+                Assert.Contains("加载:" + book + "/heart", session.Log);
+                Assert.DoesNotContain("加载:" + book + "/lung", session.Log);
+                Assert.Contains("加载:" + book + "/brain", session.Log);
+            }
+        }
+
+        [Fact]
+        public void AnArModelWithAnEmptyTargetImagesElementIsSkippedAndTheRestOfTheBookIsRead()
+        {
+            File.WriteAllText(Path.Combine(book, "3dmodel.xml"), "<book>" + Entry("1", "心脏", "heart")
+                + "<model is-ar=\"1\"><name>骨</name><path>bone.zip</path><targetImages/></model>" + Entry("1", "肺", "lung") + "</book>");
+            SimpleContext.Regist<ISendMsgMobile>(new UnityMobileMsgControll());
+            Assert.Equal(new[] { book + "/heart", book + "/lung" }, ARBookXML.GetModelList());
+            Assert.Equal(new[] { "heart", "lung" }, ARBookXML.ARCardInfoList.ConvertAll(c => c.imageName));
+        }
+
+        [Fact]
         public void TheBookXmlGivesTheArModelsOfNestedCatalogsAndSortsOutTheOnesNotDownloaded()
         {
             SimpleContext.Regist<ISendMsgMobile>(new UnityMobileMsgControll());
@@ -158,6 +181,14 @@ namespace Tests
             Assert.Equal(new[] { 0.1f, -0.2f, 0.3f }, new[] { read.localPosition.x, read.localPosition.y, read.localPosition.z });
             Assert.Equal(20f, read.localEulerAngles.y, 3);
             Assert.Equal(image, File.ReadAllBytes(Path.Combine(heart, "heart.jpg")));
+        }
+
+        [Fact]
+        public void ArConfigKeepsAChineseModelName()
+        {
+            var model = new GameObject("model").transform;
+            new ARTargetImageInfoMgr().SaveARConfigInfo(Path.Combine(book, "heart"), "heart.jpg", "heart", "心脏", model);
+            Assert.Equal("心脏", JsonUtility.FromJson<ARCardInfo>(File.ReadAllText(Path.Combine(book, "heart", "ARConfig.dat"))).modelName);
         }
 
         [Theory]

@@ -161,6 +161,19 @@ namespace Tests
         }
 
         [Fact]
+        public void WithoutAnAndroidFolderTheIosArchiveIsStillBuilt()
+        {
+            MakeModel(Path.Combine(root, "iOS", "heart"));
+            SaveTables();
+            using (Loaded().Input("click " + Top + "Toggle_发布资源", "click " + Popup + "PlarformZipWindow/Button_save",
+                "click " + Popup + "MessageBoxWinow/Button-确定", "frames 5"))
+            {
+            }
+            Assert.Contains("heart/Config.dat", Entries(pc + "_pc.zip"));
+            Assert.Contains("heart/table_HotPointInfo.dat", Entries(pc + "_ios.zip"));
+        }
+
+        [Fact]
         public void AnExistingZipIsOverwrittenOnlyAfterConfirmation()
         {
             Directory.CreateDirectory(root + "/StandaloneWindows64");

@@ -299,6 +299,24 @@ namespace Tests
             Host.Reset();
         }
 
+        [Fact]
+        public void APartWhoseChildMeshesShareANameBecomesAViewAndResets()
+        {
+            Transform part = new GameObject("Part").transform;
+            for (int i = 0; i < 2; i++)
+            {
+                var mesh = new GameObject("default");
+                mesh.transform.SetParent(part);
+                mesh.AddComponent<MeshRenderer>();
+            }
+            var view = new SELBETO.Anatomy.SingleAnatomyModelView(null, part);
+            view.Hide();
+            view.OnReset();
+            Assert.True(view.State);
+            Assert.Equal(Vector3.one, part.localScale);
+            Host.Reset();
+        }
+
         private static ShowObjectView Part(Transform model, string name)
         {
             var part = new GameObject(name);

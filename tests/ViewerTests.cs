@@ -474,6 +474,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheSliderSeeksTheClipBeforeAnyClipWasPlayed()
+        {
+            using (var session = OpenAnimation(Path.Combine(Application.streamingAssetsPath, "demo", "heartbeat")))
+            {
+                session.Input("slide " + Popup + "AnimationPlayPanel/Slider 0.75");
+                Animation anim = Host.FindByPath("Root/Atrium(Clone)").GetComponent<Animation>();
+                Assert.Equal(1.5f, anim["Beat"].time, 3);
+            }
+        }
+
+        [Fact]
         public void ARowNamingAMissingClipPlaysNothing()
         {
             using (var session = OpenAnimation(Heartbeat("heartbeat-missing", table => table.InfoList[1].Id = "Relax")))

@@ -40,7 +40,7 @@ namespace SELBETO
 		float DealDistance { get; set; }
 		Vector3 MoveXYZ { get;set;}
 		Camera CurrentCamera { get; }
-		bool Forbidden { get; set; }
+		bool Allowed { get; set; }
 		bool IsEnable { get; set; }
 		bool LockCamera { get; set; }
 		bool IsEnableControl { get; set; }

@@ -40,7 +40,7 @@ namespace SELBETO
             Debug.LogFormat("=================AR 识别情况：{0}", _value);
             // While a marker is tracked the camera controller is disabled so the marker pose
             // drives the view. It is enabled again when tracking is lost.
-            SimpleContext.Get<ICameraController>().Forbidden = !_value;
+            SimpleContext.Get<ICameraController>().Allowed = !_value;
 
             if (parentTran == null)
             {

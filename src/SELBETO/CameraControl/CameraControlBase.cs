@@ -8,8 +8,8 @@ namespace SELBETO.CameraControl
     {
         #region 成员变量
 
-        /// <summary> 是否禁用 </summary>
-        protected bool mForbidden = true;
+        /// <summary> 是否允许控制 </summary>
+        protected bool mAllowed = true;
 
         /// <summary> 锁定相机 </summary>
         protected bool mLockCamera = false;
@@ -45,10 +45,10 @@ namespace SELBETO.CameraControl
         /// The rotate controller's Update runs only while this is true, and the view zeroes input
         /// while it is false.
         /// </summary>
-        public bool Forbidden
+        public bool Allowed
         {
-            get { return mForbidden; }
-            set { mForbidden = value; }
+            get { return mAllowed; }
+            set { mAllowed = value; }
         }
 
         public bool LockCamera

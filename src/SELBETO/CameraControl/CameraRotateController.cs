@@ -257,7 +257,7 @@ namespace SELBETO.CameraControl
 
         private void Update()
         {
-            if (mForbidden == false)
+            if (mAllowed == false)
             {
                 return;
             }

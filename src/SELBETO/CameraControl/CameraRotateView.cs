@@ -87,11 +87,11 @@ namespace SELBETO.CameraControl
         /// <summary>当前消息监听是否生效（不是禁用）</summary>
         private bool IsEnable
         {
-            // Checked on every input. Forbidden off, a locked camera or a UI raycast hit also
+            // Checked on every input. Allowed off, a locked camera or a UI raycast hit also
             // sends zero rotation and clears the pan offset, so nothing keeps drifting.
             get
             {
-                if (Controller.Forbidden == false)
+                if (Controller.Allowed == false)
                 {
                     Controller.SetDealX(0);
                     Controller.SetDealY(0);

@@ -173,7 +173,7 @@ namespace SELBETO
         /// <typeparam name="T">类型</typeparam>
         public void UpdateView<T>(object _uiData = null) where T : SELBETO.UI.UIViewBase, new()
         {
-            string _uiViewName = (typeof(T).Name).ToString();
+            string _uiViewName = typeof(T).Name;
             UpdateView(_uiViewName, _uiData);
         }
         /// <summary>
@@ -196,7 +196,7 @@ namespace SELBETO
         /// <typeparam name="T"></typeparam>
         public void HideUIView<T>(Action _action = null) where T : SELBETO.UI.UIViewBase, new()
         {
-            string _uiViewName = (typeof(T).Name).ToString();
+            string _uiViewName = typeof(T).Name;
 
             HideUIView(_uiViewName, _action);
         }

@@ -120,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AConfigItemListedTwiceIsRequiredOnce()
+        public void AConfigItemListedTwiceStillInitialises()
         {
             Write("modelConfigItem.dat", "Config.dat\r\nmanifest.dat\r\nConfig.dat\r\n");
             Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS", temp);

@@ -173,7 +173,26 @@ namespace Tests
                 session.Input("click " + cells + "Cell 1");
                 Assert.Contains("高亮显示Ventricle(Clone)", session.Log);
                 Assert.True(Host.FindByPath(cells + "Cell 1/Image_Selected").activeSelf);
+
+                // A selected topic keeps its highlight when a row above it expands; clearing the UI
+                // disposes the menu.
+                var topics = new SELBETO.Anatomy.TreeMenuDataList();
+                topics.InfoList.Add(Topic("G", "心脏", Topic("R1", "心房")));
+                topics.InfoList.Add(Topic("R2", "心室"));
+                SELBETO.Anatomy.ModelMenuMsgControl.Instance.SendMsgBy(topics, (Action<object>)null);
+                session.Input("click " + cells + "Cell 1", "click " + cells + "Cell 0");
+                Assert.Equal("心室", Host.FindByPath(cells + "Cell 2").GetComponent<Text>().text);
+                Assert.True(Host.FindByPath(cells + "Cell 2/Image_Selected").activeSelf);
+                Assert.False(Host.FindByPath(cells + "Cell 1/Image_Selected").activeSelf);
+                var controller = SimpleContext.Get<SELBETO.Anatomy.TreeMenuController>("treeMenuController");
+                ManagerCenter.Dispatch(AreaCode.UI, "UI_CLEAR", null);
+                Assert.Null(controller.ButtonClickEvent);
             }
+        }
+
+        private static SELBETO.Anatomy.TreeMenuData Topic(string id, string name, params SELBETO.Anatomy.TreeMenuData[] children)
+        {
+            return new SELBETO.Anatomy.TreeMenuData { Id = id, Name = name, Type = "WORD", Child = new List<SELBETO.Anatomy.TreeMenuData>(children) };
         }
 
         [Fact]

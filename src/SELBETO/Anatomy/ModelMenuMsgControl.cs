@@ -346,7 +346,7 @@ namespace SELBETO.Anatomy
                 }
                 else
                 {
-                    // Same cell again: only the remembered view's image changes. The button name
+                    // Same cell again: only the remembered view's image changes. The menu id
                     // is not registered with the controller again.
                     lastIndex = index;
                     Debug.Log("同一个index：" + id);
@@ -360,7 +360,7 @@ namespace SELBETO.Anatomy
         }
         /// <summary>
         /// When scrolling stops with a highlight pending, this remembers the cell, registers its
-        /// button name with btnAction and sets its image.
+        /// menu id with btnAction and sets its image.
         /// </summary>
         void ScrollerScrollChanged(EnhancedUI.EnhancedScroller.EnhancedScroller scroller, bool scrolling)
         {
@@ -374,7 +374,7 @@ namespace SELBETO.Anatomy
                     if (view != null)
                     {
                         lastButtonView = view;
-                        curBtnName = view.button.name;
+                        curBtnName = view.menuData.treeMenuData.Id;
                         Debug.Log("@@" + view.button.name);
                         treeMenuController.AddButtonName(curBtnName, btnAction);
                         view.imageActive = btnAction;

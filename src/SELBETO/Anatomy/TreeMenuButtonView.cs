@@ -18,7 +18,7 @@ namespace SELBETO.Anatomy
     /// <summary>
     /// One recycled row of the tree menu. It indents by Level, shows fold arrows for parents or a
     /// type icon for leaves, and for WORD leaves toggles a highlight image. That state is stored in
-    /// the controller's shared dictionary, keyed by the cell's GameObject name.
+    /// the controller's shared dictionary, keyed by the row's menu id.
     /// </summary>
     public class TreeMenuButtonView : EnhancedScrollerCellView
     {
@@ -104,9 +104,9 @@ namespace SELBETO.Anatomy
                     case "ANIM": icon_anim.transform.localScale = Vector3.one; break;
                 }
             }
-            // Runs after menuData is assigned, because OnEnable1 reads its Type. The key is the
-            // name GetCellView gave this cell ("Cell " + data index), so the stored state follows
-            // the row position.
+            // Runs after menuData is assigned, because OnEnable1 reads its Type and its id. The key
+            // is the menu id, so the stored state stays with the item when rows above it are
+            // inserted or removed.
             OnEnable1();
         }
 
@@ -132,12 +132,12 @@ namespace SELBETO.Anatomy
                         // every other row is deselected before this one toggles.
                         if (controller != null && controller.IsMultiSelect())
                         {
-                            controller.ClearButtonSelect(transform.name);
+                            controller.ClearButtonSelect(menuData.treeMenuData.Id);
                         }
                         imageActive = !imageActive;
                         // Storing the toggled value lets the highlight survive when the cell is
                         // recycled.
-                        controller.AddButtonName(transform.name, imageActive);
+                        controller.AddButtonName(menuData.treeMenuData.Id, imageActive);
                     }
                     // With no ButtonClickEvent set, a WORD toggle is still stored, but the model
                     // state is not updated.
@@ -160,9 +160,9 @@ namespace SELBETO.Anatomy
         /// </summary>
         void OnEnable1()
         {
-            if (controller.isContainsKey(transform.name))
+            if (controller.isContainsKey(menuData.treeMenuData.Id))
             {
-                if (controller.GetItemValue(transform.name) == true)
+                if (controller.GetItemValue(menuData.treeMenuData.Id) == true)
                 {
                     imageActive = true;
                     active = true;
@@ -203,7 +203,7 @@ namespace SELBETO.Anatomy
     public class TreeMenuController : IEnhancedScrollerDelegate, System.IDisposable
     {
         /// <summary>
-        /// This is static, so every controller shares it. Keys are cell GameObject names.
+        /// This is static, so every controller shares it. Keys are the rows' menu ids.
         /// </summary>
         public static Dictionary<string,bool> curClickModelSelectedButtonName = new Dictionary<string, bool>();//存储当前点击的模型 对应的按钮是否选中
         public System.Action<object> ButtonClickEvent = null;
@@ -223,7 +223,7 @@ namespace SELBETO.Anatomy
         {
             TreeMenuButtonView cellView = scroller.GetCellView(CellViewPrefab) as TreeMenuButtonView;
             cellView.controller = this;
-            // This name is the key used by the selection dictionary.
+            // ModelMenuMsgControl finds the cell of a row by this name.
             cellView.name = "Cell " + dataIndex.ToString();
             // Index is written back so a later InsertData places children directly after this row.
             menuCellList[dataIndex].Index = dataIndex;
@@ -457,9 +457,9 @@ namespace SELBETO.Anatomy
         }
 
         /// <summary>
-        /// Visible rows other than _name lose their highlight. The _name row loses it only if its
-        /// stored value is false. Every other key is removed, and the _name key is also removed
-        /// when op is false. A null _name hides all rows and empties the dictionary.
+        /// Visible rows whose menu id is not _name lose their highlight. The _name row loses it
+        /// only if its stored value is false. Every other key is removed, and the _name key is
+        /// also removed when op is false. A null _name hides all rows and empties the dictionary.
         /// </summary>
         public void ClearButtonSelect(string _name = null, bool op = true)
         {
@@ -467,7 +467,7 @@ namespace SELBETO.Anatomy
             TreeMenuButtonView[] views = scroller.ScrollRect.content.GetComponentsInChildren<TreeMenuButtonView>();
             for (int i = 0; i < views.Length; i++)
             {
-                if (_name != views[i].name)
+                if (_name != views[i].menuData.treeMenuData.Id)
                 {
                     views[i].imageActive = false;
                 }
@@ -551,9 +551,9 @@ namespace SELBETO.Anatomy
         {
             if (!disposedValue)
             {
+                Clear();
                 scroller = null;
                 CellViewPrefab = null;
-                Clear();
                 ButtonClickEvent = null;
                 disposedValue = true;
             }

@@ -210,6 +210,14 @@ namespace Tests
                 Assert.True(exam.GetQuestionItem(0).IsFinish);
                 Assert.False(exam.GetQuestionItem(0).IsRight);
                 Assert.Equal(0, exam.Num);
+                Assert.True(Host.FindByPath(window + "Toggle(Clone)[1]").GetComponent<Toggle>().isOn);
+
+                // Options chosen on an unanswered question are shown again on return, and unticking
+                // one drops it from the answer.
+                session.Input("click " + window + "Button_下一题", "toggle " + window + "Toggle(Clone)[2] on",
+                    "click " + window + "Button_上一题", "click " + window + "Button_下一题", "toggle " + window + "Toggle(Clone)[2] off",
+                    "toggle " + window + "Toggle(Clone)[1] on", "toggle " + window + "Toggle(Clone)[3] on", "click " + window + "Button_确定");
+                Assert.True(exam.GetQuestionItem(1).IsRight);
             }
         }
 

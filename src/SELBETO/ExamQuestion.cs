@@ -169,6 +169,10 @@ namespace SELBETO
 			if (!optionList.Contains(_option))
 				optionList.Add(_option);
 		}
+		public bool HasOption(int _option)
+		{
+			return optionList.Contains(_option);
+		}
 		public void RemoveOption(int _option)
 		{
 			Debug.Log("RemoveOption" + _option);

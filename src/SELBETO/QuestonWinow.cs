@@ -158,6 +158,9 @@ namespace SELBETO
                 go.SetActive(true);
                 optionList.Add(go);
                 Toggle mToggle = go.GetComponent<Toggle>();
+                // Set before the listener is added, so the options the user chose come back
+                // without being added to the item again.
+                mToggle.isOn = _item.HasOption(i + 1);
                 if(!_item.IsFinish)
                 {
                     // Copied into a fresh local so each listener keeps its own 1-based option

@@ -515,6 +515,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ATwoFingerDragPansWithoutAZoomHandler()
+        {
+            using (var session = OpenHeart())
+            {
+                ITouchEvent touch = SimpleContext.Get<ITouchEvent>();
+                float panned = 0f;
+                touch.OnScaleAction = null;
+                touch.OnMoveAction = (x, y) => panned += Mathf.Abs(x);
+                session.Input("hold right 400 300 200 0");
+                Assert.True(panned > 0f);
+            }
+        }
+
+        [Fact]
         public void ViewerLoadsThePackageWithItsPartsAndTables()
         {
             using (var session = OpenHeart())

@@ -155,10 +155,10 @@ namespace SELBETO
 			mTouchDeltaPosition = TwoFingerMoveGesture.DeltaPosition;
 			
 			//lastscale 大于下一次 代表小于1缩小，1放大
-			if (Mathf.Abs(deltascale - TwoFingerMoveGesture.DeltaScale) <= 0.01f)
+			if (Mathf.Abs(TwoFingerMoveGesture.DeltaScale - 1) <= 0.01f)
 			{
-				// Pan is sent only when DeltaScale moved by at most 0.01 since the last frame, so
-				// a pinch does not also pan. deltascale updates only while OnScaleAction is set.
+				// Pan is sent only when this frame's DeltaScale is within 0.01 of 1 (no zoom), so
+				// a pinch does not also pan.
 				if (OnMoveAction != null)
 				{
 					// Pan input is 0.03 per unit: a 100-unit move gives 3.

@@ -529,6 +529,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AFolderWithoutAConfigLeavesTheShownModelWithItsTables()
+        {
+            string folder = Path.Combine(prefs, "noconfig");
+            Directory.CreateDirectory(folder);
+            foreach (string table in Directory.GetFiles(Path.Combine(Application.streamingAssetsPath, "demo", "heart"), "table_*.dat"))
+            {
+                File.Copy(table, Path.Combine(folder, Path.GetFileName(table)));
+            }
+            using (var session = OpenHeartMobile())
+            {
+                session.Input("send GameRoot ShowModel " + folder, "frames 60");
+                Assert.Contains("[Error] BundleInfoData 为空！", session.Log);
+                Assert.Equal("R1", AnatomyManager.Instance.CurrentModelControl.ModelRealtaionInfoList.GetResumeID("Atrium(Clone)"));
+            }
+        }
+
+        [Fact]
         public void ViewerLoadsThePackageWithItsPartsAndTables()
         {
             using (var session = OpenHeart())

@@ -91,6 +91,14 @@ namespace SELBETO.Anatomy
 			if (_bundleInfo == null)
 			{
 				Debug.LogError("配置文件解析出错！请检查配置文件格式是否正确！");
+				// Without a config neither the bundle nor the tables are loaded, so the tables of
+				// the model on screen stay; the callback gets null, which the caller takes as a
+				// failed load.
+				if (_action != null)
+				{
+					_action(null);
+				}
+				yield break;
 			}
 			else
 			{

@@ -80,7 +80,7 @@ namespace SELBETO.Anatomy
                 MonoSingleton<LoxodonResManager>.Instance.LoadResource(_assetPath);
                 _modelConfig = fileOperation.ReadFile(_configPath);
             }
-            // A missing or empty config is only logged and loading goes on.
+            // A missing or empty config is logged here and stops the load below.
             if (string.IsNullOrEmpty(_modelConfig)|| _modelConfig == null)
             {
                 Debug.LogError("配置文件为空或加载配置文件出错，请检查配置文件是否存在！" + _configPath);
@@ -91,6 +91,14 @@ namespace SELBETO.Anatomy
             if (bundleInfo == null)
             {
                 Debug.LogError("配置文件解析出错！请检查配置文件格式是否正确！");
+                // Without a config neither the bundle nor the tables are loaded, so the tables of
+                // the model on screen stay; the callback gets null, which the caller takes as a
+                // failed load.
+                if (_action != null)
+                {
+                    _action(null);
+                }
+                yield break;
             }
             else
             {
@@ -112,7 +120,7 @@ namespace SELBETO.Anatomy
                 }
             });           
             // The data tables load after the bundle and before the callback. The callback gets the
-            // parsed BundleInfoData, which may be null.
+            // parsed BundleInfoData.
             yield return LoadDataAsyn(_assetPath);
             if (_action != null)
             {

@@ -131,7 +131,8 @@ namespace Tests
         public void AudioListIsReadAtStartAndClipsPlayByTheirId()
         {
             Write("Audios/Bundles/UI/click.wav", Wav(4000));
-            Write("AudioList.txt", "Audios/Bundles/UI/click.wav\nAudios/Bundles/Voice/hello.wav\n");
+            Write("Audios/Bundles/Voice/bye.wav", Wav(4000));
+            Write("AudioList.txt", "Audios/Bundles/UI/click.wav\nAudios/Bundles/Voice/bye.wav\nAudios/Bundles/Voice/hello.wav\n");
             Environment.SetEnvironmentVariable("UNITY_STREAMING_ASSETS", temp);
             using (var session = new PlayerSession("GameInstall", "NoScene", "audioAssetInstall=true").Input("frames 5"))
             {
@@ -147,6 +148,14 @@ namespace Tests
 
                 SimpleContext.Get<IAudioLoader>().UnloadAudios("UI");
                 Assert.Null(audio.GetAudioClip("UI/click"));
+
+                // A group whose fetch failed is loaded again when asked again.
+                audio.PreloadAudioClip(new[] { "Voice" });
+                Host.RunFrames(5);
+                Write("Audios/Bundles/Voice/hello.wav", Wav(4000));
+                audio.PreloadAudioClip(new[] { "Voice" });
+                Host.RunFrames(5);
+                Assert.NotNull(audio.GetAudioClip("Voice/hello"));
             }
         }
 

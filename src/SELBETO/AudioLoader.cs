@@ -164,6 +164,7 @@ namespace SELBETO
         /// <param name="_pathID">Path ID.</param>
         private IEnumerator IELoadAsynAudios(string _pathID)
         {
+            string _groupID = _pathID;
             _pathID = mRootPath + _pathID;
             _pathID = _pathID.Replace("//", "/").Trim();
             Debug.Log("1.  预加载音频：" + _pathID);
@@ -194,11 +195,12 @@ namespace SELBETO
                         if (_www.error == null)
                         {
                             // Each clip is fetched on its own, in manifest order. The first
-                            // failure throws and leaves the rest of the group unloaded.
+                            // failure unloads the group and throws, so a later call loads it again.
                             AudioClip _pref = _www.GetAudioClip();
 
                             if (_pref == null)
                             {
+                                InternalUnloadAudios(_groupID);
                                 throw new Exception("音频为空:{0}" + NoramlizePath(_p));
                             }
 
@@ -219,6 +221,7 @@ namespace SELBETO
                             }
                         }
 
+                        InternalUnloadAudios(_groupID);
                         throw new Exception("音频加载错误:" + _www.error.ToString() + "," + NoramlizePath(mFilePath + _p));
                     }
                 }

@@ -129,6 +129,20 @@ namespace Tests
         }
 
         [Fact]
+        public void SetToTargetWithoutACameraChildKeepsTheViewAngles()
+        {
+            using (PcScene())
+            {
+                ManagerCenter.Dispatch(1, "CAM_EXCUTE", "TO_LEFT");
+                Host.RunFrames(60);
+                ManagerCenter.Dispatch(1, "CAM_SET_TO_TARGET", new GameObject("target"));
+                Host.RunFrames(60);
+                Assert.Equal(0f, Camera().localEulerAngles.x, 0);
+                Assert.Equal(270f, Camera().parent.eulerAngles.y, 0);
+            }
+        }
+
+        [Fact]
         public void ResetAtOnceAndResetReturnTheCameraToItsRotateCameraData()
         {
             using (PcScene())

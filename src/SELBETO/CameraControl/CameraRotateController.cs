@@ -451,7 +451,7 @@ namespace SELBETO.CameraControl
                 {
                     angleY -= 360;
                 }
-                cameraData.InitAngle = new Vector3(angleX, angleY, 0);
+                cameraData.InitAngle = new Vector3(angleY, angleX, 0);
                 cameraData.InitDis = GetChildrenMaxBoundSize(_target.transform);
                 cameraData.Position = GetCentroid(_target);
             }
@@ -526,7 +526,7 @@ namespace SELBETO.CameraControl
             else
             {
                 // A single completion here sets both angle flags.
-                trans.DORotate(_data.InitAngle, max, RotateMode.Fast).OnComplete(() =>
+                trans.DORotate(new Vector3(_data.InitAngle.y, _data.InitAngle.x, 0), max, RotateMode.Fast).OnComplete(() =>
                  {
                      t2Completed = true;
                      t3Completed = true;

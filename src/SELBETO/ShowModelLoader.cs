@@ -77,6 +77,7 @@ namespace SELBETO
         {
             modelList = new SimpleList<GameObject>();
             dicModel = new Dictionary<string, GameObject>();
+            modelDataHandel = new ModelDataHandle();
             fileOperation = SimpleContext.Get<IFileOperation>();
         }
 
@@ -86,7 +87,8 @@ namespace SELBETO
         /// <param name="_modelDataHandel"></param>
         public ShowModelLoader(ModelDataHandle _modelDataHandel)
         {
-            // Only this constructor sets modelDataHandel, which loading and unloading both use.
+            // Loading and unloading both use modelDataHandel; the constructor without one makes
+            // its own.
             modelList = new SimpleList<GameObject>();
             dicModel = new Dictionary<string, GameObject>();
             modelDataHandel = _modelDataHandel;

@@ -290,9 +290,10 @@ namespace SELBETO.UI
                 {
                     for (int i = 0; i < list.Count; i++)
                     {
-                        // The result is the last entry in the hit list after all raycasters have
-                        // run.
+                        // Each raycaster's hits come topmost first, so the first entry is kept:
+                        // the topmost element of the first raycaster that hit.
                         gameObject = list[i].gameObject;
+                        break;
                     }
                 }
             }
